@@ -1,0 +1,10 @@
+namespace Intuit.Dalvevik.Quaroria.Fuego.Interfaces.Model
+{
+    /// <summary>
+    /// Tip wrapper; Asset is untyped.
+    /// </summary>
+    public interface ITip
+    {
+        object Asset { get; set; }
+    }
+}

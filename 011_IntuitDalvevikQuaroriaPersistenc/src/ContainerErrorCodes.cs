@@ -1,0 +1,28 @@
+namespace Intuit.Dalvevik.Quaroria.Persistence
+{
+    public enum ContainerErrorCodes
+    {
+        ContainerNotOpen = 1000,
+        FilePathEmpty = 1001,
+        AccessDenied = 1002,
+        DocumentNotFound = 1003,
+
+        // Assumes that Container exists but is an invalid zip
+        CorruptContainer = 1004,
+        EncryptionError = 1005,
+        DecryptionError = 1006,
+
+        // To cover any save errors
+        ContainerSaveError = 1007,
+        ContainerSaveErrorDiskNoSpace = 1008,
+        DirectoryNotFoundError = 1009,
+        FileNotFoundError = 1010,
+        ContainerSaveGenericFileIOError = 1011,
+        ContainerSaveDiskFileCorruptError = 1012,
+        ContainerLoadError = 1013,
+        ContainerLoadInvalidXSDError = 1014,
+        ContailerLoadErrorDuringTaxMLLoad = 1015,
+        ContailerSaveErrorDuringTaxMLSave = 1016,
+        ContainerSaveFileLockError = 1017
+    }
+}

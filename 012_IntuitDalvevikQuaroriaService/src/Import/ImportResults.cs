@@ -1,0 +1,9 @@
+namespace Intuit.Dalvevik.Quaroria.Service.Import
+{
+    public enum ImportResults
+    {
+        Success,
+        HasErrors,
+        Failed
+    }
+}

@@ -1,0 +1,15 @@
+using System.Xml.Serialization;
+
+namespace Intuit.Dalvevik.Quaroria.Service.Interview.Screens
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    public enum HyperlinkType {
+        HyperToUrl,
+        HyperTo,
+        AppHelp,
+        Button,
+        TaxHelp,
+    }
+}

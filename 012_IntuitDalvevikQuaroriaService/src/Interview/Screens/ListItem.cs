@@ -1,0 +1,31 @@
+namespace Intuit.Dalvevik.Quaroria.Service.Interview.Screens
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using System.ComponentModel;
+    using System.Diagnostics;
+    using System.Xml.Serialization;
+
+    [GeneratedCode("xsd", "2.0.50727.42")]
+    [Serializable]
+    [DebuggerStepThrough]
+    [DesignerCategory("code")]
+    [XmlType(AnonymousType = true)]
+    [XmlRoot(Namespace = "", IsNullable = false)]
+    public class ListItem
+    {
+        private TextBlock textBlockField;
+
+        public TextBlock TextBlock
+        {
+            get
+            {
+                return this.textBlockField;
+            }
+            set
+            {
+                this.textBlockField = value;
+            }
+        }
+    }
+}

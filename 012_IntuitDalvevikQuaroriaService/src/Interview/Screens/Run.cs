@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace Intuit.Dalvevik.Quaroria.Service.Interview.Screens
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace = "", IsNullable = false)]
+    public class Run
+    {
+        private string styleField;
+
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string Style
+        {
+            get
+            {
+                return this.styleField;
+            }
+            set
+            {
+                this.styleField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public string[] Text
+        {
+            get
+            {
+                if (textField != null)
+                {
+                    return textField.ToArray();
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            set
+            {
+                textField = (value == null) ? null : new List<string>(value);
+            }
+        }
+
+        [XmlIgnore]
+        public List<string> TextList
+        {
+            get { return textField; }
+        }
+
+        private List<string> textField = new List<string>();
+    }
+}

@@ -1,0 +1,41 @@
+namespace Intuit.Dalvevik.Quaroria.Service.Outline
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Xml.Serialization;
+    
+    /// <summary>
+    /// <para>Generated code from the entrypoint schema.</para>
+    /// <para>WARNING! Be aware that the structure of this class affects serialization/deserialization. Keep this in mind before altering the code</para>
+    /// </summary>
+    [GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [SerializableAttribute()]
+    [XmlTypeAttribute(Namespace="intuit:tax:entrypoints")]
+    public enum DialogSizes
+    {
+        /// <remarks/>
+        None,
+        /// <remarks/>
+        ExtraSmall,
+        /// <remarks/>
+        Small,
+        /// <remarks/>
+        Medium,
+        /// <remarks/>
+        Large,
+        /// <remarks/>
+        Scrolling,
+        /// <remarks/>
+        kEPDS_None,
+        /// <remarks/>
+        kEPDS_ExtrySmall,
+        /// <remarks/>
+        kEPDS_Small,
+        /// <remarks/>
+        kEPDS_Medium,
+        /// <remarks/>
+        kEPDS_Large,
+        /// <remarks/>
+        kEPDS_Scrolling,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Intuit.Dalvevik.Quaroria.Service.Outline
+{
+    public enum WebDataType
+    {
+        /// <summary>
+        /// Selects text or XML data.
+        /// </summary>
+        Text,
+        XML
+    }
+}

@@ -1,0 +1,95 @@
+namespace Intuit.Jalrato.Esd.WinClient.Api.Updates {
+  using System;
+  using System.Windows.Forms;
+  using System.Reflection;
+  using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
+  using Intuit.Jalrato.Esd.WinClient.Api.Internal.UX;
+  using Intuit.Jalrato.Esd.Core.Specific.Logging;
+  
+  /// <summary>
+  /// Displays a dialog that asks the user if he wants to check for updates or not.
+  /// </summary>
+  public class AskUserCheckForUpdatesDialog : BaseDialog {
+    #region Private variables
+
+    /// <summary>
+    /// Hold a reference to the logger.
+    /// </summary>
+    private static readonly ApiLogger mLog = ApiLogger.GetInstance(MethodInfo.GetCurrentMethod().DeclaringType);
+
+    #endregion Private variables
+
+    /// <summary>
+    /// Creates an instance of this class.
+    /// </summary>
+    /// <param name="applicationId">Identifies the application for which the update dialog is to be displayed.</param>
+    /// <returns>Returns an instance of this class.</returns>
+    internal static AskUserCheckForUpdatesDialog CreateInstance(string applicationId) {
+      return new AskUserCheckForUpdatesDialog(applicationId);
+    }
+
+    /// <summary>
+    /// Prevent instance creation inside other classes.
+    /// </summary>
+    /// <param name="applicationId">Identifies the application for which the update dialog is to be displayed.</param>
+    // 
+    // No need to protect this from being inherit, instance creation is controlled in the CreateInstance().
+    // Additionally, by having it protected or public, it would show up in intellisense which is not needed.
+    // 
+    private AskUserCheckForUpdatesDialog(string applicationId) 
+      : base(applicationId, null, false, new UXDialogData()) {
+    }
+
+    /// <summary>
+    /// Displays the dialog that asks the user if he wants to check for update or not. 
+    /// </summary>
+    /// <param name="owner">Any object that implements IWin32Window that represents the top-level window
+    /// that will own the modal dialog box. </param>
+    /// <returns>DialogResult.Yes or DialogResult.No.</returns>
+    public DialogResult ShowDialog(IWin32Window owner) { 
+      try { 
+        //
+        // Log the hit and method being called along with the
+        // arguments that was supplied to us.
+        // 
+        #pragma warning disable 612, 618
+        mLog.Method(MethodInfo.GetCurrentMethod(), owner);
+        #pragma warning restore 612, 618
+
+        //
+        // Show the dialog...
+        // 
+        DoShowDialog(UXDialogType.AskUserCheckForUpdates, owner, false, false);
+
+        //
+        // Return the result...
+        // 
+        return DialogData.DialogResult;     
+      
+      }
+      catch (Exception e) { 
+        //
+        // Logs an error...
+        // 
+        mLog.Error(e);
+
+        //
+        // If we are not on an API exception, that means an exception occured before entering one
+        // of the wrapper methods, convert it here...
+        // 
+        if (!(e is BaseException)) { 
+          //
+          // throw a new instance of this API exception...
+          // 
+          throw new GeneralException(e.Message, e);
+        }
+
+        //
+        // Preserve the stack trace, no need to wrap the caught API exception
+        // since it's already one of the API exceptions...
+        // 
+        throw;
+      }
+    }
+  }
+}
