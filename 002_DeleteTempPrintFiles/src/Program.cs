@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 
 namespace DeleteTempPrintFiles
 {
@@ -22,8 +23,14 @@ namespace DeleteTempPrintFiles
             if (process != null)
             {
                 // Blocks with no timeout, so the file is deleted only after the given process has
-                // exited; a process that never exits keeps this helper alive.
+                // exited; a process that never exits keeps this helper alive. Under Mono
+                // WaitForExit returns at once for a process that is not a child, so the wait polls
+                // until the process has exited.
                 process.WaitForExit();
+                while (!process.HasExited)
+                {
+                    Thread.Sleep(500);
+                }
 
                 try
                 {

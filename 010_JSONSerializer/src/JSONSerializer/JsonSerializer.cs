@@ -15,12 +15,12 @@ namespace JSONSerializer
             // Returns null for any type without a case, so callers must check the result.
             switch (type)
             {
-                // JsonFx has no case body of its own and falls through, so it also gets the
+                // BestAvailable has no case body of its own and falls through, so it also gets the
                 // Newtonsoft implementation.
-                case SerializerType.JsonFx:
+                case SerializerType.BestAvailable:
 
                 // com.newtonsoft.json wrapper
-                case SerializerType.NewtonsoftJson:
+                case SerializerType.Newtonsoft:
                     // A new instance on every call; the serializer keeps no state.
                     return new NewtonsoftJsonSerializer();
 
