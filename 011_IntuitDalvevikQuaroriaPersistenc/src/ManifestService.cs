@@ -61,7 +61,7 @@ namespace Intuit.Dalvevik.Quaroria.Persistence
                     if (doc != null)
                     {
                         doc.EntityType = docContext.DocumentType;
-                        if (docContext.DocumentType == EntityType.UtsDoc)
+                        if (docContext.DocumentType == EntityType.TAXML)
                         {
                             doc.CFPEntityKey = docContext.CFPEntityId;
                             doc.CFPEntityVersion = docContext.CFPEntityVersion;

@@ -720,7 +720,7 @@ namespace Intuit.Dalvevik.Quaroria.Persistence
                 string backupFileDirectory = Path.GetDirectoryName(filePathForDirectory);
                 if (!String.IsNullOrEmpty(backupFileDirectory))
                 {
-                    backupFile = backupFileDirectory + @"\" + Guid.NewGuid().ToString() + ".taxbak";
+                    backupFile = Path.Combine(backupFileDirectory, Guid.NewGuid().ToString() + ".taxbak");
                 }
             }
             catch (Exception ex)
