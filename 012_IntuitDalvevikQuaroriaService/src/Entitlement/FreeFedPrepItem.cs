@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Specialized;
 
-using Intuit.Dalvevik.Quaroria.Service.Extensibility;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Entitlement
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Intuit.Dalvevik.Quaroria.Service.Extensibility;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Entitlement
 {

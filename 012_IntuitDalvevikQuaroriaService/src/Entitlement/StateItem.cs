@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Specialized;
 
-using Intuit.Dalvevik.Quaroria.Service.Extensibility;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Entitlement
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
-using Intuit.Dalvevik.Quaroria.Service.FileSystem;
-using Intuit.Dalvevik.Quaroria.Service.Forms.State;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Filing
 {

@@ -1,6 +1,5 @@
 using System;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
-using Intuit.Dalvevik.Quaroria.Service.FileSystem;
 using Intuit.Dalvevik.Quaroria.Service.Entitlement;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Filing

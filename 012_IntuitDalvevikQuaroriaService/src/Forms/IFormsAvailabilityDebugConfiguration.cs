@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 using Intuit.Dalvevik.Quaroria.Service.Filing;
-using Intuit.Dalvevik.Quaroria.Service.TaxDataModel.GroupTemplate;
+using static Intuit.Dalvevik.Quaroria.Service.TaxDataModel.GroupTemplate;
 
 namespace Intuit.Dalvevik.Quaroria.Service.Forms
 {

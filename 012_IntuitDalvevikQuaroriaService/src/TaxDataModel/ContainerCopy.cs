@@ -1,5 +1,4 @@
 using System;
-using Intuit.Dalvevik.Automation;
 
 namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 {

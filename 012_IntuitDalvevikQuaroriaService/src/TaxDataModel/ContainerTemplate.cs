@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Collections;
 using System.ComponentModel;
-using Intuit.Dalvevik.Automation;
-using Intuit.Dalvevik.Tax;
 using System.Runtime.CompilerServices;
 
 namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel

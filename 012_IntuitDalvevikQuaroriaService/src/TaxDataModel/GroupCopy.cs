@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Intuit.Dalvevik.Tax;
 
 namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 {

@@ -1,4 +1,3 @@
-using Intuit.Dalvevik.Tax;
 
 namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 {

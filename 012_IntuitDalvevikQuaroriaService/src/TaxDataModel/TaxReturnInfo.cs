@@ -3,18 +3,6 @@ using System;
 namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 {
     /// <summary>
-    /// public enum for incoming data format e.g  Unknown, TaxMLFile,TaxProFile
-    /// </summary>
-	public enum TaxDocumentFormat
-    {
-        /// <summary>
-        /// Unknown is the default, so a new TaxReturnInfo reports Unknown until Format is set.
-        /// </summary>
-        Unknown,
-        TaxMLFile,
-        TaxProFile
-    }
-    /// <summary>
     /// This holds metadata only. All strings start null and LastModifiedDate starts at
     /// DateTime.MinValue until set.
     /// </summary>
