@@ -92,9 +92,8 @@ namespace Intuit.Analytics.Client.Internal.Helper
 
             ComputerInfo info = new ComputerInfo();
             
-            // OSVersion is not set here, so ValidateApplication fails unless something else sets
-            // it.
             app.OS = info.OSEdition;
+            app.OSVersion = info.OSVersion;
 
             app.Server = Server.Instance();
 
