@@ -4,8 +4,8 @@ using System.Runtime.InteropServices;
 namespace Intuit.Analytics.Client.Internal.Native
 {
     /// <summary>
-    /// Windows API calls of ComputerInfo. Off Windows they throw (DllNotFoundException), and
-    /// ComputerInfo answers null for them.
+    /// Windows API calls of ComputerInfo. Under Mono the .dll.config maps them to the stand-in
+    /// stubs/AnalyticsWin32.
     /// </summary>
     internal static class User32NativeMethods
     {
@@ -30,7 +30,7 @@ namespace Intuit.Analytics.Client.Internal.Native
 
     internal static class Kernel32NativeMethods
     {
-        [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+        [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
         public static extern bool GetDiskFreeSpaceEx(string lpDirectoryName, out ulong lpFreeBytesAvailable,
             out ulong lpTotalNumberOfBytes, out ulong lpTotalNumberOfFreeBytes);
