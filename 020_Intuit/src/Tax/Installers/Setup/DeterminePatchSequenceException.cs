@@ -1,5 +1,5 @@
 using System;
-using Intuit.Dalvevik.Esd.Core.Specific.Installation;
+using Intuit.Jalrato.Esd.Core.Specific.Installation;
 
 namespace Intuit.Tax.Installers.Setup
 {

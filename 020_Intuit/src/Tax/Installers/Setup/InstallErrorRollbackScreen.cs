@@ -6,7 +6,7 @@ using MSILib;
 using System.Drawing;
 using MSILib.Platform;
 using Intuit.Dalvevik.Esd.Windows.Core;
-using Intuit.Dalvevik.Esd.Core.Specific.Installation;
+using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Dalvevik.Esd.Win.Api.Install.Engine;
 
 namespace Intuit.Tax.Installers.Setup

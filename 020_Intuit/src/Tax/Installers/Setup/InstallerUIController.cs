@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 #region ESD using directives
-using Intuit.Dalvevik.Esd.Core.Specific.Installation;
+using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Dalvevik.Esd.Core.Common;
 #endregion
 using System.Diagnostics;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
-using Intuit.Dalvevik.Esd.Core.Specific.Installation;
+using Intuit.Jalrato.Esd.Core.Specific.Installation;
 
 namespace Intuit.Tax.Installers.Setup
 {

@@ -52,7 +52,7 @@ namespace Intuit.Tax.Installers.Setup
             System.Diagnostics.Trace.WriteLine(@"Repair Screen: Nothing to do");
         }
 
-        public void installProgressChanged(object obj, Intuit.Dalvevik.Esd.Core.Specific.Installation.MsiProgressChangedEventArgs arg)
+        public void installProgressChanged(object obj, Intuit.Jalrato.Esd.Core.Specific.Installation.MsiProgressChangedEventArgs arg)
         {
             System.Diagnostics.Trace.WriteLine(String.Format(@"Repair Screen: Incrementing Progress Bar {0}", arg.ProgressPercentage));
             System.Diagnostics.Trace.WriteLine(String.Format(@"Repair Screen: Current Status {0}", arg.Description));

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Intuit.Dalvevik.Esd.Core.Specific.Installation;
+using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using System.Diagnostics;
 using Intuit.Dalvevik.Esd.Core.Logging;
 

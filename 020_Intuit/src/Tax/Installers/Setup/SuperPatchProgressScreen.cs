@@ -47,7 +47,7 @@ namespace Intuit.Tax.Installers.Setup
             Owner.cancelInstallProcess();
         }
 
-        public void installProgressChanged(object obj, Intuit.Dalvevik.Esd.Core.Specific.Installation.MsiProgressChangedEventArgs arg)
+        public void installProgressChanged(object obj, Intuit.Jalrato.Esd.Core.Specific.Installation.MsiProgressChangedEventArgs arg)
         {
             Trace.WriteLine(string.Format("Incrementing Progress Bar {0}", arg.ProgressPercentage));
 
@@ -69,7 +69,7 @@ namespace Intuit.Tax.Installers.Setup
             }
         }
 
-        public void installFilesInUseDetected(object sender, Intuit.Dalvevik.Esd.Core.Specific.Installation.FilesInUseDetectedEventArgs e)
+        public void installFilesInUseDetected(object sender, Intuit.Jalrato.Esd.Core.Specific.Installation.FilesInUseDetectedEventArgs e)
         {
             Trace.WriteLine("Can't install, file is in use by other processes");
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Diagnostics;
-using Intuit.Dalvevik.Esd.Core.Specific.Installation;
+using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Dalvevik.Esd.Core.Logging.Configuration;
 using Intuit.Dalvevik.Esd.Core.Logging;
 using System.IO;

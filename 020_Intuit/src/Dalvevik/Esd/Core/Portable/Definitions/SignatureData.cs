@@ -1,6 +1,6 @@
 using System;
 
-namespace Intuit.Dalvevik.Esd.Core.Portable.Definitions
+namespace Intuit.Jalrato.Esd.Core.Portable.Definitions
 {
     /// <summary>
     /// Private field names form part of the binary-serialized shape, so renaming one changes what

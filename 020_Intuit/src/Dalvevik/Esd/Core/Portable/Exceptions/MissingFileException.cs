@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using Intuit.Tax.Installers.Setup;
 
-namespace Intuit.Dalvevik.Esd.Core.Portable.Exceptions
+namespace Intuit.Jalrato.Esd.Core.Portable.Exceptions
 {
     [Serializable()]
     public class MissingFileException : InstallerException

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.Collections.ObjectModel;
 
 
-namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
+namespace Intuit.Jalrato.Esd.Core.Specific.Installation
 {
     /// <summary>
     /// Raised when files to be replaced are held open by running processes.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
+namespace Intuit.Jalrato.Esd.Core.Specific.Installation
 {
     /// <summary>
     /// Subclasses supply the forward percentage. Direction only affects that computed value.

@@ -1,6 +1,6 @@
 using Microsoft.Win32;
 
-namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
+namespace Intuit.Jalrato.Esd.Core.Specific.Installation
 {
     public class InstalledProductInfoRetriever
     {

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using Intuit.Tax.Installers.Setup;
 
-namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
+namespace Intuit.Jalrato.Esd.Core.Specific.Installation
 {
     [Serializable()]
     public class InvalidMsiPatchXmlException : InstallerException

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using System.Runtime.InteropServices;
 using Intuit.Tax.Installers.Setup;
 
-namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
+namespace Intuit.Jalrato.Esd.Core.Specific.Installation
 {
     /// <summary>
     /// Carries a Windows Installer error code and an optional system description alongside the

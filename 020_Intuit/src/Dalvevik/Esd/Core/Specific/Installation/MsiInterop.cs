@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Runtime.InteropServices.ComTypes;
 
-namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
+namespace Intuit.Jalrato.Esd.Core.Specific.Installation
 {
     /// <summary>
     /// Raw bindings to msi.dll. Functions with a pcch parameter take a buffer length in characters,
