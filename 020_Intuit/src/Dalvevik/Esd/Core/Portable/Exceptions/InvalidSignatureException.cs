@@ -24,6 +24,9 @@ namespace Intuit.Jalrato.Esd.Core.Portable.Exceptions
         public InvalidSignatureException(string fileName)
             : base(string.Format(mMessageFormat, fileName))
         {
+            FileName = fileName;
         }
+
+        public string FileName { get; private set; }
     }
 }
