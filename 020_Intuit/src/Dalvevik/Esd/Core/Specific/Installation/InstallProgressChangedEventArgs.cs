@@ -16,6 +16,7 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
         private int? mProgressPercentage;
         private TimeSpan? mEstimatedTimeRemaining;
         private bool mInitializing;
+        private bool mWaitingForInstallerService;
 
         public string Description
         {
@@ -71,6 +72,15 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
         {
             get { return mInitializing; }
             set { mInitializing = value; }
+        }
+
+        /// <summary>
+        /// True while another installation holds the installer service and this one waits.
+        /// </summary>
+        public bool WaitingForInstallerService
+        {
+            get { return mWaitingForInstallerService; }
+            set { mWaitingForInstallerService = value; }
         }
 
         protected abstract int CalculateForwardPercentage();
