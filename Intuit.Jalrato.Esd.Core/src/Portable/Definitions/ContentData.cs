@@ -42,6 +42,7 @@ namespace Intuit.Jalrato.Esd.Core.Portable.Definitions
     {
         public string Locale { get; set; }
         public string MainFile { get; set; }
+        public FileContentData FileContent { get; set; }
     }
 
     [Serializable]
@@ -49,6 +50,7 @@ namespace Intuit.Jalrato.Esd.Core.Portable.Definitions
     {
         public string Locale { get; set; }
         public string MainFile { get; set; }
+        public FileContentData FileContent { get; set; }
     }
 
     [Serializable]

@@ -11,13 +11,18 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
     }
 
     /// <summary>
-    /// The restart an installation needs; the names match the API's RestartType.
+    /// The restart an installation needs. The API converts it to its RestartType by name, so the
+    /// RestartType names come first: a required restart is a computer restart, files in use need
+    /// their applications restarted.
     /// </summary>
     public enum RestartTypeInternal
     {
-        Unspecified,
-        Required,
-        FilesInUse
+        None = 0,
+        Unspecified = None,
+        ComputerRestart = 1,
+        Required = ComputerRestart,
+        ApplicationRestart = 2,
+        FilesInUse = ApplicationRestart
     }
 
     /// <summary>
