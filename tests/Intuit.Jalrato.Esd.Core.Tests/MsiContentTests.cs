@@ -53,5 +53,25 @@ namespace Intuit.Jalrato.Esd.Core.Tests
             var patches = MsiPatchMetaInfo.GetApplicableContentData(new List<MsiPatchMetaInfo> { patchA, patchB }, content);
             Assert.Equal(new[] { "b.msp" }, Array.ConvertAll(patches.FileReferences, f => f.LocalPath));
         }
+
+        [Fact]
+        public void UnknownProductsAreNotInstalledAndFailedInstallsCarryTheInstallerError()
+        {
+            Assert.False(MsiHelper.IsProductInstalled(Product));
+            Assert.Equal("", MsiHelper.GetProductVersion(Product));
+            string state;
+            MsiHelper.GetPatchProperty(Product, "{11111111-2222-3333-4444-555555555555}", MsiHelper.InstallProperty.DisplayName, out state);
+            Assert.Equal("", state);
+            var patch = new MsiPatchMetaInfo(PatchXml("{11111111-2222-3333-4444-555555555555}", "1.0.1"), "a.msp", 100);
+            Assert.Empty(MsiHelper.DeterminePatchSequence(new List<MsiPatchMetaInfo> { patch }));
+
+            var provider = new MsiInstallProvider(System.IO.Path.GetTempPath()) { Product = new MsiInfo("missing.msi", Product, "1.0.0", 1, null) };
+            bool canceled;
+            var error = Assert.Throws<MsiException>(() => provider.Install(IntPtr.Zero, out canceled));
+            Assert.Equal(1619u, error.ErrorCode);
+            provider.CancelAsync();
+            Assert.False(provider.Install(IntPtr.Zero, out canceled));
+            Assert.True(canceled);
+        }
     }
 }
