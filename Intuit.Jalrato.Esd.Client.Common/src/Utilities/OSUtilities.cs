@@ -14,8 +14,8 @@ namespace Intuit.Jalrato.Esd.Client.Common.Utilities
 {
     /// <summary>
     /// Facts about this computer (for the registration metrics) and a few calls into Windows.
-    /// The user32/kernel32 calls are host calls: where those DLLs are missing (Mono) the managed
-    /// fallback below each does what this process alone can.
+    /// The user32/kernel32 calls are host calls: where those DLLs or entry points are missing
+    /// (Mono) the managed fallback below each does what this process alone can.
     /// </summary>
     public static class OSUtilities
     {
@@ -142,7 +142,7 @@ namespace Intuit.Jalrato.Esd.Client.Common.Utilities
             {
                 SetForegroundWindow(windowHandle);
             }
-            catch (DllNotFoundException)
+            catch (TypeLoadException)
             {
                 Control control = Control.FromHandle(windowHandle);
                 if (control != null)
@@ -163,7 +163,7 @@ namespace Intuit.Jalrato.Esd.Client.Common.Utilities
             {
                 SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, (IntPtr) (-1), (IntPtr) (-1));
             }
-            catch (DllNotFoundException)
+            catch (TypeLoadException)
             {
             }
         }

@@ -19,7 +19,7 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Native
             {
                 return NativeIsWindow(hWnd);
             }
-            catch (DllNotFoundException)
+            catch (TypeLoadException)
             {
                 return Control.FromHandle(hWnd) != null;
             }

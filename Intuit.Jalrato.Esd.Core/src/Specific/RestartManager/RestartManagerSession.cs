@@ -17,12 +17,17 @@ namespace Intuit.Jalrato.Esd.Core.Specific.RestartManager
 
         public static RestartManagerSession CreateInstance()
         {
-            throw new PlatformNotSupportedException("The Windows Restart Manager is not available.");
+            throw NotAvailable();
         }
 
-        public void RegisterProcesses(Collection<Process> processes) { CreateInstance(); }
-        public void ShutdownProcesses() { CreateInstance(); }
-        public bool RestartProcesses() { CreateInstance(); return false; }
-        public void EndSession() { CreateInstance(); }
+        public void RegisterProcesses(Collection<Process> processes) { throw NotAvailable(); }
+        public void ShutdownProcesses() { throw NotAvailable(); }
+        public bool RestartProcesses() { throw NotAvailable(); }
+        public void EndSession() { throw NotAvailable(); }
+
+        private static Exception NotAvailable()
+        {
+            return new PlatformNotSupportedException("The Windows Restart Manager is not available.");
+        }
     }
 }

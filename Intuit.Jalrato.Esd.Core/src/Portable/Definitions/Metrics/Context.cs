@@ -1,4 +1,5 @@
 using System;
+using Intuit.Jalrato.Esd.Core.Portable.Definitions;
 
 namespace Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics
 {
@@ -18,17 +19,7 @@ namespace Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics
     public class Application
     {
         public string ApplicationId { get; set; }
-        public DeliveryTarget DeliveryTarget { get; set; }
-    }
-
-    [Serializable]
-    public class DeliveryTarget
-    {
-        public string Domain { get; set; }
-        public string ParentName { get; set; }
-        public string Name { get; set; }
-        public string Version { get; set; }
-        public string Platform { get; set; }
+        public DeliveryTargetData DeliveryTarget { get; set; }
     }
 
     [Serializable]
