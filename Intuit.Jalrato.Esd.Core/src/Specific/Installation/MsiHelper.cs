@@ -172,11 +172,14 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
                         {
                             ordered.Add(new KeyValuePair<int, MsiPatchMetaInfo>(info.Order, group[i]));
                         }
-                        Marshal.DestroyStructure(buffer + i * size, typeof(MsiPatchSequenceInfo));
                     }
                 }
                 finally
                 {
+                    for (int i = 0; i < group.Length; i++)
+                    {
+                        Marshal.DestroyStructure(buffer + i * size, typeof(MsiPatchSequenceInfo));
+                    }
                     Marshal.FreeHGlobal(buffer);
                 }
             }
