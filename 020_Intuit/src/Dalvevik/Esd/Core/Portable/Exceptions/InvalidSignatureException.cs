@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using Intuit.Tax.Installers.Setup;
 
-namespace Intuit.Dalvevik.Esd.Core.Portable.Exceptions
+namespace Intuit.Jalrato.Esd.Core.Portable.Exceptions
 {
     [Serializable()]
     public class InvalidSignatureException : InstallerException
@@ -24,6 +24,9 @@ namespace Intuit.Dalvevik.Esd.Core.Portable.Exceptions
         public InvalidSignatureException(string fileName)
             : base(string.Format(mMessageFormat, fileName))
         {
+            FileName = fileName;
         }
+
+        public string FileName { get; private set; }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
+namespace Intuit.Jalrato.Esd.Core.Specific.Installation
 {
     /// <summary>
     /// Subclasses supply the forward percentage. Direction only affects that computed value.
@@ -16,6 +16,7 @@ namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
         private int? mProgressPercentage;
         private TimeSpan? mEstimatedTimeRemaining;
         private bool mInitializing;
+        private bool mWaitingForInstallerService;
 
         public string Description
         {
@@ -71,6 +72,15 @@ namespace Intuit.Dalvevik.Esd.Core.Specific.Installation
         {
             get { return mInitializing; }
             set { mInitializing = value; }
+        }
+
+        /// <summary>
+        /// True while another installation holds the installer service and this one waits.
+        /// </summary>
+        public bool WaitingForInstallerService
+        {
+            get { return mWaitingForInstallerService; }
+            set { mWaitingForInstallerService = value; }
         }
 
         protected abstract int CalculateForwardPercentage();
