@@ -86,15 +86,19 @@ namespace Intuit.Jalrato.Esd.Client.BusinessLogic.Tests
             bool userCanceled;
             manager.DownloadContentInForeground(mDataDirectory, jobId, true, out userCanceled);
             Assert.True(userCanceled);
-            Assert.InRange(new FileInfo(file).Length, 1, content.Length - 1);
+            long partial = new FileInfo(file).Length;
+            Assert.InRange(partial, 1, content.Length - 1);
 
             var resumed = new FileManager(mApplicationId, jobId);
+            var percents = new List<int>();
+            resumed.DownloadProgressChanged += (sender, e) => percents.Add(e.ProgressPercentage);
             Exception downloadException;
             Assert.False(resumed.FinalizeBackgroundJob(out downloadException));
             resumed.DownloadExistingJobInForeground(mDataDirectory, true, out userCanceled);
 
             Assert.False(userCanceled);
             Assert.Equal(content, File.ReadAllBytes(file));
+            Assert.True(percents[0] >= partial * 100 / content.Length, "fetched again from the start");
             Assert.Null(new FileManager(mApplicationId, jobId).FinalizeBackgroundJob(out downloadException));
         }
 

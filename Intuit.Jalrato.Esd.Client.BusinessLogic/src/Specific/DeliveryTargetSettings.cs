@@ -21,7 +21,7 @@ namespace Intuit.Jalrato.Esd.Client.BusinessLogic.Specific
         public bool LivePhaseSupported { get; set; }
 
         /// <summary>The supported phases, comma separated (e.g. "Verified,Live").</summary>
-        public string Phases
+        internal string Phases
         {
             get
             {

@@ -288,7 +288,7 @@ namespace Intuit.Jalrato.Esd.Client.BusinessLogic.Specific
                             if (percent != lastPercent)
                             {
                                 lastPercent = percent;
-                                OnProgressChanged(percent, TimeSpan.FromTicks(watch.Elapsed.Ticks * (total - done) / fetched), url);
+                                OnProgressChanged(percent, TimeSpan.FromTicks((long)(watch.Elapsed.Ticks * (double)(total - done) / fetched)), url);
                             }
                         }
                     }

@@ -110,7 +110,7 @@ namespace Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.Broadcast
         public static BroadcastMessage[] Send(BroadcastMessage request, IPEndPoint target, int timeoutMilliseconds)
         {
             var responses = new List<BroadcastMessage>();
-            using (var client = new UdpClient(new IPEndPoint(target.Address.Equals(IPAddress.Loopback) ? IPAddress.Loopback : IPAddress.Any, 0)))
+            using (var client = new UdpClient(0))
             {
                 byte[] bytes = ToBytes(request);
                 client.Send(bytes, bytes.Length, target);

@@ -14,16 +14,26 @@ namespace Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.SharedDownloads
         public string ApplicationId { get; set; }
     }
 
+    /// <summary>An answer that names the remoting server (SharedDownloadsTcpRemotingServer) to ask.</summary>
     [Serializable]
-    public class DiscoverSharedDownloadsServerResponse : BroadcastMessage
+    public abstract class SharedDownloadsResponse : BroadcastMessage
     {
-        public DiscoverSharedDownloadsServerResponse(string transactionId, string serverAddress)
+        protected SharedDownloadsResponse(string transactionId, string serverAddress)
         {
             TransactionId = transactionId;
             ServerAddress = serverAddress;
         }
 
         public string ServerAddress { get; private set; }
+    }
+
+    [Serializable]
+    public class DiscoverSharedDownloadsServerResponse : SharedDownloadsResponse
+    {
+        public DiscoverSharedDownloadsServerResponse(string transactionId, string serverAddress)
+            : base(transactionId, serverAddress)
+        {
+        }
     }
 
     /// <summary>Looks for a server that holds a file with this name, size and signature.</summary>
@@ -37,15 +47,12 @@ namespace Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.SharedDownloads
     }
 
     [Serializable]
-    public class DiscoverSharedFileResponse : BroadcastMessage
+    public class DiscoverSharedFileResponse : SharedDownloadsResponse
     {
         public DiscoverSharedFileResponse(string transactionId, string serverAddress)
+            : base(transactionId, serverAddress)
         {
-            TransactionId = transactionId;
-            ServerAddress = serverAddress;
         }
-
-        public string ServerAddress { get; private set; }
     }
 
     /// <summary>Looks for a server that checked for messages after LastServerCheck.</summary>
@@ -57,16 +64,14 @@ namespace Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.SharedDownloads
     }
 
     [Serializable]
-    public class DiscoverSharedMessagesResponse : BroadcastMessage
+    public class DiscoverSharedMessagesResponse : SharedDownloadsResponse
     {
         public DiscoverSharedMessagesResponse(string transactionId, string serverAddress, DateTime? lastServerCheck)
+            : base(transactionId, serverAddress)
         {
-            TransactionId = transactionId;
-            ServerAddress = serverAddress;
             LastServerCheck = lastServerCheck;
         }
 
-        public string ServerAddress { get; private set; }
         public DateTime? LastServerCheck { get; private set; }
     }
 
