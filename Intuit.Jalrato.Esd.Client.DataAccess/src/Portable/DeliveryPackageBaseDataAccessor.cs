@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Client.DataAccess.Common;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
 using Intuit.Jalrato.Esd.Core.Portable.Xml;
 
@@ -12,15 +11,11 @@ namespace Intuit.Jalrato.Esd.Client.DataAccess.Portable
     /// The delivery packages of one application store, kept as their XML with the columns the
     /// client's queries select on.
     /// </summary>
-    public class DeliveryPackageBaseDataAccessor
+    public class DeliveryPackageBaseDataAccessor : ApplicationStoreDataAccessor
     {
-        protected string mDirectory;
-        protected PersistenceHelper mPersistenceHelper;
-
         public DeliveryPackageBaseDataAccessor(string directory)
+            : base(directory)
         {
-            mDirectory = directory;
-            mPersistenceHelper = new PersistenceHelper(ApplicationPersistenceManager.Instance.GetPersistentStoreFile(directory));
         }
 
         /// <summary>

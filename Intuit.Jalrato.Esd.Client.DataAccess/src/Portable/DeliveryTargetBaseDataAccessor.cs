@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Client.DataAccess.Common;
 
 namespace Intuit.Jalrato.Esd.Client.DataAccess.Portable
 {
@@ -9,15 +7,11 @@ namespace Intuit.Jalrato.Esd.Client.DataAccess.Portable
     /// The registered delivery targets of one application store, and the per-application
     /// settings that the shared downloads and metrics code read without the client API.
     /// </summary>
-    public class DeliveryTargetBaseDataAccessor
+    public class DeliveryTargetBaseDataAccessor : ApplicationStoreDataAccessor
     {
-        protected string mDirectory;
-        protected PersistenceHelper mPersistenceHelper;
-
         public DeliveryTargetBaseDataAccessor(string directory)
+            : base(directory)
         {
-            mDirectory = directory;
-            mPersistenceHelper = new PersistenceHelper(ApplicationPersistenceManager.Instance.GetPersistentStoreFile(directory));
         }
 
         /// <summary>
@@ -43,13 +37,13 @@ namespace Intuit.Jalrato.Esd.Client.DataAccess.Portable
 
         public ServerLoggingMode GetServerLoggingMode(string applicationId)
         {
-            object mode = GetValue(applicationId, "ServerLoggingMode");
+            object mode = GetApplicationValue(applicationId, "ServerLoggingMode");
             return mode == null ? ServerLoggingMode.None : (ServerLoggingMode) Enum.Parse(typeof(ServerLoggingMode), (string) mode, true);
         }
 
         public void SetServerLoggingMode(string applicationId, ServerLoggingMode mode)
         {
-            SetValue(applicationId, "ServerLoggingMode", mode.ToString());
+            SetApplicationValue(applicationId, "ServerLoggingMode", mode.ToString());
         }
 
         /// <summary>
@@ -57,57 +51,42 @@ namespace Intuit.Jalrato.Esd.Client.DataAccess.Portable
         /// </summary>
         public bool? GetIsMetricsSender(string applicationId)
         {
-            return (bool?) GetValue(applicationId, "IsMetricsSender");
+            return (bool?) GetApplicationValue(applicationId, "IsMetricsSender");
         }
 
         public void SetIsMetricsSender(string applicationId, bool? isMetricsSender)
         {
-            SetValue(applicationId, "IsMetricsSender", isMetricsSender);
+            SetApplicationValue(applicationId, "IsMetricsSender", isMetricsSender);
         }
 
         public bool GetIsSendingEnabled(string applicationId)
         {
-            return (bool) GetValue(applicationId, "IsSendingEnabled");
+            return (bool) GetApplicationValue(applicationId, "IsSendingEnabled");
         }
 
         public void SetIsSendingEnabled(string applicationId, bool isSendingEnabled)
         {
-            SetValue(applicationId, "IsSendingEnabled", isSendingEnabled);
+            SetApplicationValue(applicationId, "IsSendingEnabled", isSendingEnabled);
         }
 
         public bool GetSendAllFailures(string applicationId)
         {
-            return (bool) GetValue(applicationId, "SendAllFailures");
+            return (bool) GetApplicationValue(applicationId, "SendAllFailures");
         }
 
         public void SetSendAllFailures(string applicationId, bool sendAllFailures)
         {
-            SetValue(applicationId, "SendAllFailures", sendAllFailures);
+            SetApplicationValue(applicationId, "SendAllFailures", sendAllFailures);
         }
 
         public int GetSamplePercent(string applicationId)
         {
-            return (int) GetValue(applicationId, "SamplePercent");
+            return (int) GetApplicationValue(applicationId, "SamplePercent");
         }
 
         public void SetSamplePercent(string applicationId, int samplePercent)
         {
-            SetValue(applicationId, "SamplePercent", samplePercent);
-        }
-
-        private object GetValue(string applicationId, string column)
-        {
-            ParamValidator.CheckIsNotNullOrEmptyString(applicationId, "applicationId");
-            List<object[]> rows = mPersistenceHelper.ExecuteNonTransactedReader("SELECT " + column + " FROM Application WHERE ApplicationId = @p0;", applicationId);
-            if (rows.Count == 0)
-                throw new ArgumentException("The application is not registered: " + applicationId, "applicationId");
-            return rows[0][0];
-        }
-
-        private void SetValue(string applicationId, string column, object value)
-        {
-            ParamValidator.CheckIsNotNullOrEmptyString(applicationId, "applicationId");
-            mPersistenceHelper.ExecuteNonQuery("UPDATE Application SET " + column + " = @p1 WHERE ApplicationId = @p0;", applicationId, value);
+            SetApplicationValue(applicationId, "SamplePercent", samplePercent);
         }
     }
 }
