@@ -156,7 +156,14 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UpdateService
             {
                 // Each plugin asks for 7,000 ms more, so the startup allowance grows with the
                 // number of plugins.
-                mServiceBase.RequestAdditionalTime(7000);
+                try
+                {
+                    mServiceBase.RequestAdditionalTime(7000);
+                }
+                catch (NotImplementedException)
+                {
+                    // Mono's ServiceBase has no service manager to ask and throws; no time out runs there.
+                }
             }
 
             Logger.Log("Creating new appDomain ");

@@ -13,14 +13,14 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Updater
 		/// </summary>
 		internal static void RegisterApplicationRestart(string commandLineArgs, ApplicationRestartFlags applicationRestartFlags)
 		{
-			if (Environment.OSVersion.Version.Major >= 6)
+			if (Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 6)
 			{
 				int returnValue = RegisterApplicationRestart(commandLineArgs, (uint) applicationRestartFlags);
 				Marshal.ThrowExceptionForHR(returnValue);
 			}
 			else
 			{
-				// We're not running on vista, don't call or it will junk!
+				// We're not running on vista (or not on Windows), don't call or it will junk!
 
 			}
 		}

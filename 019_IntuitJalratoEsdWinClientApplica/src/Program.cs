@@ -126,6 +126,11 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Updater
 				}
 
 			}
+
+			if (Program.RestartOnExit)
+			{
+				ExecuteProgramRestart();
+			}
 		}
 
 		private static void WatchForProgramFilesChangeEvents()
