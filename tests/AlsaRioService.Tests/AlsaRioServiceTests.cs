@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Intuit.Jalrato.Esd.WinClient.Application.UpdateService;
 using Microsoft.Win32;
@@ -63,19 +64,20 @@ namespace Esd.Tests
 
             string lockFile = Path.Combine(NewDirectory(), "service.lock");
             Process service = Start("mono-service", "--no-daemon -l:" + Quote(lockFile) + " " + Quote(Path.Combine(TestDirectory, "AlsaRioService.exe")), "MONO_GAC_PREFIX", gac);
-            string started = service.StandardOutput.ReadLine();
             // The service takes the stop signal once its start has returned.
             for (int i = 0; i < 300 && !ReadLog(logStart).Contains("Leaving Start"); i++)
             {
                 Thread.Sleep(100);
             }
             Process.Start("kill", service.Id.ToString()).WaitForExit();
-            string rest = service.StandardOutput.ReadToEnd();
+            string output = service.StandardOutput.ReadToEnd();
             Assert.True(service.WaitForExit(30000));
 
-            Assert.StartsWith("Signed started in ", started);
-            Assert.NotEqual(AppDomain.CurrentDomain.FriendlyName, started.Substring("Signed started in ".Length));
-            Assert.Equal("Signed stopped", rest.Trim());
+            // The worker names each plug-in's domain with a new GUID.
+            Match run = Regex.Match(output, "^Signed started in (.+)\nSigned stopped\n$");
+            Assert.True(run.Success, output);
+            Assert.True(Guid.TryParse(run.Groups[1].Value, out Guid domain));
+
             string log = ReadLog(logStart);
             Assert.Contains("Unknown publisher for Foreign.Plugin", log);
             Assert.Contains("Untyped - TypeName was not set.", log, StringComparison.OrdinalIgnoreCase);

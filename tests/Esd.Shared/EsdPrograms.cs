@@ -67,10 +67,15 @@ namespace Esd.Tests
         public static string Run(string program, string arguments, string variable, string value, out int exitCode)
         {
             Process process = Start("mono", Quote(program) + " " + arguments, variable, value);
-            string output = process.StandardOutput.ReadToEnd();
-            Assert.True(process.WaitForExit(60000));
+            // A program that fails shows a dialog and waits.
+            bool exited = process.WaitForExit(30000);
+            if (!exited)
+            {
+                process.Kill();
+            }
+            Assert.True(exited);
             exitCode = process.ExitCode;
-            return output;
+            return process.StandardOutput.ReadToEnd();
         }
     }
 }
