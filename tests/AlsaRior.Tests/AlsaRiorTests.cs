@@ -32,21 +32,26 @@ namespace Esd.Tests
             string registry = NewDirectory();
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run").Close();
-            Process first = Start("mono", Quote(Program) + " -command startup", "MONO_REGISTRY_PATH", registry);
+            Process run = Start("mono", Quote(Program) + " -command startup", null, null);
             try
             {
-                Thread.Sleep(4000);
-                Assert.False(first.HasExited);
+                Thread.Sleep(3000);
+                Assert.False(run.HasExited);
 
-                File.WriteAllText(Program + ".changed", "a newer version");
-                Assert.True(first.WaitForExit(20000));
+                // Written again until the run ends, as its watch may begin after the first write.
+                for (int i = 0; i < 30 && !run.HasExited; i++)
+                {
+                    File.WriteAllText(Program + ".changed", "a newer version " + i);
+                    run.WaitForExit(1000);
+                }
+                Assert.True(run.HasExited);
             }
             finally
             {
                 File.Delete(Program + ".changed");
-                if (!first.HasExited)
+                if (!run.HasExited)
                 {
-                    first.Kill();
+                    run.Kill();
                 }
             }
         }
