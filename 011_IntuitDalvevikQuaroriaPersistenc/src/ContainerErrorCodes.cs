@@ -23,6 +23,14 @@ namespace Intuit.Dalvevik.Quaroria.Persistence
         ContainerLoadInvalidXSDError = 1014,
         ContailerLoadErrorDuringTaxMLLoad = 1015,
         ContailerSaveErrorDuringTaxMLSave = 1016,
-        ContainerSaveFileLockError = 1017
+        ContainerSaveFileLockError = 1017,
+
+        // Errors of the legacy (SEC) file format and of the XML check, as part 013 reports them
+        EXEC_ErrorOpeningFile_SEC3 = 1018,
+        EXEC_Corrupt_SEC3 = 1019,
+        SaveToSECFileCorruptLegacyFormat = 1020,
+        OPEN_ErrorOpeningFile_LOCK = 1021,
+        ModernFocus_Exception = 1022,
+        XmlValidity_Exception = 1023
     }
 }
