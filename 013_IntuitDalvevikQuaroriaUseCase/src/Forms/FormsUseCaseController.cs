@@ -1589,7 +1589,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
                     if (!string.IsNullOrEmpty(helpId))
                     {
                         string screenIdentifier = string.Format("{0}^{1}", helpId, myTaxDataModelService.ActiveTaxReturnContext.ActiveFormLine);
-                        HelpService.Instance.DisplayHelp(HelpType.Attachments, screenIdentifier, true, true);
+                        HelpService.Instance.DisplayHelp(HelpType.SupportingDocumentsHelpType, screenIdentifier, true, true);
                     }
                 }
                 // The help command is handled here and not forwarded, even when no tab is open.

@@ -230,7 +230,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Help
         {
             if (HelpService != null)
             {
-                HelpService.DisplayHelp(HelpType.HelpForThisScreen, "~/help/htmlview.aspx?target=/wtehelp/0-source/GDH/m55000-help-screen-files-main.htm", false, false);
+                HelpService.DisplayHelp(HelpType.ProgramHelpType, "~/help/htmlview.aspx?target=/wtehelp/0-source/GDH/m55000-help-screen-files-main.htm", false, false);
             }
         }
 

@@ -502,7 +502,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase {
         // Also reached after an ApplicationException whose message lacks "BuildCacheException".
         // The registration screen has its own help key; all others use the manager's.
         string helpKey = ((ViewContent is RegistrationIndividualUserControl)) ? "Scr50039" : "faqstr16";
-        HelpService.Instance.DisplayHelp(HelpType.Faq, helpKey);
+        HelpService.Instance.DisplayHelp(HelpType.FaqHelpType, helpKey);
       }
 
       return false; //unsupported

@@ -10,7 +10,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
         /// <summary>
         /// Mode defaults to the tax-file mode until a constructor or setter assigns it.
         /// </summary>
-        TaxReturnMode myMode = TaxReturnMode.TaxReturnModeTaxFile;
+        TaxReturnMode myMode = TaxReturnMode.Normal;
 
         public TaxReturnCreatedEventArgs(Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnProject newTaxReturn, DisplayTaxReturnMode displayMode, TaxReturnProject oldTaxReturn, TaxReturnMode mode)
         {

@@ -566,7 +566,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                 if (newTaxReturnEventArgs != null)
                 {
-                    this.TaxReturnCreated(this, new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.Overview, oldTaxReturn, newTaxReturnEventArgs.Mode, context.GroupTemplateId, newTaxReturnEventArgs.TransferFilename));
+                    this.TaxReturnCreated(this, new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.Interview, oldTaxReturn, newTaxReturnEventArgs.Mode, context.GroupTemplateId, newTaxReturnEventArgs.TransferFilename));
                 }
 
                 // The old project is deleted only after TaxReturnCreated has been raised with it.
@@ -921,7 +921,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                     // TaxReturnCreated is raised before the old project is deleted, so handlers
                     // still receive a live oldTaxReturn.
-                    this.TaxReturnCreated(this, new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.Overview, oldTaxReturn, args.Mode, string.IsNullOrEmpty(myTaxService.FederalFormsetId) ? string.Empty : myTaxService.FederalFormsetId, string.Empty));
+                    this.TaxReturnCreated(this, new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.Interview, oldTaxReturn, args.Mode, string.IsNullOrEmpty(myTaxService.FederalFormsetId) ? string.Empty : myTaxService.FederalFormsetId, string.Empty));
 
                     if (oldTaxReturn != null)
                     {
@@ -1197,20 +1197,20 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
             switch (containerErrorCodes)
             {
-                case ContainerErrorCodes.File_Open_Directory_Not_Found:
+                case ContainerErrorCodes.DirectoryNotFoundError:
                     prompt = UserPrompts.TaxContainerOpenDirectoryNotFoundMessage;
                     errorCode = ErrorCodeForTaxContainerDirectoryNotFoundException;
                     break;
-                case ContainerErrorCodes.File_Open_File_Not_Found:
+                case ContainerErrorCodes.FileNotFoundError:
                     // A missing file reuses the directory-not-found prompt but keeps its own error
                     // code.
                     prompt = UserPrompts.TaxContainerOpenDirectoryNotFoundMessage;
                     errorCode = ErrorCodeForTaxContainerFileNotFoundException;
                     break;
-                case ContainerErrorCodes.XmlSchema_Exception:
+                case ContainerErrorCodes.ContainerLoadInvalidXSDError:
                     errorCode = ErrorCodeForTaxContainerOpenInvalidXSDException;
                     break;
-                case ContainerErrorCodes.File_Open_Unauthorized:
+                case ContainerErrorCodes.AccessDenied:
                     prompt = UserPrompts.OpenReadOnly;
                     errorCode = ErrorCodeForTaxContainerUnauthorizedException;
                     break;
@@ -2229,7 +2229,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                     // ErrorCodeForTaxContainerSaveFileLockException. The flag does not change
                     // saveTaxFileFormat, so the retry uses the same format. Its value is also
                     // reported as AttemptedToRetrySaveAfterIOException in the save metrics.
-                    if (persistenceException.ContainerExceptionErrorCode == ContainerErrorCodes.File_Open_File_Locked && !isRetryInBinary)
+                    if (persistenceException.ContainerExceptionErrorCode == ContainerErrorCodes.ContainerSaveFileLockError && !isRetryInBinary)
                     {
                         // retry the save silently
                         Logger.Instance().Info("FileIO.TaxReturnUseCaseController.SaveTaxReturnHandler.PersistenceException.Retry");
@@ -2358,34 +2358,34 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
             switch (containerErrorCodes)
             {
-                case ContainerErrorCodes.File_Open_Directory_Not_Found:
+                case ContainerErrorCodes.DirectoryNotFoundError:
                     prompt = UserPrompts.TaxContainerSaveDirectoryNotFoundMessage;
                     errorCode = ErrorCodeForTaxContainerDirectoryNotFoundException;
                     break;
-                case ContainerErrorCodes.File_Open_File_Not_Found:
+                case ContainerErrorCodes.FileNotFoundError:
                     prompt = UserPrompts.TaxContainerSaveDirectoryNotFoundMessage;
                     errorCode = ErrorCodeForTaxContainerFileNotFoundException;
                     break;
-                case ContainerErrorCodes.File_Save_IO_Exception:
+                case ContainerErrorCodes.ContainerSaveGenericFileIOError:
                     prompt = UserPrompts.TaxContainerSaveDirectoryNotFoundMessage;
                     errorCode = ErrorCodeForTaxContainerSaveGenericFileIOException;
                     break;
-                case ContainerErrorCodes.File_Save_Disk_Full:
+                case ContainerErrorCodes.ContainerSaveErrorDiskNoSpace:
                     prompt = UserPrompts.SaveFailed + Environment.NewLine + Environment.NewLine + UserPrompts.SaveDiskFull;
                     errorCode = ErrorCodeForTaxContainerSaveDiskNoSpaceException;
                     break;
-                case ContainerErrorCodes.File_Open_Unauthorized:
+                case ContainerErrorCodes.AccessDenied:
                     prompt =  UserPrompts.SaveReadOnlyFile;
                     errorCode = ErrorCodeForTaxContainerUnauthorizedException;
                     break;
-                case ContainerErrorCodes.File_Open_File_Locked:
+                case ContainerErrorCodes.ContainerSaveFileLockError:
                     // On save, this case is only reached after the single silent retry has also
                     // hit the lock.
                     this.SendMetricsForException("TaxContainerFileSaveLockException");
                     prompt = UserPrompts.TaxContainerSaveFileLockMessage;
                     errorCode = ErrorCodeForTaxContainerSaveFileLockException;
                     break;
-                case ContainerErrorCodes.File_Open_File_Corrupt:
+                case ContainerErrorCodes.CorruptContainer:
                     prompt = UserPrompts.TaxContainerSaveFileDiskCorruptMessage;
                     errorCode = ErrorCodeForTaxContainerSaveFileDiskCorruptException;
                     break;

@@ -1,4 +1,4 @@
-namespace Intuit.Dalvevik.Map.Utilities
+namespace Intuit.Dalvevik.Map
 {
     using System;
     using System.Collections.Generic;

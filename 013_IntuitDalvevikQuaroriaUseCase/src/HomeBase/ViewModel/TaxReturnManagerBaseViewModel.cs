@@ -87,7 +87,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
         private void ExecuteProgramHelp(string param)
         {
             // The command parameter is passed through unchanged as the help topic to show.
-            HelpService.Instance.DisplayHelp(HelpType.HelpTopic, param, false, false);
+            HelpService.Instance.DisplayHelp(HelpType.ProgramHelpType, param, false, false);
         }
 
         RelayCommand myStartNewReturnCommand=null;
@@ -151,7 +151,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
         protected virtual TaxReturnMode GetReturnMode()
         {
             // Ord is the default mode for any subclass that does not override this.
-            return TaxReturnMode.Ord;
+            return TaxReturnMode.Normal;
         }
     }
 

@@ -545,21 +545,21 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             }
             else if (param == ButtonActions.TransferButtonActions.WhatIsPDFPONHelp)
             {
-                HelpService.Instance.DisplayHelp(HelpType.Content, "nimport17", true);
+                HelpService.Instance.DisplayHelp(HelpType.StaticHtmlPageHelpType, "nimport17", true);
             }
             else if (param == ButtonActions.TransferButtonActions.TransferExplainThisPONHelp)
             {
-                HelpService.Instance.DisplayHelp(HelpType.Content, "nimport27", true);
+                HelpService.Instance.DisplayHelp(HelpType.StaticHtmlPageHelpType, "nimport27", true);
 
             }
             else if (param == ButtonActions.TransferButtonActions.UseDiffComputerExplainThisPONHelp)
             {
-                HelpService.Instance.DisplayHelp(HelpType.Topic, "401-transfer-different-computer");
+                HelpService.Instance.DisplayHelp(HelpType.ProgramHelpType, "401-transfer-different-computer");
 
             }
             else if (param == ButtonActions.TransferButtonActions.UseTTLastYearExplainThisPONHelp)
             {
-                HelpService.Instance.DisplayHelp(HelpType.Topic, "scr30553");
+                HelpService.Instance.DisplayHelp(HelpType.ProgramHelpType, "scr30553");
             }
 
         }

@@ -20,7 +20,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
         protected override TaxReturnMode GetReturnMode()
         {
             // This mode is passed to new returns started from this screen.
-            return TaxReturnMode.Amendment;
+            return TaxReturnMode.Amend;
         }
     }
 }

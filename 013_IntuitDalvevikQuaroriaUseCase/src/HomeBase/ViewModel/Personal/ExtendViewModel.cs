@@ -23,7 +23,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
 
         protected override TaxReturnMode GetReturnMode()
         {
-            return TaxReturnMode.Extension;
+            return TaxReturnMode.Extend;
         }
     }
 }

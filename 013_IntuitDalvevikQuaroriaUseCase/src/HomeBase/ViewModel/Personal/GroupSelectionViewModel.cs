@@ -71,7 +71,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
             // including the default enum value, goes to the W-2/1099 preparation view.
             if (this.ReturnTypeSelection == ReturnType.Return1099)
             {
-                NewTaxReturnEventArgs eventArgs = new NewTaxReturnEventArgs(TemplateIdConfig.TemplateId1040, TaxReturnMode.Default);
+                NewTaxReturnEventArgs eventArgs = new NewTaxReturnEventArgs(TemplateIdConfig.TemplateId1040, TaxReturnMode.Normal);
                 UseCase.UseCaseMeditor.CommandMediator.Publish(CommandConst.NewTaxReturn, this, eventArgs);
             }
             else

@@ -210,7 +210,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 
             // The return is created with no view attached; the command mediator handles what opens
             // next.
-            var args = new NewTaxReturnEventArgs(templateId, TaxReturnMode.NoView);
+            var args = new NewTaxReturnEventArgs(templateId, TaxReturnMode.Normal);
             UseCaseMeditor.CommandMediator.Publish(Constants.NewTaxReturn, this, args);
         }
 

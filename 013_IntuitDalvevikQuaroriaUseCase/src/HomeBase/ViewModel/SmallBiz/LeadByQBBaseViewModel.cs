@@ -289,7 +289,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                     importService.LeadByQBContext.SelectedLastYearTaxFileInfo.Credentials = credentials;
                     importService.LeadByQBContext.SelectedLastYearTaxFileInfo.FileName = returnToTransfer;
 
-                    NewTaxReturnEventArgs eventArgs = new NewTaxReturnEventArgs(cyFormsetId, TaxReturnMode.New);
+                    NewTaxReturnEventArgs eventArgs = new NewTaxReturnEventArgs(cyFormsetId, TaxReturnMode.Normal);
                     UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturnCommand, this, eventArgs);
                 }
             }

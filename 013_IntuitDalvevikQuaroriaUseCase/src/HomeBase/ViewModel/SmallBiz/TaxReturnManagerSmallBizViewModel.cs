@@ -183,7 +183,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 
             // A null item falls back to SelectedReturn, so the command needs either a parameter or
             // a selection.
-            OpenTaxReturnEventArgs eventArgs = new OpenTaxReturnEventArgs(item != null ? item.FullFileName : this.SelectedReturn.FullFileName, TaxReturnMode.Extension);
+            OpenTaxReturnEventArgs eventArgs = new OpenTaxReturnEventArgs(item != null ? item.FullFileName : this.SelectedReturn.FullFileName, TaxReturnMode.Extend);
 
             UseCase.UseCaseMeditor.CommandMediator.Publish(CommandConst.OpenTaxReturn, this, eventArgs);
         }
@@ -267,7 +267,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 
             // As with extend, a null item uses SelectedReturn, and the return opens in Amendment
             // mode.
-            OpenTaxReturnEventArgs eventArgs = new OpenTaxReturnEventArgs(item != null ? item.FullFileName : this.SelectedReturn.FullFileName, TaxReturnMode.Amendment);
+            OpenTaxReturnEventArgs eventArgs = new OpenTaxReturnEventArgs(item != null ? item.FullFileName : this.SelectedReturn.FullFileName, TaxReturnMode.Amend);
             UseCase.UseCaseMeditor.CommandMediator.Publish(CommandConst.OpenTaxReturn, this, eventArgs);
         }
 
@@ -302,7 +302,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                 // change notification. Turning one off changes nothing else.
                 if (myContinueReturnPanelVisibility)
                 {
-                    myReturnMode = TaxReturnMode.Default;
+                    myReturnMode = TaxReturnMode.Normal;
                     // The chained assignment re-enters each setter with false, so those setters do
                     // not cascade further.
                     StartNewReturnPanelVisibility = AmendReturnPanelVisibility = ExtendReturnPanelVisibility = false;
@@ -326,7 +326,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                 myStartNewReturnPanelVisibility = value;
                 if (myStartNewReturnPanelVisibility)
                 {
-                    myReturnMode = TaxReturnMode.Default;
+                    myReturnMode = TaxReturnMode.Normal;
                     ContinueReturnPanelVisibility = AmendReturnPanelVisibility = ExtendReturnPanelVisibility = false;
                 }
 
@@ -373,7 +373,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                 myAmendReturnPanelVisibility = value;
                 if (myAmendReturnPanelVisibility)
                 {
-                    myReturnMode = TaxReturnMode.Amendment;
+                    myReturnMode = TaxReturnMode.Amend;
                     StartNewReturnPanelVisibility = ContinueReturnPanelVisibility = ExtendReturnPanelVisibility = false;
                 }
 
@@ -396,7 +396,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                 myExtendReturnPanelVisibility = value;
                 if (myExtendReturnPanelVisibility)
                 {
-                    myReturnMode = TaxReturnMode.Extension;
+                    myReturnMode = TaxReturnMode.Extend;
                     StartNewReturnPanelVisibility = ContinueReturnPanelVisibility = AmendReturnPanelVisibility = false;
                 }
 

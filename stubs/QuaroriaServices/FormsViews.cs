@@ -1,0 +1,330 @@
+// Stand-in for the forms renderer (the WPF views that draw tax forms from their render model and
+// the lists around them): plain windows and controls that hold what part 013's forms mode hands
+// them and raise the requests it subscribes to; no form is drawn.
+namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Input;
+    using Intuit.Dalvevik.Map.Mediator;
+    using Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel;
+    using Intuit.Dalvevik.Quaroria.Service.Forms.RenderModel;
+    using Intuit.Dalvevik.Quaroria.Service.Help;
+
+    /// <summary>
+    /// One form copy, shown from its render model; its requests go to forms mode.
+    /// </summary>
+    public class WpfFormView : UserControl, IDisposable
+    {
+        public WpfFormView(string formCopyAddress, int fieldIndex, int elementIndex, IFormRenderModel renderModel, IFormInteractionModel interactionModel, string displayName)
+        {
+            this.FormCopyAddress = formCopyAddress;
+            this.InteractionModel = interactionModel;
+            this.ViewModel = new FormViewModel();
+            this.FormCommandsVM = new FormCommandsViewModel();
+            this.Content = new TextBlock { Text = displayName };
+            this.SetActiveFieldElementFocus(fieldIndex, elementIndex);
+        }
+
+        public event EventHandler<FormsDisplayEventArgs> RequestCloseForm;
+        public event EventHandler<FormsDisplayEventArgs> RequestDisplayForm;
+        public event EventHandler<DisplayHelpEventArgs> RequestDisplayHelp;
+        public event EventHandler<ItemizationDisplayEventArgs> RequestDisplayItemization;
+        public event EventHandler<FormsDisplayEventArgs> RequestLinkForm;
+        public event EventHandler<FormsDisplayEventArgs> RequestNextFormError;
+        public event EventHandler<FormsDisplayEventArgs> RequestNextFormField;
+        public event EventHandler<FormsDisplayEventArgs> RequestPreviousFormError;
+        public event EventHandler<EventArgs> RequestPrintForm;
+        public event EventHandler<FormsDisplayEventArgs> RequestRemoveForm;
+
+        public string FormCopyAddress { get; private set; }
+
+        public IFormInteractionModel InteractionModel { get; private set; }
+
+        public FormViewModel ViewModel { get; private set; }
+
+        public FormCommandsViewModel FormCommandsVM { get; private set; }
+
+        public ContextMenu FieldContextMenu { get; set; }
+
+        public bool ShowAddressToolTips { get; set; }
+
+        public bool ShowBottomBar { get; set; }
+
+        public bool SetFocusFirstTextBox { get; set; }
+
+        public int ActiveFieldIndex { get; private set; }
+
+        public int ActiveElementIndex { get; private set; }
+
+        public void SetActiveFieldElementFocus(int fieldIndex, int elementIndex)
+        {
+            this.ActiveFieldIndex = fieldIndex;
+            this.ActiveElementIndex = elementIndex;
+        }
+
+        /// <summary>
+        /// Asks forms mode to close this form.
+        /// </summary>
+        public void Close()
+        {
+            this.RequestCloseForm?.Invoke(this, new FormsDisplayEventArgs { FormCopyAddress = this.FormCopyAddress });
+        }
+
+        public void Dispose()
+        {
+            this.Content = null;
+        }
+    }
+
+    /// <summary>The errors of the open return, with the selected one.</summary>
+    public class FormErrorView : UserControl
+    {
+        public FormErrorView(TaxForms taxForms)
+        {
+            this.ViewModel = new FormErrorViewModel(taxForms);
+            this.DataContext = this.ViewModel;
+        }
+
+        public FormErrorViewModel ViewModel { get; private set; }
+    }
+
+    /// <summary>The errors of the open return in a window of their own.</summary>
+    public class FormErrorWindow : Window
+    {
+        public FormErrorWindow(TaxForms taxForms)
+        {
+            this.ViewModel = new FormErrorViewModel(taxForms);
+            this.DataContext = this.ViewModel;
+            this.Title = "Form errors";
+        }
+
+        public FormErrorViewModel ViewModel { get; private set; }
+    }
+
+    /// <summary>The supporting details (itemization) of a field, over a form view in ContentPanel.</summary>
+    public class ItemizationWindow : Window
+    {
+        public ItemizationWindow(string formAddress, IFormInteractionModel interactionModel, ICommand estimateCommand)
+        {
+            this.ViewModel = new ItemizationViewModel { FormAddress = formAddress, EstimateCommand = estimateCommand };
+            this.ContentPanel = new Border();
+            this.Content = this.ContentPanel;
+            this.Title = "Supporting Details";
+        }
+
+        public Border ContentPanel { get; private set; }
+
+        public ItemizationViewModel ViewModel { get; private set; }
+    }
+
+    /// <summary>A window that shows one summary form in ContentPanel.</summary>
+    public class StateTaxSummaryView : Window
+    {
+        public StateTaxSummaryView()
+        {
+            this.ContentPanel = new Border();
+            this.Content = this.ContentPanel;
+            this.Title = "State Tax Summary";
+        }
+
+        public Border ContentPanel { get; private set; }
+    }
+
+    public class TaxSummaryView : Window
+    {
+        public TaxSummaryView()
+        {
+            this.Title = "Tax Summary";
+        }
+    }
+
+    /// <summary>The tax history of the return, in a form view.</summary>
+    public class TaxHistoryView : Window
+    {
+        public TaxHistoryView(TaxHistoryData history, bool useLegacyForm, WpfFormView formView)
+        {
+            this.History = history;
+            this.Content = formView;
+            this.Title = "Tax History";
+        }
+
+        public TaxHistoryData History { get; private set; }
+    }
+
+    /// <summary>The return's data as a list; an entry opens its form.</summary>
+    public class TaxDataView : Window
+    {
+        public TaxDataView(ITaxDataService taxDataService)
+        {
+            this.ViewModel = new TaxDataViewModel { TaxDataService = taxDataService };
+            this.DataContext = this.ViewModel;
+            this.Title = "My Tax Data";
+        }
+
+        public TaxDataViewModel ViewModel { get; private set; }
+    }
+
+    /// <summary>Lists the forms that can be added; the chosen one is shown.</summary>
+    public class AddFormNavigationWindow : Window
+    {
+        public AddFormNavigationWindow()
+        {
+            this.ViewModel = new FormListViewModel();
+            this.DataContext = this.ViewModel;
+            this.Title = "Add a form";
+        }
+
+        public FormListViewModel ViewModel { get; private set; }
+    }
+
+    /// <summary>Lists every form of the return; the chosen one is shown.</summary>
+    public class OpenAnyFormWindow : Window
+    {
+        public OpenAnyFormWindow()
+        {
+            this.ViewModel = new FormListViewModel();
+            this.DataContext = this.ViewModel;
+            this.Title = "Open a form";
+        }
+
+        public FormListViewModel ViewModel { get; private set; }
+    }
+
+    /// <summary>The forms of the open return.</summary>
+    public class OpenFormsView : UserControl
+    {
+        public OpenFormsView()
+        {
+            this.ViewModel = new OpenFormsViewModel();
+            this.DataContext = this.ViewModel;
+        }
+
+        public OpenFormsViewModel ViewModel { get; private set; }
+    }
+}
+
+namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
+{
+    using System;
+    using System.Windows.Controls;
+    using System.Windows.Input;
+    using Intuit.Dalvevik.Map.ViewModel;
+    using Intuit.Dalvevik.Quaroria.Service.Forms;
+    using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
+
+    public class FormViewModel : ViewModelBase
+    {
+        public bool UseDefaultZoom { get; set; }
+    }
+
+    public class FormCommandsViewModel : ViewModelBase
+    {
+        public FormCommandsViewModel()
+        {
+            this.ItemizationContextMenu = new ContextMenu();
+        }
+
+        public bool AllowItemization { get; set; }
+
+        public ICommand EstimateCommand { get; set; }
+
+        public ContextMenu ItemizationContextMenu { get; private set; }
+    }
+
+    /// <summary>The errors of the return (from TaxForms) and the field selected among them.</summary>
+    public class FormErrorViewModel : ViewModelBase
+    {
+        private readonly TaxForms taxForms;
+
+        public FormErrorViewModel(TaxForms taxForms)
+        {
+            this.taxForms = taxForms;
+        }
+
+        public event EventHandler<FormsDisplayEventArgs> ShowForm;
+        public event EventHandler<FormsDisplayEventArgs> RequestNextFormError;
+        public event EventHandler<FormsDisplayEventArgs> RequestPreviousFormError;
+
+        public bool IsExpanded { get; set; }
+
+        public ValueAddress SelectedFormField { get; set; }
+
+        public void ForceRefresh()
+        {
+            this.OnPropertyChanged(null);
+        }
+    }
+
+    public class ItemizationViewModel : ViewModelBase
+    {
+        public event EventHandler<Intuit.Dalvevik.Quaroria.Service.Help.DisplayHelpEventArgs> RequestItemizationHelp;
+        public event EventHandler<EventArgs> RequestPrintItemization;
+
+        public string FormAddress { get; set; }
+
+        public ICommand EstimateCommand { get; set; }
+    }
+
+    public class TaxDataViewModel : ViewModelBase
+    {
+        public event EventHandler<FormsDisplayEventArgs> ShowForm;
+        public event EventHandler SwitchToInterviewMode;
+
+        public ITaxDataService TaxDataService { get; set; }
+
+        public bool FormsModeActive { get; set; }
+    }
+
+    /// <summary>A list of forms to choose from; the choice is raised as ShowForm.</summary>
+    public class FormListViewModel : ViewModelBase
+    {
+        public event EventHandler<FormsDisplayEventArgs> ShowForm;
+
+        public CreateContainerCopyContext ContainerCopyContext { get; set; }
+
+        public void Choose(string formCopyAddress)
+        {
+            this.ShowForm?.Invoke(this, new FormsDisplayEventArgs { FormCopyAddress = formCopyAddress });
+        }
+    }
+
+    /// <summary>The open return's forms; errors are found through the interaction model.</summary>
+    public class OpenFormsViewModel : ViewModelBase, IDisposable
+    {
+        public event EventHandler<FormsDisplayEventArgs> ShowForm;
+        public event EventHandler ShowFormErrors;
+
+        public ValueAddress ActiveCopyContext { get; private set; }
+
+        public void SetActiveCopyContext(ValueAddress address)
+        {
+            this.ActiveCopyContext = address;
+        }
+
+        public void ShowAddFormDialog()
+        {
+            this.ShowForm?.Invoke(this, new FormsDisplayEventArgs());
+        }
+
+        /// <summary>
+        /// The next field in error after the start (or before it), in this copy or the next ones;
+        /// the renderer knows no errors, so there is none.
+        /// </summary>
+        public FieldDescriptor FindNextCopyWithErrors(FieldDescriptor start, bool wrap, bool forward)
+        {
+            return null;
+        }
+
+        public void ForceRefresh()
+        {
+            this.OnPropertyChanged(null);
+        }
+
+        public void Dispose()
+        {
+            this.ShowForm = null;
+        }
+    }
+}
