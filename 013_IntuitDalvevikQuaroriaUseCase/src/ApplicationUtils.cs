@@ -57,11 +57,11 @@ namespace Intuit.Dalvevik.Quaroria.UseCase
         /// </summary>
         static private string GetProductClass()
         {
-            IEntitlementService entitlementService = Factory.Ioc.TryResolve<IEntitlementService>();
+            IEntitlementService entitlementService = Map.Factory.Ioc.TryResolve<IEntitlementService>();
             if (entitlementService == null)
                 return string.Empty;
 
-            return (entitlementService.EntitledEdition == VariantConst.EditionNames.EDITION_BUSINESS) ? ("BIZ") : ("PER");
+            return (entitlementService.EntitledEdition == VariantConst.EditionNames.SmallBusiness) ? ("BIZ") : ("PER");
         }
 
         private const string PARENT_KEY = @"SOFTWARE\Intuit";

@@ -77,6 +77,5 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.WPF.Alert { }
 namespace Intuit.Dalvevik.Quaroria.UseCase.UserManager { }
 namespace Intuit.Dalvevik.Quaroria.UseCaseUC.Common.MsgBox { }
 namespace DS.Software308.Infra.Storage.SettingsFile { }
-namespace Intuit.Dalvevik.Map.Utilities { }
 namespace Intuit.Dalvevik.Quaroria.Service.Reporter.BannerViewModel { }
 namespace Intuit.Dalvevik.Map.HelpServices { }

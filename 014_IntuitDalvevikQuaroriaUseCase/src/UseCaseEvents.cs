@@ -9,6 +9,11 @@ namespace Intuit.Dalvevik.Quaroria.UseCase
         public const string Progress = "Intuit.Dalvevik.Quaroria.UseCase.UseCaseEvents.Progress";
 
         /// <summary>
+        /// A metrics event (Intuit.Dalvevik.Map.MetricsAggregatorEventArgs) for the metrics aggregator.
+        /// </summary>
+        public const string MetricsEvent = "Intuit.Dalvevik.Map.MetricsEvent";
+
+        /// <summary>
         /// Event name to tell the hosting application that Federal Tax Summary
         /// should be invoked.
         /// </summary>

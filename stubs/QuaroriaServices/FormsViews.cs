@@ -328,3 +328,41 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
         }
     }
 }
+
+namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+    using Intuit.Dalvevik.Map.ViewModel;
+
+    /// <summary>The documents attached to the return; its button goes back to the interview.</summary>
+    public class AttachmentsView : Window
+    {
+        public AttachmentsView()
+        {
+            this.ViewModel = new AttachmentsViewModel();
+            this.DataContext = this.ViewModel;
+            Button back = new Button { Content = "Back to the interview" };
+            back.Click += (sender, e) =>
+            {
+                this.ViewModel.GoToInterview();
+                this.Close();
+            };
+            this.Content = back;
+            this.Title = "Attachments";
+        }
+
+        public AttachmentsViewModel ViewModel { get; private set; }
+    }
+
+    public class AttachmentsViewModel : ViewModelBase
+    {
+        public event EventHandler SwitchToInterviewMode;
+
+        public void GoToInterview()
+        {
+            this.SwitchToInterviewMode?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -69,6 +69,14 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxPersistence.Tests
             Assert.NotNull(Open(path, "s3cret"));
             Assert.Equal("<TaxML>secret</TaxML>", engine.LoadedTaxML);
             Assert.False(TaxContainerPersistenceService.Instance.ShowPasswordDialog());
+
+            // Another return's password is checked the same way (a transfer of last year's file).
+            var files = FileProtectionService.Instance;
+            Assert.Equal(AuthenticationResultCode.CredentialsRequired, files.Authenticate(path, null));
+            Assert.Equal(AuthenticationResultCode.InvalidPassword, files.Authenticate(path, new AuthenticationCredentialsData { Password = "wrong" }));
+            Assert.Equal(AuthenticationResultCode.OK, files.Authenticate(path, new AuthenticationCredentialsData { Password = "s3cret" }));
+            File.WriteAllText(Path.Combine(folder, "text.tax"), "not a container");
+            Assert.Equal(AuthenticationResultCode.Unknown, files.Authenticate(Path.Combine(folder, "text.tax"), null));
         }
 
         /// <summary>

@@ -27,9 +27,9 @@ namespace Intuit.Dalvevik.Quaroria.Service.Print
         /// Save and Print take the same selection, filing-only flag and formset list, so the same
         /// request can be routed either way.
         /// </summary>
-        void ShowSaveWindow(PrintSelections selection, bool isFilingOnly, List<string> selectedFormsets);
+        void ShowSaveWindow(PrintSelections selection, bool isFilingOnly = false, List<string> selectedFormsets = null);
 
-        void ShowPrintWindow(PrintSelections selection, bool isFilingOnly, List<string> selectedFormsets);
+        void ShowPrintWindow(PrintSelections selection, bool isFilingOnly = false, List<string> selectedFormsets = null);
 
         // Non Dialog path pdf view window
         void View(PrintSelections selection, List<string> selectedFormsets);

@@ -82,6 +82,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 			AuditDefense = 5,
 			QBImport = 6,
 			FinancialInstitutionImport = 7,
+			StateFilingStatusHistory = 8,
 		};
 
 		/// <summary>

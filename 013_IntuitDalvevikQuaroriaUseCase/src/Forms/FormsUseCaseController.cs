@@ -122,7 +122,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
         internal void myTaxDataModelService_ContainerCopyRemoved(object sender, ContainerCopyEventArgs e)
         {
             // Do not close leaf form if it was not rendered in the winforms accessor
-            if (e.Copy.Type == ContainerCopy.ContainerType.Leaf)
+            if (e.Copy.Type == ContainerCopy.ContainerType.Itemization)
             {
                 return;
             }
@@ -1102,8 +1102,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
                 {
                     // A bit test: true whenever the Federal flag is set, whatever other scopes are
                     // combined with it, so Federal plus State also qualifies.
-                    if (((int)context.ActiveGroupTemplate.AgencyScope & (int)AgencyScope.Federal) ==
-                        (int)AgencyScope.Federal)
+                    if (((int)context.ActiveGroupTemplate.AgencyScope & (int)GroupTemplate.AgencyScopeType.Federal) ==
+                        (int)GroupTemplate.AgencyScopeType.Federal)
                     {
                         isEnable = true;
                     }
@@ -1125,7 +1125,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Forms
             {
                 TaxReturnContext context = myTaxDataModelService.ActiveTaxReturnContext;
                 return (context != null) && (context.ActiveGroupTemplate != null) &&
-                        context.ActiveGroupTemplate.SupportsFeature(GroupTemplate.Feature.Favorites);
+                        context.ActiveGroupTemplate.SupportsFeature(GroupTemplate.Feature.TopicSearch);
             }
         }
 

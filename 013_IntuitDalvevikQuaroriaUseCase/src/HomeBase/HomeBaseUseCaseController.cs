@@ -200,7 +200,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase {
                 qbConnector = importSvc.QBConnector;
               }
               else {
-                qbConnector = QBConnectorFactory.CreateConnector(ConnectorType.Sdk);
+                qbConnector = QBConnectorFactory.CreateConnector(ConnectorType.QBSDKConnector);
               }
               importSvc.QBConnector = qbConnector;
             }

@@ -81,8 +81,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Startup
             Logger.Instance().Trace("LifeCycleUseCaseController.PerformStartup()");
             
             var startTime = DateTime.Now;
-            Factory.Ioc.Register<IAlertService>(() => AlertService.Instance);
-            Factory.Ioc.Resolve<IAlertService>().SetDefaultAlertHandler();
+            Map.Factory.Ioc.Register<IAlertService>(() => AlertService.Instance);
+            Map.Factory.Ioc.Resolve<IAlertService>().SetDefaultAlertHandler();
             Logger.Instance().Trace("AlertService -- done in " + (DateTime.Now - startTime).TotalSeconds + " seconds");
 
             if (splashWindow != null && updateSplashStatus != null)
@@ -103,8 +103,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Startup
             }
             #endregion
 
-            Factory.Ioc.Register<IWebResponse, WebResponse>();
-            Factory.Ioc.Register<IDiagnosticService, DiagnosticService>(true);
+            Map.Factory.Ioc.Register<IWebResponse, WebResponse>();
+            Map.Factory.Ioc.Register<IDiagnosticService, DiagnosticService>(true);
 
             #region Initialize Application Session Attributes
 
@@ -123,7 +123,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Startup
             {
                 startTime = DateTime.Now;
                 IDeliveryService m_deliveryService = eDelivery.Instance;
-                Factory.Ioc.Register<IDeliveryService>(m_deliveryService);
+                Map.Factory.Ioc.Register<IDeliveryService>(m_deliveryService);
 
                 if (splashWindow != null)
                 {
@@ -170,19 +170,19 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Startup
             #endregion
             
             #region BSL AuthenticationUseCase.AuthenticationUseCase
-            Factory.Ioc.Register<IAuthentication>(new AuthenticationImpl());
+            Map.Factory.Ioc.Register<IAuthentication>(new AuthenticationImpl());
             #endregion
 
             #region BSL TaxDataModelUseCase.TaxDataModelUseCase
 
-            Factory.Ioc.Register<ITaxReturnDataStore>(new TaxReturnDataStoreService());
-            Factory.Ioc.Register<ITaxReturnSync>(new TaxReturnSyncService());
+            Map.Factory.Ioc.Register<ITaxReturnDataStore>(new TaxReturnDataStoreService());
+            Map.Factory.Ioc.Register<ITaxReturnSync>(new TaxReturnSyncService());
 
             #endregion
 
             #region BSL CloudStore.CloudStoreUserCase
 
-            Factory.Ioc.Register<ICloudStoreService>(new CloudStoreService());
+            Map.Factory.Ioc.Register<ICloudStoreService>(new CloudStoreService());
 
             #endregion
 
@@ -268,7 +268,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Startup
                 var preferencesConfiguration = ConfigManager.GetConfiguration(ConfigConst.WntaPreferences);
                 applicationSessionAttribute.IsFirstLaunchAfterInstallation = preferencesConfiguration.GetBoolean(StartupConst.PostFirstLaunchActionPending, true);
 
-                Factory.Ioc.Register<IApplicationSessionAttribute>(applicationSessionAttribute);
+                Map.Factory.Ioc.Register<IApplicationSessionAttribute>(applicationSessionAttribute);
             }
             catch (Exception exception)
             {

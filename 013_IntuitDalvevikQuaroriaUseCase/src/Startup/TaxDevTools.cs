@@ -104,7 +104,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Startup
             {
                 // Resolved on every access, so the entitlement service must be registered. It is
                 // checked twice for each directory scanned.
-                return Ioc.Resolve<IEntitlementService>().EntitledEdition == VariantConst.EditionNames.Business;
+                return Ioc.Resolve<IEntitlementService>().EntitledEdition == VariantConst.EditionNames.SmallBusiness;
             }
         }
 

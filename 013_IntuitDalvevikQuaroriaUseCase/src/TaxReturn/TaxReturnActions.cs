@@ -27,7 +27,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             // running quickbook import go directly to the interview instead of home-base
             if (result)
             {
-                var importService = Factory.Ioc.TryResolve<IImportService>();
+                var importService = Map.Factory.Ioc.TryResolve<IImportService>();
                 if (importService != null && importService.UseLeadByQuickBooks)
                 {
                     // In a QuickBooks-led flow the transfer is vetoed when the user didn't ask to
@@ -51,7 +51,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
         public static string CheckImportBusinessInfo(string param1, string param2, string param3)
         {
             var taxReturnService = TaxReturnService.Instance;
-            var importService = Factory.Ioc.TryResolve<IImportService>();
+            var importService = Map.Factory.Ioc.TryResolve<IImportService>();
             if (taxReturnService.IsUnnamedTaxFile && importService != null && importService.UseLeadByQuickBooks &&
                 importService.LeadByQBContext.ImportBizInfoFromQB && importService.LeadByQBContext.SelectedCompanyInfo != null)
             {

@@ -209,7 +209,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.OpenTaxReturn, OpenTaxReturnHandler);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.DeleteTaxReturn, DeleteTaxReturnHandler);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.SaveTaxReturn, SaveTaxReturnHandler);
-            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.CloseTaxReturn, TaxReturnClosingHandler);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.TaxReturnClosing, TaxReturnClosingHandler);
             UseCaseMeditor.CommandMediator.Subscribe("Intuit.Dalvevik.Quaroria.UseCase.Commands.TaxReturnClosed", CloseTaxReturnHandler);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.PrintTaxReturn, PrintTaxReturnHandler);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.SaveTaxReturnPDF, SaveTaxReturnPDFHandler);
@@ -572,7 +572,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 // The old project is deleted only after TaxReturnCreated has been raised with it.
                 if (oldTaxReturn != null)
                 {
-                    TaxDataModelContext deleteContext = new TaxReturnProjectContext(oldTaxReturn);
+                    TaxReturnProjectContext deleteContext = new TaxReturnProjectContext(oldTaxReturn);
                     myTaxService.DeleteTaxReturnProject(deleteContext);
                 }
 
@@ -604,12 +604,12 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 // Other codes show no alert, and the method falls through to return false.
                 switch ((ExceptonCodes)serviceOpEx.Code)
                 {
-                    case ExceptonCodes.InvalidOperation:
+                    case ExceptonCodes.InvalidGroupTemplateId:
                         finalPrompt.AppendFormat(UserPrompts.InvalidGroupTemplate, newTaxReturnEventArgs.TaxReturnTemplate);
                         UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this,
                             new AlertEventArgs(finalPrompt.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         break;
-                    case ExceptonCodes.UnknownError:
+                    case ExceptonCodes.Unknown:
                         UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this, new AlertEventArgs(UserPrompts.FailCreateReturnUnknownReason, MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         break;
                 }
@@ -925,7 +925,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                     if (oldTaxReturn != null)
                     {
-                        TaxDataModelContext deleteContext = new TaxReturnProjectContext(oldTaxReturn);
+                        TaxReturnProjectContext deleteContext = new TaxReturnProjectContext(oldTaxReturn);
                         myTaxService.DeleteTaxReturnProject(deleteContext);
                     }
 
@@ -1062,7 +1062,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                         // Changing sourceTaxFileFormat also makes the later logs and FileIOOpen
                         // metric report Binary for this open.
                         isRetryInBinary = true;
-                        sourceTaxFileFormat = TaxFileFormat.Binary;
+                        sourceTaxFileFormat = TaxFileFormat.LegacyTaxFile;
                         continue;
                     }
 
@@ -1103,14 +1103,14 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                     switch ((ExceptonCodes)serviceOpEx.Code)
                     {                        
-                        case ExceptonCodes.InvalidOperation:
+                        case ExceptonCodes.InvalidGroupTemplateId:
                             finalPrompt.AppendFormat("{0}", UserPrompts.OpenUnknownTemplate);
                             alert.Prompt = finalPrompt.ToString();
                             alert.Buttons = MessageBoxButtons.OK;
                             alert.Icon = MessageBoxIcon.Warning;
                             alert.LegacyError = serviceOpEx.LegacyCode;
                             break;
-                        case ExceptonCodes.NotAuthorized:
+                        case ExceptonCodes.InvalidFormat:
                             // The first NotAuthorized switches to TaxContainer and retries. After
                             // any earlier format switch, the ModernFocus-style open alert is shown
                             // instead, with a warning icon.
@@ -1126,7 +1126,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                                 continue;
                             }
                             break;
-                        case ExceptonCodes.FormsetNotFound:
+                        case ExceptonCodes.FormSetNotFound:
                             // True means the formset prompt was already shown, so no second alert
                             // is published.
                             if (this.HandleStateFormsetNotFoundDuringOpenScenario(serviceOpEx))
@@ -1139,14 +1139,14 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                             alert.Icon = MessageBoxIcon.Warning;
                             alert.LegacyError = serviceOpEx.LegacyCode;
                             break;
-                        case ExceptonCodes.UnknownError:
+                        case ExceptonCodes.Unknown:
                             finalPrompt.AppendFormat("{0}", UserPrompts.FailCreateReturnUnknownReason);
                             alert.Prompt = finalPrompt.ToString();
                             alert.Buttons = MessageBoxButtons.OK;
                             alert.Icon = MessageBoxIcon.Warning;
                             alert.LegacyError = serviceOpEx.LegacyCode;
                             break;
-                        case ExceptonCodes.InfoNotSaved:
+                        case ExceptonCodes.ReadOnly:
                             alert.Prompt = UserPrompts.OpenReadOnly;
                             alert.Buttons = MessageBoxButtons.OK;
                             alert.Icon = MessageBoxIcon.Warning;
@@ -1544,7 +1544,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             }
 
             Object result;
-            result = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.CloseTaxReturn,
+            result = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.TaxReturnClosing,
                 this,
                 new TaxReturnClosingEventArgs() { CloseWithoutPromptingForSave = args.CloseWithoutPromptingForSave });
 
@@ -2287,13 +2287,13 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                     switch ((ExceptonCodes)serviceOpEx.Code)
                     {
-                        case ExceptonCodes.InfoNotSaved:
+                        case ExceptonCodes.ReadOnly:
                             finalPrompt.AppendFormat("{0}", UserPrompts.SaveReadOnlyFile);
                             break;
-                        case ExceptonCodes.InsufficientDiskSpace:
+                        case ExceptonCodes.Full:
                             finalPrompt.AppendFormat("{0}", UserPrompts.SaveDiskFull);
                             break;
-                        case ExceptonCodes.NullFile:
+                        case ExceptonCodes.TemporaryFileSavedIsNull:
                             finalPrompt.AppendFormat("{0}", UserPrompts.NullFileWhileSave);
                             Logger.Instance().Error("Encountered NULL File during while saving file");
 
@@ -2473,7 +2473,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             {
                 // Binary and TaxContainer both use .tax2018. Other formats keep the dialog
                 // defaults.
-                case TaxFileFormat.Binary:
+                case TaxFileFormat.LegacyTaxFile:
                 case TaxFileFormat.TaxContainer:
                     save.DefaultExt = DefaultExtension;
                     save.Filter = SaveDialogFilter;
@@ -2707,7 +2707,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
         private object OkToExitApplication(object sender, EventArgs args)
         {
-            Object commandResult = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.CloseTaxReturn, this, new TaxReturnClosingEventArgs());
+            Object commandResult = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.TaxReturnClosing, this, new TaxReturnClosingEventArgs());
             // A null result means closing was approved, so the closed step runs with exit set.
             // False from the save prompt blocks the exit.
             if (commandResult == null)
@@ -2820,9 +2820,9 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 if (!string.IsNullOrEmpty(authentication.GetCurrentUserId()) && Intuit.Dalvevik.Map.Factory.Ioc.TryResolve<ICloudStoreService>().IsBackupToCloudEnabled())
                 {
                     TaxReturnDataStoreCFPFieldPersistenceService.Instance.Initialize();
-                    authentication.SignOut(ScopeType.CloudStore, null);
-                    authentication.SignOut(ScopeType.Backup, null); // Clearing the token because there could be authentication issues after Save As operation in few scenarios
-                    authentication.SignOut(ScopeType.Default, null);
+                    authentication.SignOut(ScopeType.CfpShortLived, null);
+                    authentication.SignOut(ScopeType.CfpLongLived, null); // Clearing the token because there could be authentication issues after Save As operation in few scenarios
+                    authentication.SignOut(ScopeType.IUS, null);
                 }
             }
             catch (Exception e)
@@ -2897,7 +2897,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             var printManager = Intuit.Dalvevik.Map.Factory.Ioc.TryResolve<IPrintManager>();
             if (printManager != null)
             {
-                printManager.ShowPrintWindow(Service.Print.PrintSelections.AllForms);
+                printManager.ShowPrintWindow(Service.Print.PrintSelections.RecordsAllCalcs);
                 return true;
             }
             return false;
@@ -2908,7 +2908,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             var printManager = Intuit.Dalvevik.Map.Factory.Ioc.TryResolve<IPrintManager>();
             if (printManager != null)
             {
-                printManager.ShowSaveWindow(Service.Print.PrintSelections.AllForms);
+                printManager.ShowSaveWindow(Service.Print.PrintSelections.RecordsAllCalcs);
                 return true;
             }
             return false;
@@ -3152,7 +3152,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.OpenTaxReturn, this.OpenTaxReturnHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DeleteTaxReturn, this.DeleteTaxReturnHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.SaveTaxReturn, this.SaveTaxReturnHandler);
-                UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.CloseTaxReturn, this.TaxReturnClosingHandler);
+                UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.TaxReturnClosing, this.TaxReturnClosingHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe("Intuit.Dalvevik.Quaroria.UseCase.Commands.TaxReturnClosed", this.CloseTaxReturnHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.PrintTaxReturn, this.PrintTaxReturnHandler);
 

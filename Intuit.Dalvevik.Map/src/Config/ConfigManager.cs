@@ -10,7 +10,8 @@ namespace Intuit.Dalvevik.Map
     /// </summary>
     public interface IImmutableConfiguration
     {
-        string GetString(string key, string defaultValue);
+        /// <summary>The value under the key, else the default (null unless given).</summary>
+        string GetString(string key, string defaultValue = null);
     }
 
     /// <summary>
@@ -149,7 +150,7 @@ namespace Intuit.Dalvevik.Map
 
             public string XmlFilePathProperty { get; private set; }
 
-            public string GetString(string key, string defaultValue)
+            public string GetString(string key, string defaultValue = null)
             {
                 lock (this.document)
                 {

@@ -68,8 +68,8 @@ namespace Intuit.Dalvevik.Map.UI
 
         public DialogResult Result { get; set; }
 
-        /// <summary>Whether the message is shown as the old-style error box.</summary>
-        public bool LegacyError { get; set; }
+        /// <summary>The error's code in the old numbering (shown with the message), 0 when none.</summary>
+        public int LegacyError { get; set; }
 
         public string OkButtonTextOverride { get; set; }
 

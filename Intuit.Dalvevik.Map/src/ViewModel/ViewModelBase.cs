@@ -9,9 +9,29 @@ namespace Intuit.Dalvevik.Map.ViewModel
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>
+        /// Whether the view model is created by a designer, not the running program.
+        /// </summary>
+        protected bool IsInDesignMode
+        {
+            get { return LicenseManager.UsageMode == LicenseUsageMode.Designtime; }
+        }
+
         protected virtual void OnPropertyChanged(string propertyName)
         {
             this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+    }
+}
+
+namespace Intuit.Dalvevik.Map.ViewModel
+{
+    /// <summary>
+    /// Where a view model is created: in the running program, or in a designer.
+    /// </summary>
+    public enum ViewExecutionContext
+    {
+        Runtime,
+        Design,
     }
 }

@@ -128,6 +128,18 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
         public TRMFileInfoItem SelectedReturn { get; set; }
 
         /// <summary>
+        /// Whether the user keeps returns in the cloud store too.
+        /// </summary>
+        protected bool IsBackupToCloudEnabled
+        {
+            get
+            {
+                var cloudStore = Intuit.Dalvevik.Map.Factory.Ioc.TryResolve<Intuit.Dalvevik.Quaroria.Service.CloudStore.ICloudStoreService>();
+                return cloudStore != null && cloudStore.IsBackupToCloudEnabled();
+            }
+        }
+
+        /// <summary>
         /// Opens the given return (else the selected one) in this view's mode.
         /// </summary>
         public ICommand ContinueReturnCommand

@@ -495,7 +495,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             // Transfer Return end the scan first. An unknown param does nothing.
             if (param == ButtonActions.TransferButtonActions.TranferNoFilesBack)
             {
-                interview.SetUserControlResultCode((int)UserControlResult.Back);
+                interview.SetUserControlResultCode((int)EasyStepResultCodeType.Back);
             }
             else if (param == ButtonActions.TransferButtonActions.TransferNoFilesContinue)
             {
@@ -509,14 +509,14 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
                 }
                 else
                 {
-                    interview.SetUserControlResultCode((int)UserControlResult.Next);
+                    interview.SetUserControlResultCode((int)EasyStepResultCodeType.Done);
                 }
             }
             else if (param == ButtonActions.TransferButtonActions.TransferReportBack ||
                      param == ButtonActions.TransferButtonActions.TransferFilesBack ||
                      param == ButtonActions.TransferButtonActions.TransferReportDataBack)
             {
-                interview.SetUserControlResultCode((int)UserControlResult.Back);
+                interview.SetUserControlResultCode((int)EasyStepResultCodeType.Back);
             }
             else if (param == ButtonActions.TransferButtonActions.TransferReportContinue ||
                      param == ButtonActions.TransferButtonActions.TransferFilesSkipTransfer ||
@@ -524,7 +524,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             {
                 ITaxReturnService svc = Ioc.Resolve<ITaxReturnService>();
                 svc.EndScanForTransferableReturns();
-                interview.SetUserControlResultCode((int)UserControlResult.Next);
+                interview.SetUserControlResultCode((int)EasyStepResultCodeType.Done);
             }
             else if (param == ButtonActions.TransferButtonActions.TransferFilesTransferReturn)
             {
@@ -802,7 +802,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
                         if (Is1099W2)
                         {
                             // Detour directly to the calculation..
-                            Ioc.Resolve<IInterview>().SetUserControlResultCode((int)UserControlResult.Next);
+                            Ioc.Resolve<IInterview>().SetUserControlResultCode((int)EasyStepResultCodeType.Done);
                         }
                         else
                         {
@@ -933,7 +933,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             try
             {
                 if (FileProtectionService.Instance.Authenticate(transferFile, credentials) ==
-                    AuthenticationResultCode.RequiredMissing)
+                    AuthenticationResultCode.CredentialsRequired)
                 {
                     PromptForCredentialsViewModel credsViewModel =
                         new PromptForCredentialsViewModel(transferFile, credentials);
@@ -1093,7 +1093,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             // A PDF import skips both report screens and goes straight to the next step.
             if (isPDFTransfer)
             {
-                Ioc.Resolve<IInterview>().SetUserControlResultCode((int)UserControlResult.Next);
+                Ioc.Resolve<IInterview>().SetUserControlResultCode((int)EasyStepResultCodeType.Done);
             }
             else
             {

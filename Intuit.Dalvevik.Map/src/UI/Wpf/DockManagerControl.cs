@@ -53,6 +53,13 @@ namespace Intuit.Dalvevik.Map.UI.Wpf
 
         public int TabItemIndex { get; set; }
 
+        /// <summary>Raised when the tab becomes the selected one.</summary>
+        public event RoutedEventHandler Selected
+        {
+            add { this.AddHandler(System.Windows.Controls.Primitives.Selector.SelectedEvent, value); }
+            remove { this.RemoveHandler(System.Windows.Controls.Primitives.Selector.SelectedEvent, value); }
+        }
+
         public bool CanExecute(string messageKey)
         {
             ICommandTarget target = this.Content as ICommandTarget;

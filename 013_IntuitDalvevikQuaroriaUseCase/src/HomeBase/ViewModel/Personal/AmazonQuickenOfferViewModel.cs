@@ -50,7 +50,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
                 var metricsData = new Dictionary<string, string>();
                 metricsData["userType"] = _containsExistingReturns ? "hasExistingReturns" : "firstLaunch";
 
-                UseCaseMeditor.EventMediator.Publish(EventConst.MetricsEvent, null,
+                UseCaseMeditor.EventMediator.Publish(UseCaseEvents.MetricsEvent, null,
                     new MetricsAggregatorEventArgs("Amazon_TRM_Impression", metricsData));
             }
         }
@@ -88,7 +88,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
             metricsData["clickFrom"] = param;
             metricsData["userType"] = _containsExistingReturns ? "hasExistingReturns" : "firstLaunch";
 
-            UseCaseMeditor.EventMediator.Publish(EventConst.MetricsEvent, null,
+            UseCaseMeditor.EventMediator.Publish(UseCaseEvents.MetricsEvent, null,
                 new MetricsAggregatorEventArgs("Amazon_TRM_Click", metricsData));
 
             Endpoint endpoint = EndpointBuilder.EndpointFromConfigDefault(ConfigConst.ProductUrlConfiguration, EndpointAmazonSkuQuickenOffer);
@@ -127,14 +127,14 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
                     // A reply without a link is treated the same as unparsable JSON.
                     if (quickenResponseJson != null && !string.IsNullOrEmpty(quickenResponseJson.urllink))
                     {
-                        UseCaseMeditor.EventMediator.Publish(EventConst.MetricsEvent, null,
+                        UseCaseMeditor.EventMediator.Publish(UseCaseEvents.MetricsEvent, null,
                             new MetricsAggregatorEventArgs(QuickenamazonofferApiSuccess, null));
 
                         Kernel.JumpToUrl.StartBrowserAtUrl(quickenResponseJson.urllink);
                     }
                     else
                     {
-                        UseCaseMeditor.EventMediator.Publish(EventConst.MetricsEvent, null,
+                        UseCaseMeditor.EventMediator.Publish(UseCaseEvents.MetricsEvent, null,
                             new MetricsAggregatorEventArgs(QuickenamazonofferApiBadResponse, null));
 
                         ShowQuickenResponseError(QuickenAPIBadResponseErrorMessage);
@@ -142,7 +142,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
                 }
                 else // no response received from Quicken API -- Display an error message 
                 {
-                    UseCaseMeditor.EventMediator.Publish(EventConst.MetricsEvent, null,
+                    UseCaseMeditor.EventMediator.Publish(UseCaseEvents.MetricsEvent, null,
                         new MetricsAggregatorEventArgs(QuickenamazonofferApiNoResponse, null));
                     // No response shows the same message as a bad response. Only the metric name
                     // tells them apart.
@@ -162,7 +162,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
             args.Buttons = MessageBoxButtons.OK;
 
             IDialogPromptProxy proxy = new WpfDialogPromptProxy(new Service.Reporter.AlertDialog(args));
-            UseCaseMeditor.CommandMediator.Publish(CommandConst.AlertPrompt, proxy, args);
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, proxy, args);
         }
     }
 

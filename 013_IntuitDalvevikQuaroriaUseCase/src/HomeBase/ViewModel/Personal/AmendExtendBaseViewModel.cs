@@ -35,7 +35,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
             // Always starts a 1040 template. The mode comes from the subclass override, either
             // Amendment or Extension.
             var eventArgs = new NewTaxReturnEventArgs(TemplateIdConfig.TemplateId1040, this.GetReturnMode());
-            UseCase.UseCaseMeditor.CommandMediator.Publish(CommandConst.NewTaxReturn, this, eventArgs);
+            UseCase.UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturn, this, eventArgs);
         }
     }
 }

@@ -72,7 +72,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
             if (this.ReturnTypeSelection == ReturnType.Return1099)
             {
                 NewTaxReturnEventArgs eventArgs = new NewTaxReturnEventArgs(TemplateIdConfig.TemplateId1040, TaxReturnMode.Normal);
-                UseCase.UseCaseMeditor.CommandMediator.Publish(CommandConst.NewTaxReturn, this, eventArgs);
+                UseCase.UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturn, this, eventArgs);
             }
             else
             {

@@ -46,7 +46,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             var proxy = new CommonDialogPromptProxy(openFileDlg);
             // The dialog is shown through the mediator, which returns its DialogResult boxed as an
             // object, or null.
-            var result = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPromptCommand, proxy, new System.EventArgs());
+            var result = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, proxy, new System.EventArgs());
             if (result != null && DialogResult.OK == (DialogResult)result)
             {
                 selectedFile = openFileDlg.FileName;

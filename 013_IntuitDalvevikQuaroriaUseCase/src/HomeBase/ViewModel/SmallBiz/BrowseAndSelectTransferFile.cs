@@ -48,7 +48,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             openFileDlg.ValidateNames = true;
             
             var proxy = new CommonDialogPromptProxy(openFileDlg);
-            var result = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPromptCommand, proxy, new System.EventArgs());
+            var result = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, proxy, new System.EventArgs());
             // Only OK returns a path; Cancel or a null result returns an empty string, which
             // callers treat as no file chosen.
             if (result != null && DialogResult.OK == (DialogResult)result)

@@ -138,7 +138,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                 // Assumes a selected company; with none, mySelectedQBFile is null and this throws.
                 // An unrecognized form gives an empty template id.
                 NewTaxReturnEventArgs eventArgs = new NewTaxReturnEventArgs(GetFormSetTemplateId(GetTaxFormType(mySelectedQBFile.TaxForm.Trim())), TaxReturnMode.Normal);
-                UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturnCommand, this, eventArgs);
+                UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturn, this, eventArgs);
             }
             else
             {

@@ -41,7 +41,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 
             // The metric name records the user's answer; no extra data is attached.
             MetricsAggregatorEventArgs metricsAggEventArgs = new MetricsAggregatorEventArgs(ImportBizInfo ? "LBQ.ImportBizInfo" : "LBQ.DoNotImportBizInfo", data);
-            UseCaseMeditor.EventMediator.Publish(EventNames.MetricsEvent, null, metricsAggEventArgs);
+            UseCaseMeditor.EventMediator.Publish(UseCaseEvents.MetricsEvent, null, metricsAggEventArgs);
 
             ActivateTRMViewEventArgs eventArgs = null;
             
@@ -52,7 +52,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                 if (connector != null)
                 {
                     QBConnectStatus canConnectStatus = connector.CanConnect();
-                    if (canConnectStatus == QBConnectStatus.Ok)
+                    if (canConnectStatus == QBConnectStatus.Success)
                     {
                         UseCaseMeditor.EventMediator.Publish(UseCaseEvents.Progress, this, new ProgressEventArgs("connecttoqb", "Searching for your QuickBooks file...", true));
 
@@ -73,7 +73,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                             eventArgs = new ActivateTRMViewEventArgs(TRMView.ManyQBFilesFound);
                         }
                     }
-                    else if (canConnectStatus == QBConnectStatus.QBVersionNotSupported || canConnectStatus == QBConnectStatus.BitNessNotSupported)
+                    else if (canConnectStatus == QBConnectStatus.ErrorCurrentVersionLowerThanMinSupported || canConnectStatus == QBConnectStatus.ErrorCurrentVersionHigherThanMaxSupported)
                     {
                         StringBuilder promptBuilder = new StringBuilder();
                         promptBuilder.Append("It looks like we don't support {0} with this version of TurboTax. Please use QuickBooks {1}-{2}.");
@@ -88,7 +88,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                         string promptText = string.Format(promptBuilder.ToString(), Import.QuickBooksVersion(), Import.GetMinimumSupportedQuickBooksVersion(), Import.GetMaximumSupportedQuickBooksVersion(), buyQuickBooksUrl);
 
                         UseCaseMeditor.CommandMediator.Publish(
-                            UseCaseCommands.AlertPromptCommand,
+                            UseCaseCommands.AlertPrompt,
                             this,
                             new AlertEventArgs(promptText, System.Windows.Forms.MessageBoxButtons.OK,
                                 System.Windows.Forms.MessageBoxIcon.Hand));
@@ -102,7 +102,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                         string promptText = "Oops! We can't find QuickBooks on your computer. Please make sure QuickBooks is installed and you've opened your company file at least once on this computer.";
 
                         UseCaseMeditor.CommandMediator.Publish(
-                            UseCaseCommands.AlertPromptCommand,
+                            UseCaseCommands.AlertPrompt,
                             this,
                             new AlertEventArgs(promptText, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand));
 

@@ -199,7 +199,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                 parms["BusinessTypeImportedFromQB"] = importSvc.LeadByQBContext.SelectedCompanyInfo.TaxForm;
                 parms["BusinessTypeSelectedByUser"] = templateId;
                 var metricsArgs = new MetricsAggregatorEventArgs("LBQ.EntityOverride", parms);
-                UseCaseMeditor.EventMediator.Publish(Constants.MetricsEvent, null, metricsArgs);
+                UseCaseMeditor.EventMediator.Publish(UseCaseEvents.MetricsEvent, null, metricsArgs);
             }
 
             // We are reseting the Lead By QBContext if the user unchecks the Import biz info from QB box to get the latest Reports.
@@ -211,7 +211,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             // The return is created with no view attached; the command mediator handles what opens
             // next.
             var args = new NewTaxReturnEventArgs(templateId, TaxReturnMode.Normal);
-            UseCaseMeditor.CommandMediator.Publish(Constants.NewTaxReturn, this, args);
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturn, this, args);
         }
 
         public ICommand NavigateToGuideMeView
@@ -301,7 +301,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
         private static void ReportError(string errorMsg)
         {
             var metricsArgs = new AlertEventArgs(errorMsg, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-            UseCaseMeditor.CommandMediator.Publish(Constants.AlertPromptCmd, null, metricsArgs);
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, null, metricsArgs);
         }
     }
 }

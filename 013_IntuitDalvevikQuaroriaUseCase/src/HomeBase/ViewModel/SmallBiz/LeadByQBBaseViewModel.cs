@@ -174,8 +174,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             IDictionary<string, string> data = new Dictionary<string, string>();
             data[MetricsConstants.ScreenName] = GetType().Name;
 
-            MetricsAggregatorEventArgs metricsAggEventArgs = new MetricsAggregatorEventArgs(MetricsEventsConstants.SkipImport, data);
-            UseCaseMeditor.EventMediator.Publish(EventNames.MetricsEvent, null, metricsAggEventArgs);
+            MetricsAggregatorEventArgs metricsAggEventArgs = new MetricsAggregatorEventArgs(LeadByQBMetricEvents.SkipImport, data);
+            UseCaseMeditor.EventMediator.Publish(UseCaseEvents.MetricsEvent, null, metricsAggEventArgs);
 
             ActivateTRMViewEventArgs eventArgs = new ActivateTRMViewEventArgs(TRMView.GroupSelect);
             ActivateTRMView(this, eventArgs);
@@ -290,7 +290,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                     importService.LeadByQBContext.SelectedLastYearTaxFileInfo.FileName = returnToTransfer;
 
                     NewTaxReturnEventArgs eventArgs = new NewTaxReturnEventArgs(cyFormsetId, TaxReturnMode.Normal);
-                    UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturnCommand, this, eventArgs);
+                    UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturn, this, eventArgs);
                 }
             }
 
@@ -334,7 +334,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                     errorMsg,
                     System.Windows.Forms.MessageBoxButtons.OK,
                     System.Windows.Forms.MessageBoxIcon.Exclamation);
-                UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPromptCommand,
+                UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt,
                     null, eventArgs);
             }
 
@@ -351,13 +351,13 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
 
                 try
                 {
-                    if (FileProtectionService.Instance.Authenticate(transferFile, credentials) == AuthenticationResultCode.NeedCredentials)
+                    if (FileProtectionService.Instance.Authenticate(transferFile, credentials) == AuthenticationResultCode.CredentialsRequired)
                     {
                         // need to obtain the credentials from the user
                         var promptForCredentialsViewModel = new PromptForCredentialsViewModel(transferFile, credentials);
                         var promptForCredentialsView = new PromptForCredentialsView(promptForCredentialsViewModel);
                         var dialog = new Intuit.Dalvevik.Map.UI.Wpf.WpfDialogPromptProxy(promptForCredentialsView);
-                        var result = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPromptCommand, dialog, new System.EventArgs());
+                        var result = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, dialog, new System.EventArgs());
                         if (result != null)
                         {
                             // Only an explicit true result takes the entered credentials; false

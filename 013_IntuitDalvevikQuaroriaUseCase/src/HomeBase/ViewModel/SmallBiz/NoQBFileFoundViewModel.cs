@@ -100,7 +100,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             else //QB File is not selected
             {
                 var metricsArgs = new AlertEventArgs("Please select a QuickBooks file and select 'Continue'.", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                UseCaseMeditor.CommandMediator.Publish(Constants.AlertPromptCmd, this, metricsArgs);
+                UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this, metricsArgs);
             }
         }
 
@@ -126,7 +126,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                         break;
                     default:
                         var metricsArgs = new AlertEventArgs("It looks like your QuickBooks company file is set to a tax form that we can't import. Please update your 'Income Tax Form Used' in your QuickBooks file under 'Company Information' before importing.", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                        UseCaseMeditor.CommandMediator.Publish(Constants.AlertPromptCmd, this, metricsArgs);
+                        UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this, metricsArgs);
                         var logMsg = string.Format("NavigateToConfirmEntityType : Unsupported Tax Form Encountered : {0}", taxFormType.ToString());
                         Logger.Instance().Error(logMsg);
                         break;

@@ -62,7 +62,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
                     LY4Digit + " tax return and select 'Continue' to transfer.";
 
                 UseCaseMeditor.CommandMediator.Publish(
-                    UseCaseCommands.AlertPromptCommand,
+                    UseCaseCommands.AlertPrompt,
                     this,
                     new AlertEventArgs(promptText, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation));
             }
@@ -85,8 +85,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             IDictionary<string, string> data = new Dictionary<string, string>();
             data[MetricsConstants.NumOfTxfrFilesFound] = "0";
 
-            MetricsAggregatorEventArgs metricsAggEventArgs = new MetricsAggregatorEventArgs(MetricsEventsConstants.SkipTransfer, data);
-            UseCaseMeditor.EventMediator.Publish(EventNames.MetricsEvent, null, metricsAggEventArgs);
+            MetricsAggregatorEventArgs metricsAggEventArgs = new MetricsAggregatorEventArgs(LeadByQBMetricEvents.SkipTransfer, data);
+            UseCaseMeditor.EventMediator.Publish(UseCaseEvents.MetricsEvent, null, metricsAggEventArgs);
 
             Logger.Instance().Trace("Continue Without Transfer from 'No Transfer File Found View Model'");
             ActivateTRMViewEventArgs eventArgs = new ActivateTRMViewEventArgs(TRMView.StartLeadByQB);

@@ -123,7 +123,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             var metricsParms = new Dictionary<string, string>();
             metricsParms["NumOfTxfrFilesFound"] = ReturnInfoCollection.Count.ToString();
             var metricsArgs = new MetricsAggregatorEventArgs("LBQ.SkipTransfer", metricsParms);
-            UseCaseMeditor.EventMediator.Publish(Constants.MetricsEvent, null, metricsArgs);
+            UseCaseMeditor.EventMediator.Publish(UseCaseEvents.MetricsEvent, null, metricsArgs);
 
             Logger.Instance().Trace("Continue Without Transfer from 'Select Transfer File View Model'");
             var args = new ActivateTRMViewEventArgs(TRMView.StartLeadByQB);

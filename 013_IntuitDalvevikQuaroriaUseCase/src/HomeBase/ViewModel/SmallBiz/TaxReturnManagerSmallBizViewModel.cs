@@ -185,7 +185,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             // a selection.
             OpenTaxReturnEventArgs eventArgs = new OpenTaxReturnEventArgs(item != null ? item.FullFileName : this.SelectedReturn.FullFileName, TaxReturnMode.Extend);
 
-            UseCase.UseCaseMeditor.CommandMediator.Publish(CommandConst.OpenTaxReturn, this, eventArgs);
+            UseCase.UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.OpenTaxReturn, this, eventArgs);
         }
 
 
@@ -268,7 +268,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             // As with extend, a null item uses SelectedReturn, and the return opens in Amendment
             // mode.
             OpenTaxReturnEventArgs eventArgs = new OpenTaxReturnEventArgs(item != null ? item.FullFileName : this.SelectedReturn.FullFileName, TaxReturnMode.Amend);
-            UseCase.UseCaseMeditor.CommandMediator.Publish(CommandConst.OpenTaxReturn, this, eventArgs);
+            UseCase.UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.OpenTaxReturn, this, eventArgs);
         }
 
         /// <summary>

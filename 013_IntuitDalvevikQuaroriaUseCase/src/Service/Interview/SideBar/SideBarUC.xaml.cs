@@ -1,6 +1,7 @@
 namespace Intuit.Dalvevik.Quaroria.Service.Interview.Interview.WPF.SideBar
 {
     using System.Windows.Controls;
+    using Intuit.Dalvevik.Quaroria.Service.Interview.Interview.ViewModel;
 
     /// <summary>
     /// The interview's side bar: expanded or collapsed, over the SideBarViewModel.

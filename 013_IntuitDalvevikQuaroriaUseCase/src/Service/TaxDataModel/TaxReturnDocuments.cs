@@ -1,0 +1,178 @@
+namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using Intuit.Dalvevik.Map.Factory;
+    using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
+
+    /// <summary>Asks the use cases to open a return document (ServiceCommands.OpenTaxReturnDocument).</summary>
+    public class OpenTaxReturnDocumentEventArgs : EventArgs
+    {
+        public TaxReturnDocument TaxReturnDocument { get; set; }
+    }
+
+    /// <summary>Asks the use cases to close the open return (ServiceCommands.CloseCurrentTaxReturn).</summary>
+    public class CloseTaxReturnDocumentEventArgs : EventArgs
+    {
+        public bool CloseWithoutPromptingForSave { get; set; }
+
+        public bool IsTaxMLReturn { get; set; }
+    }
+
+    /// <summary>Asks the use cases to save the open return (ServiceCommands.SaveCurrentTaxReturn), or tells that it was saved.</summary>
+    public class SaveTaxReturnDocumentEventArgs : EventArgs
+    {
+        public TaxReturnProject TaxReturn { get; set; }
+
+        public bool SaveAs { get; set; }
+
+        public TaxDocumentFormat SaveAsFormat { get; set; }
+
+        public string TargetFileName { get; set; }
+    }
+
+    /// <summary>
+    /// The group copies (federal, state, city returns) of a return.
+    /// </summary>
+    public class GroupCopyViewModel
+    {
+        private readonly TaxReturnProject taxReturnProject;
+
+        public GroupCopyViewModel(TaxReturnProject taxReturnProject)
+        {
+            this.taxReturnProject = taxReturnProject;
+        }
+
+        /// <summary>
+        /// The agency scopes of all its copies together.
+        /// </summary>
+        public GroupTemplate.AgencyScopeType CopyAgencyScope
+        {
+            get
+            {
+                IList<GroupCopy> copies = Ioc.Resolve<ITaxDataModelService>().EnumerateGroupCopies(new EnumerateGroupCopiesContext(this.taxReturnProject));
+                return copies.Where(copy => copy.Template != null).Aggregate((GroupTemplate.AgencyScopeType)0, (scope, copy) => scope | copy.Template.AgencyScope);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The returns kept on this computer: the tax files in the returns folder (the configured
+    /// "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder", else the
+    /// user's documents), and last year's among them.
+    /// </summary>
+    public class TaxReturnService : ITaxReturnService
+    {
+        private const string FolderKey = "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder";
+        private const string ExtensionKey = "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.Extension";
+        private const string PriorYearExtensionKey = "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.PriorYearExtension";
+        private static readonly TaxReturnService instance = new TaxReturnService();
+
+        private Action<ReturnInfo> scanCallback;
+
+        public TaxReturnService()
+        {
+            this.TransferReport = new TransferReportData();
+        }
+
+        public static TaxReturnService Instance
+        {
+            get { return instance; }
+        }
+
+        public bool HasFederalYearToYearTransfer { get; set; }
+
+        public bool IsUnnamedTaxFile { get; set; }
+
+        public string DirectoryPermissionError { get; set; }
+
+        /// <summary>Last year's returns on this computer.</summary>
+        public IList<ReturnInfo> TransferableReturns
+        {
+            get { return Find(Config(PriorYearExtensionKey, ".taxprior")); }
+        }
+
+        /// <summary>Last year's business returns (the same files, the edition decides which the engine reads).</summary>
+        public IList<ReturnInfo> TransferableBizReturns
+        {
+            get { return this.TransferableReturns; }
+        }
+
+        public TransferReportData TransferReport { get; private set; }
+
+        public YearToYearComparisonData YearToYearComparison { get; set; }
+
+        private static string Folder
+        {
+            get
+            {
+                string folder = Intuit.Dalvevik.Map.ConfigManager.GetString(Intuit.Dalvevik.Quaroria.Kernel.Config.ConfigConst.WntaConfiguration, FolderKey, string.Empty);
+                return string.IsNullOrEmpty(folder) ? Environment.GetFolderPath(Environment.SpecialFolder.Personal) : Intuit.Dalvevik.Map.SystemFix.FolderMapperStrategy.ReplaceMacroFolder(folder);
+            }
+        }
+
+        private static string Config(string key, string defaultValue)
+        {
+            return Intuit.Dalvevik.Map.ConfigManager.GetString(Intuit.Dalvevik.Quaroria.Kernel.Config.ConfigConst.WntaConfiguration, key, defaultValue);
+        }
+
+        public IList<ReturnInfo> GetExistingReturns()
+        {
+            return Find(Config(ExtensionKey, ".tax"));
+        }
+
+        /// <summary>
+        /// Hands each of last year's returns to the callback.
+        /// </summary>
+        public void StartScanForTransferableReturns(Action<ReturnInfo> callBack)
+        {
+            this.scanCallback = callBack;
+            foreach (ReturnInfo info in Find(Config(PriorYearExtensionKey, ".taxprior")))
+            {
+                this.scanCallback?.Invoke(info);
+            }
+        }
+
+        public void EndScanForTransferableReturns()
+        {
+            this.scanCallback = null;
+        }
+
+        public bool TransferReturn(string fileName)
+        {
+            TransferTaxReturnProjectContext context = new TransferTaxReturnProjectContext(Ioc.Resolve<ITaxDataModelService>().ActiveTaxReturnProject) { FileNameToTransfer = fileName, TransferYearOverYear = true };
+            return Ioc.Resolve<ITransferReturnService>().TransferReturn(context);
+        }
+
+        public bool DeleteReturn(string fileName, string templateId)
+        {
+            if (!System.IO.File.Exists(fileName))
+            {
+                return false;
+            }
+
+            System.IO.File.Delete(fileName);
+            return true;
+        }
+
+        public TaxFileFormat GetLatestTaxFileFormat()
+        {
+            return TaxFileFormat.TaxContainer;
+        }
+
+        private static IList<ReturnInfo> Find(string extension)
+        {
+            string folder = Folder;
+            if (!System.IO.Directory.Exists(folder))
+            {
+                return new List<ReturnInfo>();
+            }
+
+            return new System.IO.DirectoryInfo(folder).GetFiles("*" + extension)
+                .Where(file => file.Extension == extension)
+                .Select(file => new ReturnInfo(System.IO.Path.GetFileNameWithoutExtension(file.Name), file.LastWriteTime.ToShortDateString(), file.FullName, string.Empty, false, string.Empty))
+                .ToList();
+        }
+    }
+}
