@@ -17,6 +17,12 @@ namespace Intuit.Dalvevik.Quaroria.Service.Delivery
         }
 
 
+        public eDelivery()
+        {
+            this.TpsVersionString = typeof(eDelivery).Assembly.GetName().Version.ToString();
+        }
+
+        /// <summary>The version of the installed engine: this program's.</summary>
         public string TpsVersionString { get; set; }
 
         public IList<string> PrefillStates { get; set; }
@@ -35,7 +41,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Delivery
 
         public bool StateFulfill(StateFulfillEventArgs sffea, bool manualUpdate, bool useSpecialRebuildTabBar = false) { return false; }
 
-        public bool Startup(IWin32Window parentDialog) { return false; }
+        public bool Startup(IWin32Window parentDialog) { Intuit.Dalvevik.Map.Logger.Instance().Info("Delivery: no update service, version " + this.TpsVersionString); return true; }
 
         public Exception PostStartupDeliveryMaintenance() { return default(Exception); }
 
