@@ -209,7 +209,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.OpenTaxReturn, OpenTaxReturnHandler);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.DeleteTaxReturn, DeleteTaxReturnHandler);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.SaveTaxReturn, SaveTaxReturnHandler);
-            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.CloseTaxReturn, TaxReturnClosingHandler);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.TaxReturnClosing, TaxReturnClosingHandler);
             UseCaseMeditor.CommandMediator.Subscribe("Intuit.Dalvevik.Quaroria.UseCase.Commands.TaxReturnClosed", CloseTaxReturnHandler);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.PrintTaxReturn, PrintTaxReturnHandler);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.SaveTaxReturnPDF, SaveTaxReturnPDFHandler);
@@ -566,13 +566,13 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                 if (newTaxReturnEventArgs != null)
                 {
-                    this.TaxReturnCreated(this, new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.Overview, oldTaxReturn, newTaxReturnEventArgs.Mode, context.GroupTemplateId, newTaxReturnEventArgs.TransferFilename));
+                    this.TaxReturnCreated(this, new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.Interview, oldTaxReturn, newTaxReturnEventArgs.Mode, context.GroupTemplateId, newTaxReturnEventArgs.TransferFilename));
                 }
 
                 // The old project is deleted only after TaxReturnCreated has been raised with it.
                 if (oldTaxReturn != null)
                 {
-                    TaxDataModelContext deleteContext = new TaxReturnProjectContext(oldTaxReturn);
+                    TaxReturnProjectContext deleteContext = new TaxReturnProjectContext(oldTaxReturn);
                     myTaxService.DeleteTaxReturnProject(deleteContext);
                 }
 
@@ -604,12 +604,12 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 // Other codes show no alert, and the method falls through to return false.
                 switch ((ExceptonCodes)serviceOpEx.Code)
                 {
-                    case ExceptonCodes.InvalidOperation:
+                    case ExceptonCodes.InvalidGroupTemplateId:
                         finalPrompt.AppendFormat(UserPrompts.InvalidGroupTemplate, newTaxReturnEventArgs.TaxReturnTemplate);
                         UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this,
                             new AlertEventArgs(finalPrompt.ToString(), MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         break;
-                    case ExceptonCodes.UnknownError:
+                    case ExceptonCodes.Unknown:
                         UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this, new AlertEventArgs(UserPrompts.FailCreateReturnUnknownReason, MessageBoxButtons.OK, MessageBoxIcon.Warning));
                         break;
                 }
@@ -921,11 +921,11 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                     // TaxReturnCreated is raised before the old project is deleted, so handlers
                     // still receive a live oldTaxReturn.
-                    this.TaxReturnCreated(this, new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.Overview, oldTaxReturn, args.Mode, string.IsNullOrEmpty(myTaxService.FederalFormsetId) ? string.Empty : myTaxService.FederalFormsetId, string.Empty));
+                    this.TaxReturnCreated(this, new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.Interview, oldTaxReturn, args.Mode, string.IsNullOrEmpty(myTaxService.FederalFormsetId) ? string.Empty : myTaxService.FederalFormsetId, string.Empty));
 
                     if (oldTaxReturn != null)
                     {
-                        TaxDataModelContext deleteContext = new TaxReturnProjectContext(oldTaxReturn);
+                        TaxReturnProjectContext deleteContext = new TaxReturnProjectContext(oldTaxReturn);
                         myTaxService.DeleteTaxReturnProject(deleteContext);
                     }
 
@@ -1062,7 +1062,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                         // Changing sourceTaxFileFormat also makes the later logs and FileIOOpen
                         // metric report Binary for this open.
                         isRetryInBinary = true;
-                        sourceTaxFileFormat = TaxFileFormat.Binary;
+                        sourceTaxFileFormat = TaxFileFormat.LegacyTaxFile;
                         continue;
                     }
 
@@ -1103,14 +1103,14 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                     switch ((ExceptonCodes)serviceOpEx.Code)
                     {                        
-                        case ExceptonCodes.InvalidOperation:
+                        case ExceptonCodes.InvalidGroupTemplateId:
                             finalPrompt.AppendFormat("{0}", UserPrompts.OpenUnknownTemplate);
                             alert.Prompt = finalPrompt.ToString();
                             alert.Buttons = MessageBoxButtons.OK;
                             alert.Icon = MessageBoxIcon.Warning;
                             alert.LegacyError = serviceOpEx.LegacyCode;
                             break;
-                        case ExceptonCodes.NotAuthorized:
+                        case ExceptonCodes.InvalidFormat:
                             // The first NotAuthorized switches to TaxContainer and retries. After
                             // any earlier format switch, the ModernFocus-style open alert is shown
                             // instead, with a warning icon.
@@ -1126,7 +1126,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                                 continue;
                             }
                             break;
-                        case ExceptonCodes.FormsetNotFound:
+                        case ExceptonCodes.FormSetNotFound:
                             // True means the formset prompt was already shown, so no second alert
                             // is published.
                             if (this.HandleStateFormsetNotFoundDuringOpenScenario(serviceOpEx))
@@ -1139,14 +1139,14 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                             alert.Icon = MessageBoxIcon.Warning;
                             alert.LegacyError = serviceOpEx.LegacyCode;
                             break;
-                        case ExceptonCodes.UnknownError:
+                        case ExceptonCodes.Unknown:
                             finalPrompt.AppendFormat("{0}", UserPrompts.FailCreateReturnUnknownReason);
                             alert.Prompt = finalPrompt.ToString();
                             alert.Buttons = MessageBoxButtons.OK;
                             alert.Icon = MessageBoxIcon.Warning;
                             alert.LegacyError = serviceOpEx.LegacyCode;
                             break;
-                        case ExceptonCodes.InfoNotSaved:
+                        case ExceptonCodes.ReadOnly:
                             alert.Prompt = UserPrompts.OpenReadOnly;
                             alert.Buttons = MessageBoxButtons.OK;
                             alert.Icon = MessageBoxIcon.Warning;
@@ -1197,20 +1197,20 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
             switch (containerErrorCodes)
             {
-                case ContainerErrorCodes.File_Open_Directory_Not_Found:
+                case ContainerErrorCodes.DirectoryNotFoundError:
                     prompt = UserPrompts.TaxContainerOpenDirectoryNotFoundMessage;
                     errorCode = ErrorCodeForTaxContainerDirectoryNotFoundException;
                     break;
-                case ContainerErrorCodes.File_Open_File_Not_Found:
+                case ContainerErrorCodes.FileNotFoundError:
                     // A missing file reuses the directory-not-found prompt but keeps its own error
                     // code.
                     prompt = UserPrompts.TaxContainerOpenDirectoryNotFoundMessage;
                     errorCode = ErrorCodeForTaxContainerFileNotFoundException;
                     break;
-                case ContainerErrorCodes.XmlSchema_Exception:
+                case ContainerErrorCodes.ContainerLoadInvalidXSDError:
                     errorCode = ErrorCodeForTaxContainerOpenInvalidXSDException;
                     break;
-                case ContainerErrorCodes.File_Open_Unauthorized:
+                case ContainerErrorCodes.AccessDenied:
                     prompt = UserPrompts.OpenReadOnly;
                     errorCode = ErrorCodeForTaxContainerUnauthorizedException;
                     break;
@@ -1544,7 +1544,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             }
 
             Object result;
-            result = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.CloseTaxReturn,
+            result = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.TaxReturnClosing,
                 this,
                 new TaxReturnClosingEventArgs() { CloseWithoutPromptingForSave = args.CloseWithoutPromptingForSave });
 
@@ -2229,7 +2229,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                     // ErrorCodeForTaxContainerSaveFileLockException. The flag does not change
                     // saveTaxFileFormat, so the retry uses the same format. Its value is also
                     // reported as AttemptedToRetrySaveAfterIOException in the save metrics.
-                    if (persistenceException.ContainerExceptionErrorCode == ContainerErrorCodes.File_Open_File_Locked && !isRetryInBinary)
+                    if (persistenceException.ContainerExceptionErrorCode == ContainerErrorCodes.ContainerSaveFileLockError && !isRetryInBinary)
                     {
                         // retry the save silently
                         Logger.Instance().Info("FileIO.TaxReturnUseCaseController.SaveTaxReturnHandler.PersistenceException.Retry");
@@ -2287,13 +2287,13 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                     switch ((ExceptonCodes)serviceOpEx.Code)
                     {
-                        case ExceptonCodes.InfoNotSaved:
+                        case ExceptonCodes.ReadOnly:
                             finalPrompt.AppendFormat("{0}", UserPrompts.SaveReadOnlyFile);
                             break;
-                        case ExceptonCodes.InsufficientDiskSpace:
+                        case ExceptonCodes.Full:
                             finalPrompt.AppendFormat("{0}", UserPrompts.SaveDiskFull);
                             break;
-                        case ExceptonCodes.NullFile:
+                        case ExceptonCodes.TemporaryFileSavedIsNull:
                             finalPrompt.AppendFormat("{0}", UserPrompts.NullFileWhileSave);
                             Logger.Instance().Error("Encountered NULL File during while saving file");
 
@@ -2358,34 +2358,34 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
             switch (containerErrorCodes)
             {
-                case ContainerErrorCodes.File_Open_Directory_Not_Found:
+                case ContainerErrorCodes.DirectoryNotFoundError:
                     prompt = UserPrompts.TaxContainerSaveDirectoryNotFoundMessage;
                     errorCode = ErrorCodeForTaxContainerDirectoryNotFoundException;
                     break;
-                case ContainerErrorCodes.File_Open_File_Not_Found:
+                case ContainerErrorCodes.FileNotFoundError:
                     prompt = UserPrompts.TaxContainerSaveDirectoryNotFoundMessage;
                     errorCode = ErrorCodeForTaxContainerFileNotFoundException;
                     break;
-                case ContainerErrorCodes.File_Save_IO_Exception:
+                case ContainerErrorCodes.ContainerSaveGenericFileIOError:
                     prompt = UserPrompts.TaxContainerSaveDirectoryNotFoundMessage;
                     errorCode = ErrorCodeForTaxContainerSaveGenericFileIOException;
                     break;
-                case ContainerErrorCodes.File_Save_Disk_Full:
+                case ContainerErrorCodes.ContainerSaveErrorDiskNoSpace:
                     prompt = UserPrompts.SaveFailed + Environment.NewLine + Environment.NewLine + UserPrompts.SaveDiskFull;
                     errorCode = ErrorCodeForTaxContainerSaveDiskNoSpaceException;
                     break;
-                case ContainerErrorCodes.File_Open_Unauthorized:
+                case ContainerErrorCodes.AccessDenied:
                     prompt =  UserPrompts.SaveReadOnlyFile;
                     errorCode = ErrorCodeForTaxContainerUnauthorizedException;
                     break;
-                case ContainerErrorCodes.File_Open_File_Locked:
+                case ContainerErrorCodes.ContainerSaveFileLockError:
                     // On save, this case is only reached after the single silent retry has also
                     // hit the lock.
                     this.SendMetricsForException("TaxContainerFileSaveLockException");
                     prompt = UserPrompts.TaxContainerSaveFileLockMessage;
                     errorCode = ErrorCodeForTaxContainerSaveFileLockException;
                     break;
-                case ContainerErrorCodes.File_Open_File_Corrupt:
+                case ContainerErrorCodes.CorruptContainer:
                     prompt = UserPrompts.TaxContainerSaveFileDiskCorruptMessage;
                     errorCode = ErrorCodeForTaxContainerSaveFileDiskCorruptException;
                     break;
@@ -2473,7 +2473,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             {
                 // Binary and TaxContainer both use .tax2018. Other formats keep the dialog
                 // defaults.
-                case TaxFileFormat.Binary:
+                case TaxFileFormat.LegacyTaxFile:
                 case TaxFileFormat.TaxContainer:
                     save.DefaultExt = DefaultExtension;
                     save.Filter = SaveDialogFilter;
@@ -2707,7 +2707,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
         private object OkToExitApplication(object sender, EventArgs args)
         {
-            Object commandResult = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.CloseTaxReturn, this, new TaxReturnClosingEventArgs());
+            Object commandResult = UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.TaxReturnClosing, this, new TaxReturnClosingEventArgs());
             // A null result means closing was approved, so the closed step runs with exit set.
             // False from the save prompt blocks the exit.
             if (commandResult == null)
@@ -2820,9 +2820,9 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 if (!string.IsNullOrEmpty(authentication.GetCurrentUserId()) && Intuit.Dalvevik.Map.Factory.Ioc.TryResolve<ICloudStoreService>().IsBackupToCloudEnabled())
                 {
                     TaxReturnDataStoreCFPFieldPersistenceService.Instance.Initialize();
-                    authentication.SignOut(ScopeType.CloudStore, null);
-                    authentication.SignOut(ScopeType.Backup, null); // Clearing the token because there could be authentication issues after Save As operation in few scenarios
-                    authentication.SignOut(ScopeType.Default, null);
+                    authentication.SignOut(ScopeType.CfpShortLived, null);
+                    authentication.SignOut(ScopeType.CfpLongLived, null); // Clearing the token because there could be authentication issues after Save As operation in few scenarios
+                    authentication.SignOut(ScopeType.IUS, null);
                 }
             }
             catch (Exception e)
@@ -2897,7 +2897,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             var printManager = Intuit.Dalvevik.Map.Factory.Ioc.TryResolve<IPrintManager>();
             if (printManager != null)
             {
-                printManager.ShowPrintWindow(Service.Print.PrintSelections.AllForms);
+                printManager.ShowPrintWindow(Service.Print.PrintSelections.RecordsAllCalcs);
                 return true;
             }
             return false;
@@ -2908,7 +2908,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             var printManager = Intuit.Dalvevik.Map.Factory.Ioc.TryResolve<IPrintManager>();
             if (printManager != null)
             {
-                printManager.ShowSaveWindow(Service.Print.PrintSelections.AllForms);
+                printManager.ShowSaveWindow(Service.Print.PrintSelections.RecordsAllCalcs);
                 return true;
             }
             return false;
@@ -3152,7 +3152,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.OpenTaxReturn, this.OpenTaxReturnHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DeleteTaxReturn, this.DeleteTaxReturnHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.SaveTaxReturn, this.SaveTaxReturnHandler);
-                UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.CloseTaxReturn, this.TaxReturnClosingHandler);
+                UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.TaxReturnClosing, this.TaxReturnClosingHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe("Intuit.Dalvevik.Quaroria.UseCase.Commands.TaxReturnClosed", this.CloseTaxReturnHandler);
                 UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.PrintTaxReturn, this.PrintTaxReturnHandler);
 

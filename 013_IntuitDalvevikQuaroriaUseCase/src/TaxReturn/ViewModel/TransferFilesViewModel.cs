@@ -495,7 +495,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             // Transfer Return end the scan first. An unknown param does nothing.
             if (param == ButtonActions.TransferButtonActions.TranferNoFilesBack)
             {
-                interview.SetUserControlResultCode((int)UserControlResult.Back);
+                interview.SetUserControlResultCode((int)EasyStepResultCodeType.Back);
             }
             else if (param == ButtonActions.TransferButtonActions.TransferNoFilesContinue)
             {
@@ -509,14 +509,14 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
                 }
                 else
                 {
-                    interview.SetUserControlResultCode((int)UserControlResult.Next);
+                    interview.SetUserControlResultCode((int)EasyStepResultCodeType.Done);
                 }
             }
             else if (param == ButtonActions.TransferButtonActions.TransferReportBack ||
                      param == ButtonActions.TransferButtonActions.TransferFilesBack ||
                      param == ButtonActions.TransferButtonActions.TransferReportDataBack)
             {
-                interview.SetUserControlResultCode((int)UserControlResult.Back);
+                interview.SetUserControlResultCode((int)EasyStepResultCodeType.Back);
             }
             else if (param == ButtonActions.TransferButtonActions.TransferReportContinue ||
                      param == ButtonActions.TransferButtonActions.TransferFilesSkipTransfer ||
@@ -524,7 +524,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             {
                 ITaxReturnService svc = Ioc.Resolve<ITaxReturnService>();
                 svc.EndScanForTransferableReturns();
-                interview.SetUserControlResultCode((int)UserControlResult.Next);
+                interview.SetUserControlResultCode((int)EasyStepResultCodeType.Done);
             }
             else if (param == ButtonActions.TransferButtonActions.TransferFilesTransferReturn)
             {
@@ -545,21 +545,21 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             }
             else if (param == ButtonActions.TransferButtonActions.WhatIsPDFPONHelp)
             {
-                HelpService.Instance.DisplayHelp(HelpType.Content, "nimport17", true);
+                HelpService.Instance.DisplayHelp(HelpType.StaticHtmlPageHelpType, "nimport17", true);
             }
             else if (param == ButtonActions.TransferButtonActions.TransferExplainThisPONHelp)
             {
-                HelpService.Instance.DisplayHelp(HelpType.Content, "nimport27", true);
+                HelpService.Instance.DisplayHelp(HelpType.StaticHtmlPageHelpType, "nimport27", true);
 
             }
             else if (param == ButtonActions.TransferButtonActions.UseDiffComputerExplainThisPONHelp)
             {
-                HelpService.Instance.DisplayHelp(HelpType.Topic, "401-transfer-different-computer");
+                HelpService.Instance.DisplayHelp(HelpType.ProgramHelpType, "401-transfer-different-computer");
 
             }
             else if (param == ButtonActions.TransferButtonActions.UseTTLastYearExplainThisPONHelp)
             {
-                HelpService.Instance.DisplayHelp(HelpType.Topic, "scr30553");
+                HelpService.Instance.DisplayHelp(HelpType.ProgramHelpType, "scr30553");
             }
 
         }
@@ -802,7 +802,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
                         if (Is1099W2)
                         {
                             // Detour directly to the calculation..
-                            Ioc.Resolve<IInterview>().SetUserControlResultCode((int)UserControlResult.Next);
+                            Ioc.Resolve<IInterview>().SetUserControlResultCode((int)EasyStepResultCodeType.Done);
                         }
                         else
                         {
@@ -933,7 +933,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             try
             {
                 if (FileProtectionService.Instance.Authenticate(transferFile, credentials) ==
-                    AuthenticationResultCode.RequiredMissing)
+                    AuthenticationResultCode.CredentialsRequired)
                 {
                     PromptForCredentialsViewModel credsViewModel =
                         new PromptForCredentialsViewModel(transferFile, credentials);
@@ -1093,7 +1093,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.ViewModel
             // A PDF import skips both report screens and goes straight to the next step.
             if (isPDFTransfer)
             {
-                Ioc.Resolve<IInterview>().SetUserControlResultCode((int)UserControlResult.Next);
+                Ioc.Resolve<IInterview>().SetUserControlResultCode((int)EasyStepResultCodeType.Done);
             }
             else
             {

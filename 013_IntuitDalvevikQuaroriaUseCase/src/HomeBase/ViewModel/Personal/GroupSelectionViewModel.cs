@@ -71,8 +71,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal
             // including the default enum value, goes to the W-2/1099 preparation view.
             if (this.ReturnTypeSelection == ReturnType.Return1099)
             {
-                NewTaxReturnEventArgs eventArgs = new NewTaxReturnEventArgs(TemplateIdConfig.TemplateId1040, TaxReturnMode.Default);
-                UseCase.UseCaseMeditor.CommandMediator.Publish(CommandConst.NewTaxReturn, this, eventArgs);
+                NewTaxReturnEventArgs eventArgs = new NewTaxReturnEventArgs(TemplateIdConfig.TemplateId1040, TaxReturnMode.Normal);
+                UseCase.UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.NewTaxReturn, this, eventArgs);
             }
             else
             {
