@@ -52,6 +52,18 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
             return GetProductInfo(productCode, "VersionString");
         }
 
+        /// <summary>
+        /// The folder the product is installed in; MsiException when it is not installed.
+        /// </summary>
+        public static string GetProductInstallLocation(string productCode)
+        {
+            if (!IsProductInstalled(productCode))
+            {
+                throw new MsiException(MsiInterop.ERROR_UNKNOWN_PRODUCT, "Windows Installer does not know the product " + productCode + ".", true);
+            }
+            return GetProductInfo(productCode, "InstallLocation");
+        }
+
         public static string GetProductDisplayName(string productCode)
         {
             return GetProductInfo(productCode, "InstalledProductName");

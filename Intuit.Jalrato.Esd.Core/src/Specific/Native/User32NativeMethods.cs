@@ -6,6 +6,9 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Native
 {
     public static class User32NativeMethods
     {
+        [DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
+        private static extern bool NativeSetForegroundWindow(IntPtr hWnd);
+
         [DllImport("user32.dll", EntryPoint = "IsWindow")]
         private static extern bool NativeIsWindow(IntPtr hWnd);
 
@@ -22,6 +25,26 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Native
             catch (TypeLoadException)
             {
                 return Control.FromHandle(hWnd) != null;
+            }
+        }
+
+        /// <summary>
+        /// Brings the window to the front; where user32 is missing, only a window of this process.
+        /// </summary>
+        public static bool SetForegroundWindow(IntPtr hWnd)
+        {
+            try
+            {
+                return NativeSetForegroundWindow(hWnd);
+            }
+            catch (TypeLoadException)
+            {
+                Form form = Control.FromHandle(hWnd) as Form;
+                if (form != null)
+                {
+                    form.Activate();
+                }
+                return form != null;
             }
         }
     }

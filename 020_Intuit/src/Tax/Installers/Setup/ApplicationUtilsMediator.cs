@@ -1,4 +1,4 @@
-using Intuit.Tax.Installers.Mediator;
+using Intuit.Dalvevik.Map.Mediator;
 
 namespace Intuit.Tax.Installers.Setup
 {

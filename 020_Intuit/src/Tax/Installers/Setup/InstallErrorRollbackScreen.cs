@@ -2,12 +2,8 @@ using System;
 using System.Windows.Forms;
 using System.Diagnostics;
 using Intuit.Tax.Installers.Setup.Properties;
-using MSILib;
 using System.Drawing;
-using MSILib.Platform;
-using Intuit.Dalvevik.Esd.Windows.Core;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
-using Intuit.Dalvevik.Esd.Win.Api.Install.Engine;
 
 namespace Intuit.Tax.Installers.Setup
 {

@@ -5,7 +5,6 @@ using System.Xml;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using Microsoft.Win32;
-using Intuit.Tax.Installers.Setup.BootstrapperContracts;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 

@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Intuit.Tax.Installers.Setup.Properties;
 using System.Diagnostics;
+using Intuit.Jalrato.Esd.Core.Specific.Native;
 
 namespace Intuit.Tax.Installers.Setup
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 #region ESD using directives
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
-using Intuit.Dalvevik.Esd.Core.Common;
 #endregion
 using System.Diagnostics;
 using Intuit.Tax.Installers.Setup.UI.Subclasses;
@@ -119,7 +118,7 @@ namespace Intuit.Tax.Installers.Setup
         public void displayImpendingComputerShutdownMessage()
         {
             // The message is shown only when a REINSTALL variable exists.
-            MsiInstallVariable reInstMsiVar = getInstallVariableForKey<MsiInstallVariable>("REINSTALL");
+            MsiInstallVariable reInstMsiVar = getInstallVariableForKey<MsiInstallVariable>("REINSTALL") as MsiInstallVariable;
             if (reInstMsiVar != null)
             {
                 displayInfoWindowText("Computer shutdown", "The computer needs to shutdown to complete uninstall/repair process...");
@@ -390,7 +389,7 @@ namespace Intuit.Tax.Installers.Setup
             string errorMsg = "Error Occurred: " + error;
             Trace.WriteLine(errorMsg);
             CustomErrorMessageBox errDlg =
-                new CustomErrorMessageBox(m_parentForm, caption, error);
+                new CustomErrorMessageBox(m_parentForm, caption, error, null);
             errDlg.ShowDialog(m_parentForm);
         }
 
@@ -664,9 +663,7 @@ namespace Intuit.Tax.Installers.Setup
                                       }
                                       else
                                       {
-                                          m_parentForm.prepareFormForClosing();
-                                          m_parentForm.Close();
-                                          m_installProcessOwner.ExitApplication();
+                                          displayExitScreen(m_currentScreen);
                                       }
                                   });
         }
@@ -1112,7 +1109,7 @@ namespace Intuit.Tax.Installers.Setup
             m_parentForm.prepareFormForClosing();
             m_parentForm.Hide();
 
-            InstallerUpdaterAnimationDialog updateDlg = new InstallerUpdaterAnimationDialog(null, "TurboTax 2018 Updater", "Applying Updates to the Installer");
+            InstallerUpdaterAnimationDialog updateDlg = new InstallerUpdaterAnimationDialog(null, "TurboTax 2018 Updater", "Applying Updates to the Installer", null);
 
             // Add throws if an "Updater" entry already exists, so a second relaunch notice in the
             // same run fails here.

@@ -4,7 +4,6 @@ namespace Intuit.Tax.Installers.Setup
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using System.Windows.Forms;
-    using Application;
 
     public class InstallerUpdaterAnimationDialog : System.Windows.Forms.Form
     {

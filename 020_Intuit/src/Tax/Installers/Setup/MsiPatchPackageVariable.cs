@@ -1,4 +1,3 @@
-using Intuit.Jalrato.Esd.WinClient.Api.Net;
 
 namespace Intuit.Tax.Installers.Setup
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Intuit.Jalrato.Map.Reporter;
 
 namespace Intuit.Tax.Installers.Setup
 {
@@ -81,7 +80,7 @@ namespace Intuit.Tax.Installers.Setup
             }
         }
 
-        public void installFilesInUseDetected(object sender, Dalvevik.Esd.Core.Specific.Installation.FilesInUseDetectedEventArgs e)
+        public void installFilesInUseDetected(object sender, Jalrato.Esd.Core.Specific.Installation.FilesInUseDetectedEventArgs e)
         {
             System.Diagnostics.Trace.WriteLine(@"Repair Screen: Can't install, file is in use by other processes");
         }

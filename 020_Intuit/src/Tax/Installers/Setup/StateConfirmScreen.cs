@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Intuit.Jalrato.Map.Reporter;
 
 namespace Intuit.Tax.Installers.Setup
 {

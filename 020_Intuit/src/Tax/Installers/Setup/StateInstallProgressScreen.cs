@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using System.Diagnostics;
-using Intuit.Dalvevik.Esd.Core.Logging;
 
 namespace Intuit.Tax.Installers.Setup
 {

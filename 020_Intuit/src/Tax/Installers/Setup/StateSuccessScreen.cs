@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Diagnostics;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
-using Intuit.Dalvevik.Esd.Core.Logging.Configuration;
-using Intuit.Dalvevik.Esd.Core.Logging;
 using System.IO;
 
 namespace Intuit.Tax.Installers.Setup

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-using Intuit.Jalrato.Map.Reporter;
 
 namespace Intuit.Tax.Installers.Setup
 {

@@ -204,7 +204,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             this.m_DlLinkLabel = new System.Windows.Forms.LinkLabel();
             this.m_DlLabel3 = new System.Windows.Forms.Label();
             this.m_DlErrorDetailLabel = new System.Windows.Forms.Label();
-            this.m_closeButton = new Intuit.Tax.Installers.Setup.UI.Subclasses.BitmapButton();
+            this.m_closeButton = new Intuit.Tax.Installers.Setup.BitmapButton();
             ((System.ComponentModel.ISupportInitialize)(this.m_errorIconPictureBox)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).BeginInit();
@@ -263,7 +263,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             // 
             this.m_CDErrorDetailLabel.AutoEllipsis = true;
             this.m_CDErrorDetailLabel.BackColor = System.Drawing.Color.Transparent;
-            this.m_CDErrorDetailLabel.Font = Intuit.Tax.Installers.Setup.UI.Subclasses.FontManager.Instance.GetUIFont("Arial", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.m_CDErrorDetailLabel.Font = Intuit.Tax.Installers.Setup.FontManager.Instance.GetUIFont("Arial", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.m_CDErrorDetailLabel.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(66)))), ((int)(((byte)(67)))), ((int)(((byte)(67)))));
             this.m_CDErrorDetailLabel.Location = new System.Drawing.Point(48, 52);
             this.m_CDErrorDetailLabel.Name = "m_CDErrorDetailLabel";
@@ -275,7 +275,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             // m_DlLabel2
             // 
             this.m_DlLabel2.BackColor = System.Drawing.Color.Transparent;
-            this.m_DlLabel2.Font = Intuit.Tax.Installers.Setup.UI.Subclasses.FontManager.Instance.GetUIFont("Arial", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.m_DlLabel2.Font = Intuit.Tax.Installers.Setup.FontManager.Instance.GetUIFont("Arial", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.m_DlLabel2.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(66)))), ((int)(((byte)(67)))), ((int)(((byte)(67)))));
             this.m_DlLabel2.Location = new System.Drawing.Point(48, 108);
             this.m_DlLabel2.Name = "m_DlLabel2";
@@ -314,7 +314,7 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             // 
             this.m_DlErrorDetailLabel.AutoEllipsis = true;
             this.m_DlErrorDetailLabel.BackColor = System.Drawing.Color.Transparent;
-            this.m_DlErrorDetailLabel.Font = Intuit.Tax.Installers.Setup.UI.Subclasses.FontManager.Instance.GetUIFont("Arial", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.m_DlErrorDetailLabel.Font = Intuit.Tax.Installers.Setup.FontManager.Instance.GetUIFont("Arial", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.m_DlErrorDetailLabel.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(66)))), ((int)(((byte)(67)))), ((int)(((byte)(67)))));
             this.m_DlErrorDetailLabel.Location = new System.Drawing.Point(48, 52);
             this.m_DlErrorDetailLabel.Name = "m_DlErrorDetailLabel";
@@ -329,13 +329,13 @@ namespace Intuit.Tax.Installers.Setup.UI.Subclasses
             this.m_closeButton.AutoSize = true;
             this.m_closeButton.BackColor = System.Drawing.Color.LightSkyBlue;
             this.m_closeButton.BorderColor = System.Drawing.Color.SteelBlue;
-            this.m_closeButton.BtnState = Intuit.Tax.Installers.Setup.UI.Subclasses.BtnState.Normal;
+            this.m_closeButton.BtnState = Intuit.Tax.Installers.Setup.BtnState.Normal;
             this.m_closeButton.ButtonValue = 0;
             this.m_closeButton.Cursor = System.Windows.Forms.Cursors.Hand;
             this.m_closeButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.m_closeButton.DrawTextTitle = true;
             this.m_closeButton.FocusRectangleEnabled = true;
-            this.m_closeButton.Font = Intuit.Tax.Installers.Setup.UI.Subclasses.FontManager.Instance.GetUIFont("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.m_closeButton.Font = Intuit.Tax.Installers.Setup.FontManager.Instance.GetUIFont("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.m_closeButton.ForeColor = System.Drawing.Color.Black;
             this.m_closeButton.Image = null;
             this.m_closeButton.ImageBorderColor = System.Drawing.Color.SteelBlue;

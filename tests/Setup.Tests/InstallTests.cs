@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using Intuit.Jalrato.Esd.Core.Specific.Installation;
+using Intuit.Tax.Installers.Setup;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Setup.Tests
+{
+    public class InstallTests
+    {
+        private const string Product = "{6A0B8C52-7F3E-4B8D-9E61-0C2F5A7D3B10}";
+        private const string Forms = "{1D4E7A90-3B2C-4F5E-8A61-9C0B2D3E4F51}";
+
+        [Fact]
+        public void InstallPutsTheSamplePackagesInAndWritesTheRegistryIniFilesAndConfiguration()
+        {
+            // The msi.dll stand-in keeps its products in this file.
+            Environment.SetEnvironmentVariable("MSISTUB_DB", Path.Combine(Path.GetTempPath(), "Setup.Tests." + Guid.NewGuid() + ".db"));
+            Assert.False(MsiHelper.IsProductInstalled(Product));
+
+            // Retry mode goes straight to the install's progress; command-line mode closes once done.
+            ApplicationUtils.CommandLine = new[] { "/r", "/q" };
+            new ApplicationController();
+
+            string installDir = MsiHelper.GetProductInstallLocation(Product);
+            try
+            {
+                Assert.Equal("2018.1.0", MsiHelper.GetProductVersion(Product));
+                Assert.Equal(installDir, MsiHelper.GetProductInstallLocation(Forms));
+                Assert.Equal(Path.Combine(ApplicationUtils.getProgramFilesPath(), "Intuit", "TurboTax 2018"), installDir);
+                Assert.Equal("TurboTax 2018 2018.1.0\n", File.ReadAllText(Path.Combine(installDir, "bin", "TurboTax.exe")));
+                Assert.True(File.Exists(Path.Combine(installDir, "forms", "federal.dat")));
+
+                string ini = File.ReadAllText(Path.Combine(installDir, "bin", "TurboTax.ini"));
+                Assert.Contains("[Updates]\r\nConnectionPref=0\r\n", ini);
+                Assert.Contains("[Install]\r\nInstallDir=" + ApplicationUtils.getProgramFilesPath() + "\\Intuit\\TurboTax 2018\r\n", ini);
+
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Intuit\TurboTax\TY18PER"))
+                {
+                    Assert.Equal("2018.1.0", key.GetValue("Version"));
+                    Assert.Equal(ApplicationUtils.getProgramFilesPath() + "\\Intuit\\TurboTax 2018", key.GetValue("InstallDir"));
+                }
+                Assert.Contains("TurboTax.msi", File.ReadAllText(ApplicationUtils.getCachedConfigFilePath()));
+            }
+            finally
+            {
+                Directory.Delete(installDir, true);
+                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Intuit\TurboTax\TY18PER", false);
+            }
+        }
+    }
+}
