@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Tax.Installers.Setup;
 using Microsoft.Win32;
@@ -46,8 +49,40 @@ namespace Setup.Tests
             finally
             {
                 Directory.Delete(installDir, true);
+                File.Delete(ApplicationUtils.getCachedConfigFilePath());
                 Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Intuit\TurboTax\TY18PER", false);
             }
+        }
+    
+
+        [Fact]
+        public void CancelAsksBeforeTheInstallerExitsAndNoGoesBack()
+        {
+            Environment.SetEnvironmentVariable("MSISTUB_DB", Path.Combine(Path.GetTempPath(), "Setup.Tests." + Guid.NewGuid() + ".db"));
+            ApplicationUtils.CommandLine = new string[0];
+            var screens = new List<string>();
+            string[] clicks = { "Cancel", "No", "Cancel", "Yes" };
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (sender, e) =>
+            {
+                InstallerScreen screen = Application.OpenForms.OfType<InstallerParentForm>().SelectMany(Controls).OfType<InstallerScreen>().FirstOrDefault();
+                if (screen != null && screens.Count < clicks.Length)
+                {
+                    screens.Add(screen.ScreenName);
+                    Controls(screen).OfType<BitmapButton>().First(button => (string)button.Tag == clicks[screens.Count - 1]).PerformClick();
+                }
+            };
+            timer.Start();
+            new ApplicationController();
+            timer.Dispose();
+
+            Assert.Equal(new[] { "WelcomeScreen", "ExitScreen", "WelcomeScreen", "ExitScreen" }, screens);
+            Assert.False(MsiHelper.IsProductInstalled(Product));
+        }
+
+        private static IEnumerable<Control> Controls(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Controls(child)));
         }
     }
 }
