@@ -268,7 +268,7 @@ namespace Intuit.Tax.Installers.Setup
             {
                 ApplicationEventMediator.EventMediator.Publish(ApplicationEventMediator.LaunchedWithReinstallRetryMode, this, EventArgs.Empty);
                 string arguments = string.Join(" ", new[] { "/r" }.Concat(ApplicationUtils.CommandLine.Where(arg => arg != "/r")).Select(arg => "\"" + arg + "\""));
-                ApplicationUtils.launchExecutable(Process.GetCurrentProcess().MainModule.FileName, arguments, false, false, false);
+                ApplicationUtils.launchExecutable(System.Reflection.Assembly.GetEntryAssembly().Location, arguments, false, false, false);
             }
             Application.Exit();
         }

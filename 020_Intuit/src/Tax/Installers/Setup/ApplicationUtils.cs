@@ -142,7 +142,7 @@ namespace Intuit.Tax.Installers.Setup
             {
                 File.Copy(getCachedConfigFilePath(), Path.Combine(target, configFile));
             }
-            launchExecutable(Path.Combine(target, Path.GetFileName(Process.GetCurrentProcess().MainModule.FileName)),
+            launchExecutable(Path.Combine(target, Path.GetFileName(System.Reflection.Assembly.GetEntryAssembly().Location)),
                 string.Join(" ", CommandLine.Select(arg => "\"" + arg + "\"")), false, false, false);
         }
 
