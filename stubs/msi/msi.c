@@ -46,7 +46,7 @@ static UINT logged(const char *what, const char *path, const char *args, UINT re
         FILE *log = fopen(log_file, "a");
         if (log) {
             time_t now = time(NULL);
-            fprintf(log, "=== %.24s: %s %s %s -> %u (no Windows Installer service on this host)\n",
+            fprintf(log, "=== %.24s: %s %s %s -> %u (msi.dll stand-in)\n",
                     ctime(&now), what, path ? path : "", args ? args : "", result);
             fclose(log);
         }
@@ -149,7 +149,7 @@ static UINT install(const char *package, const char *commandLine)
     char code[64], version[64], name[256], dir[4096], path[8192], line[8192], action[300];
     FILE *in = fopen(package, "r");
     size_t length;
-    int files = 0, done = 0;
+    int files = 0;
     if (!in)
         return ERROR_INSTALL_PACKAGE_OPEN_FAILED;
     length = fread(text, 1, sizeof text - 1, in);
@@ -163,8 +163,8 @@ static UINT install(const char *package, const char *commandLine)
     for (char *p = dir; *p; p++)
         if (*p == '\\')
             *p = '/';
-    for (const char *p = strstr(text, "File="); p; p = strstr(p + 1, "\nFile="))
-        files++;
+    for (const char *p = text; (p = strstr(p, "File=")) != NULL; p += 5)
+        files += p == text || p[-1] == '\n';
 
     snprintf(action, sizeof action, "InstallFiles. Installing %s", name);
     notify(INSTALLMESSAGE_ACTIONSTART, action);
@@ -182,7 +182,6 @@ static UINT install(const char *package, const char *commandLine)
         fclose(out);
         if (notify(INSTALLMESSAGE_PROGRESS, "1: 2 2: 1 3: 0") == IDCANCEL)
             return ERROR_INSTALL_USEREXIT;
-        done++;
     }
 
     /* Rewrite the database without the product's old line, then add the new one. */

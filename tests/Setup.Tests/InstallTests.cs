@@ -80,6 +80,30 @@ namespace Setup.Tests
             Assert.False(MsiHelper.IsProductInstalled(Product));
         }
 
+        [Fact]
+        public void ConfigurationChecksFindMissingAndCorruptPackages()
+        {
+            new InstallRuntimeDataSource(ApplicationUtils.getConfigFilePath("config.xml"));
+            Assert.True(InstallRuntimeDataSource.InstallInventoryValidated);
+            Assert.True(InstallRuntimeDataSource.MSIChecksumValidationSucceeded);
+
+            string config = Path.Combine(Path.GetTempPath(), "Setup.Tests." + Guid.NewGuid() + ".xml");
+            File.WriteAllText(config, "<ProductConfiguration name=\"Deluxe\" ProductClass=\"PER\"><MSISequence>" +
+                "<MSIPackage name=\"TurboTax.msi\" layoutLocation=\"Packages\" installorder=\"1\" Checksum=\"0123456789abcdef0123456789abcdef\" />" +
+                "<MSIPackage name=\"Gone.msi\" layoutLocation=\"Packages\" installorder=\"2\" />" +
+                "</MSISequence></ProductConfiguration>");
+            try
+            {
+                new InstallRuntimeDataSource(config);
+                Assert.False(InstallRuntimeDataSource.InstallInventoryValidated);
+                Assert.False(InstallRuntimeDataSource.MSIChecksumValidationSucceeded);
+            }
+            finally
+            {
+                File.Delete(config);
+            }
+        }
+
         private static IEnumerable<Control> Controls(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Controls(child)));
