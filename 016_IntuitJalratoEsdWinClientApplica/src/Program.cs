@@ -31,10 +31,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
             ClientLogger.GetInstance(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 
         /// <summary>
-        /// Defaults to RemoteFromService until args[2] is parsed. A failure before that takes the
+        /// Defaults to InProcess until args[2] is parsed. A failure before that takes the
         /// rethrow path in HandleUnhandledException.
         /// </summary>
-        private static UXProcessType sProcessType = UXProcessType.RemoteFromService;
+        private static UXProcessType sProcessType = UXProcessType.InProcess;
 
         private static Exception sUnhandledException;
 
@@ -82,7 +82,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
 
                     // The UI exception hooks, the memory trim and the cached application id are
                     // set up only for a local process.
-                    if (sProcessType == UXProcessType.Local)
+                    if (sProcessType == UXProcessType.OutOfProcess)
                     {
                         System.Windows.Forms.Application.EnableVisualStyles();
                         System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
@@ -153,7 +153,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                     {
                         switch (dialogType)
                         {
-                            case UXDialogType.SetAutomaticUpdateSetting:
+                            case UXDialogType.Setup:
                                 SetUpAndShowDialog(new SetAutomaticUpdateSettingForm(), remoteDialogData);
                                 break;
 
@@ -174,7 +174,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                                 }
                                 break;
 
-                            case UXDialogType.RecentUpdates:
+                            case UXDialogType.RecentUpdateActivities:
                                 SetUpAndShowDialog(new RecentUpdatesForm(false), remoteDialogData);
                                 break;
 
@@ -229,7 +229,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
             // true means to rethrow the exception
             var result = true;
 
-            if (sProcessType == UXProcessType.RemoteFromService)
+            if (sProcessType == UXProcessType.InProcess)
             {
                 sLogger.Error("An unexpected error occurred. Throwing...", ex);
                 return result;

@@ -281,7 +281,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                     // The caller is told the check was canceled. Errors from setting the remote
                     // data are only logged, so a broken caller connection cannot stop the dialog
                     // from closing.
-                    this.mRemoteDialogData.UpdateDialogResult = new UpdateDialogResult(UpdateDialogStatus.Error, false);
+                    this.mRemoteDialogData.UpdateDialogResult = new UpdateDialogResult(UpdateDialogStatus.Cancel, false);
                     this.mRemoteDialogData.DialogResult = System.Windows.Forms.DialogResult.Cancel;
                 }
                 catch (Exception ex)
@@ -423,7 +423,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                 {
                     // A null theme is treated the same as Normal. Only an explicit non-Normal
                     // theme selects the minimal form.
-                    if ((mLocalDialogData.UXSettings.Theme == null) || (mLocalDialogData.UXSettings.Theme == UXSettingsDescriptor.UXTheme.Normal))
+                    if ((mLocalDialogData.UXSettings.Theme == null) || (mLocalDialogData.UXSettings.Theme == UXSettingsDescriptor.UXTheme.Default))
                     {
                         // Normal
                         sLogger.Debug("Launching UpdatesAvailableForm");
@@ -976,7 +976,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                 // The flag is set before the remote call, so a failure to notify the caller still
                 // lets the final result report InstallCompleted.
                 this.mInstallInitiated = true;
-                var status = UpdateDialogStatus.Updating;
+                var status = UpdateDialogStatus.InstallInitiated;
                 this.mRemoteDialogData.UpdateDialogResult = new UpdateDialogResult(status, false);
                 sLogger.Debug($"InstallUpdatesForm_InstallInitiated with result = {status}");
             }
@@ -1093,7 +1093,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                 }
 
                 var phase = update.DownloadPhase;
-                if (phase != DeliveryPackageDownloadPhase.Completed)
+                if (phase != DeliveryPackageDownloadPhase.DownloadCompleted)
                 {
                     sLogger.Debug($"Download needed - {uniqueId} has a phase of {phase}");
                     return true;
@@ -1120,7 +1120,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                 }
 
                 var phase = update.DownloadPhase;
-                if (phase == DeliveryPackageDownloadPhase.Completed)
+                if (phase == DeliveryPackageDownloadPhase.DownloadCompleted)
                 {
                     sLogger.Debug($"{uniqueId} has been fully download and is ready to install ");
                     return true;
@@ -1285,7 +1285,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
         /// <param name="e">The event arguments.</param>
         private void RecentUpdatesForm_InstallUpdatesCompleted_FormClosed(object sender, FormClosedEventArgs e)
         {
-            if (mRequiredRestartType == RestartType.Machine)
+            if (mRequiredRestartType == RestartType.ComputerRestart)
             {
                 sLogger.Debug("Launching RestartRequiredForm");
 
@@ -1294,7 +1294,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                 restartForm.ApplySkin(LocalDialogData);
                 ShowForm(restartForm);
             }
-            else if (mRequiredRestartType == RestartType.ApplicationOnly)
+            else if (mRequiredRestartType == RestartType.ApplicationRestart)
             {
                 sLogger.Debug("Launching RestartApplicationsForm");
 
@@ -1392,7 +1392,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                 {
                     var uniqueId = update.GetUniqueId();
 
-                    if (!mDeclinedUpdates.ContainsKey(uniqueId) && (update.DownloadPhase != DeliveryPackageDownloadPhase.Completed))
+                    if (!mDeclinedUpdates.ContainsKey(uniqueId) && (update.DownloadPhase != DeliveryPackageDownloadPhase.DownloadCompleted))
                     {
                         var updateActivity = new DownloadUpdateActivity();
                         updateActivity.SetErrorMessage(Resources.DownloadRequiredNoInternetText);

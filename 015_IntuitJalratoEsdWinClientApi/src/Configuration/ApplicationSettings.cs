@@ -112,7 +112,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Configuration
                     {
                         if (value == AutomaticUpdateSetting.AutoCheck ||
                             value == AutomaticUpdateSetting.AskUserToCheck ||
-                            value == AutomaticUpdateSetting.NotAllowed)
+                            value == AutomaticUpdateSetting.Disabled)
                         {
                             CancelJobs();
                         }
@@ -124,13 +124,13 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Configuration
 
                     // if we previously didn't have an automatic update setting we set, we want to trigger
                     // an auto check if we are auto checking.
-                    if (old == AutomaticUpdateSetting.NotAllowed ||
+                    if (old == AutomaticUpdateSetting.Disabled ||
                         old == AutomaticUpdateSetting.AskUserToCheck)
                     {
                         // Turning on automatic checking from a manual or disabled state notifies
                         // the elevated service, so a check can be triggered without waiting. Moves
                         // between the other modes send no notification.
-                        if (value != AutomaticUpdateSetting.NotAllowed &&
+                        if (value != AutomaticUpdateSetting.Disabled &&
                             value != AutomaticUpdateSetting.AskUserToCheck)
                         {
                             Internal.Ipc.ElevatedUtilitiesProxy proxy = new Internal.Ipc.ElevatedUtilitiesProxy();

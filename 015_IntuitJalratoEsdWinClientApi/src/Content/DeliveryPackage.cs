@@ -13,16 +13,13 @@ using ICSharpCode.SharpZipLib.Zip;
 using System.Globalization;
 using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using System.Diagnostics;
-using Intuit.Jalrato.Esd.Core.Portable.Threading;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
 using Intuit.Jalrato.Esd.Core.Specific.Utilities;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.Utilities;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.Exceptions;
 using Intuit.Jalrato.Esd.Client.DataAccess.Specific.Exceptions;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.Bits;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.Notifications;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using System.Collections.Specialized;
 using System.Drawing;
@@ -99,7 +96,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                     mLog.Error(e);
                     // BaseException-derived errors pass through unchanged. Anything else is
                     // wrapped in GeneralException with the original kept as the inner exception.
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -222,7 +219,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -257,7 +254,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -325,7 +322,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -355,7 +352,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -396,7 +393,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -495,7 +492,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -520,7 +517,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -537,7 +534,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -648,7 +645,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -664,7 +661,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -690,7 +687,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -706,7 +703,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -731,7 +728,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -747,7 +744,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -775,7 +772,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
             catch (Exception e)
             {
                 mLog.Error(e);
-                if (e is Exceptions.BaseException)
+                if (e is BaseException)
                     throw;
                 else
                     throw new GeneralException(e.Message, e);
@@ -1270,7 +1267,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -1292,7 +1289,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -1315,7 +1312,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);
@@ -1339,7 +1336,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
                 catch (Exception e)
                 {
                     mLog.Error(e);
-                    if (e is Exceptions.BaseException)
+                    if (e is BaseException)
                         throw;
                     else
                         throw new GeneralException(e.Message, e);

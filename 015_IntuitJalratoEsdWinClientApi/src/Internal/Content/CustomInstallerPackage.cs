@@ -5,7 +5,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
     /// <summary>
     /// Marker type that adds nothing to Installer.
     /// </summary>
-    internal class CustomInstallerPackage : Installer
+    internal abstract class CustomInstallerPackage : Installer
     {
     }
 }

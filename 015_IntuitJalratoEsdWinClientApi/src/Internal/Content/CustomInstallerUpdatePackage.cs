@@ -5,7 +5,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
     /// <summary>
     /// Marker type that adds nothing to UpdatePackage.
     /// </summary>
-    internal class CustomInstallerUpdatePackage : UpdatePackage
+    internal abstract class CustomInstallerUpdatePackage : UpdatePackage
     {
     }
 }

@@ -17,7 +17,6 @@ using Intuit.Jalrato.Esd.Core.Specific.Utilities;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
 using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.Metrics;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
@@ -346,7 +345,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
 					return;
 				}
 
-				provider.ProgressChanged += delegate( object sender, InstallProgressChangedEventArgs args )
+				provider.ProgressChanged += delegate( object sender, Core.Specific.Installation.InstallProgressChangedEventArgs args )
 					{
 						OnInstallProgressChangedEvent( args.ProgressPercentage, new TimeSpan(), args.Description, true, args.WaitingForInstallerService );
 					};
@@ -400,7 +399,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
 				// A canceled install that ends without an exception records no activity.
 				if (!userCanceled)
 				{
-					DataAccessor.LogInstallActivity( this, startTime, DateTime.Now, 0, ex : null, message: null, stackTrace: null, requiresComputerRestart: requiredRestartType.FromRestartTypeInternal(), canceled: false, userSolicited: userSolicited, isFallbackMode: this.FallbackMode, fallbackTrigger: this.FallbackTrigger, isMetricsSender: appSettings.IsMetricsSender );
+					DataAccessor.LogInstallActivity( this, startTime, DateTime.Now, 0, error: null, errorMessage: null, errorDetails: null, requiredRestartType: requiredRestartType.FromRestartTypeInternal(), acknowledgedByUser: false, userSolicited: userSolicited, fallbackMode: this.FallbackMode, fallbackTrigger: this.FallbackTrigger, isMetricsSender: appSettings.IsMetricsSender );
 				}
 			}
 			catch ( Exception ex )
@@ -417,7 +416,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
 					}
 
 					// Provide as much info about this event as possible, including null values if necessary and always attempt to log activity without regard for the config
-					DataAccessor.LogInstallActivity( this, startTime, DateTime.Now, errorCode, ex, ex.Message, ex.ToString(), requiredRestartType.FromRestartTypeInternal(), false, userSolicited, isFallbackMode: this.FallbackMode, fallbackTrigger: this.FallbackTrigger, isMetricsSender: appSettings.IsMetricsSender);	//do not log cancel as an error, and always log the event for metrics
+					DataAccessor.LogInstallActivity( this, startTime, DateTime.Now, errorCode, ex, ex.Message, ex.ToString(), requiredRestartType.FromRestartTypeInternal(), false, userSolicited, fallbackMode: this.FallbackMode, fallbackTrigger: this.FallbackTrigger, isMetricsSender: appSettings.IsMetricsSender);	//do not log cancel as an error, and always log the event for metrics
 				}
 				catch ( Exception e )
 				{
@@ -449,16 +448,16 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
 			set { mAllowCancelation = value; }
 		}
 
-		public event EventHandler< InstallProgressChangedEventArgs > ProgressChanged;
+		public event EventHandler< Api.Updates.Advanced.InstallProgressChangedEventArgs > ProgressChanged;
 
 		public event EventHandler< InstallCompletedEventArgs > InstallCompleted;
 
 		protected virtual void OnInstallProgressChangedEvent( int progressPercentage, TimeSpan estimatedTimeRemaining, string currentTaskDescription, bool allowCancelation = false, bool waitingForInstallerService = false )
 		{
-			EventHandler< InstallProgressChangedEventArgs > handler = ProgressChanged;
+			EventHandler< Api.Updates.Advanced.InstallProgressChangedEventArgs > handler = ProgressChanged;
 			if ( handler != null )
 			{
-				var eventArgs = new InstallProgressChangedEventArgs( progressPercentage, estimatedTimeRemaining, currentTaskDescription, allowCancelation, waitingForInstallerService );
+				var eventArgs = new Api.Updates.Advanced.InstallProgressChangedEventArgs( progressPercentage, estimatedTimeRemaining, currentTaskDescription, allowCancelation, waitingForInstallerService );
 				handler( this, eventArgs );
 			}
 		}

@@ -1,13 +1,9 @@
 namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
 {
-    using Intuit.Jalrato.Esd.Core.Portable.Compression;
     using Intuit.Jalrato.Esd.Core.Portable.Definitions;
     using Intuit.Jalrato.Esd.Core.Portable.Logging;
-    using Intuit.Jalrato.Esd.Core.Specific.FileSystem;
     using Intuit.Jalrato.Esd.Core.Specific.Installation;
     using Intuit.Jalrato.Esd.Core.Specific.Installation.Fix1612;
-    using Intuit.Jalrato.Esd.Core.Specific.Network;
-    using Intuit.Jalrato.Esd.Core.Specific.Serialization;
     using Intuit.Jalrato.Esd.Core.Specific.Utilities;
     using Intuit.Jalrato.Esd.WinClient.Api;
     using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;

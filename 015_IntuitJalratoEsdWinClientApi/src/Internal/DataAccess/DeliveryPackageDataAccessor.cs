@@ -9,7 +9,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Principal;
-using Intuit.Jalrato.Esd.Client.Common.Specific.Utilities;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Client.DataAccess.Common;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
@@ -118,7 +117,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                                           "WHERE DeliveryPackageId = " +
                                           recordId;
                     
-                    if (notification.RecipientType == NotificationRecipientType.User)
+                    if (notification.RecipientType == NotificationRecipientType.PerUser)
                     {
                         command.CommandText += " AND UserUniqueId = " + 
                             SqlFormatter.FormatString(userUniqueId) +
@@ -179,7 +178,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                                           "WHERE DeliveryPackageId = " +
                                           recordId;
 
-                    if (notification.RecipientType == NotificationRecipientType.User)
+                    if (notification.RecipientType == NotificationRecipientType.PerUser)
                     {
                         command.CommandText += " AND UserUniqueId = " +
                             SqlFormatter.FormatString(GetCurrentUserUniqueId()) +
@@ -207,7 +206,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                                       recordId +
                                       " AND WasRead = 1";
 
-                if (notification.RecipientType == NotificationRecipientType.User)
+                if (notification.RecipientType == NotificationRecipientType.PerUser)
                 {
                     command.CommandText += " AND UserUniqueId = " +
                         SqlFormatter.FormatString(GetCurrentUserUniqueId()) +
@@ -298,7 +297,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                     NotificationRecipientType recipientType = (NotificationRecipientType)
                         Enum.Parse(typeof(NotificationRecipientType), data.Notification.RecipientType, true);
 
-                    if (recipientType == NotificationRecipientType.User)
+                    if (recipientType == NotificationRecipientType.PerUser)
                     {
                         List<object[]> rowsPerPackage = new List<object[]>();
 
@@ -1322,7 +1321,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                 activity.UserSolicited = (bool)row[userSolicitedIndex];
                 activity.Id = (long)row[activityLogIdIndex];
                 activity.ApplicationId = (string)row[applicationIdIndex];
-                activity.SetUpdatePackage(DataConverter.Convert(deliveryPackageData, activity.ApplicationId));
+                activity.SetUpdatePackage((UpdatePackage)DataConverter.Convert(deliveryPackageData, activity.ApplicationId));
                 activity.DeliveryTargetParentName = (string)row[deliveryTargetParentNameIndex]; 
                 activity.DeliveryTargetName = (string)row[deliveryTargetNameIndex];
                 activity.DeliveryTargetDomain = (string)row[deliveryTargetDomainIndex];
@@ -1430,7 +1429,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                 activity.FailedFileUrl = (string)row[failedFileUrlIndex];
                 activity.FailedFileLocalName = (string)row[failedFileLocalNameIndex];
                 activity.ApplicationId = (string)row[applicationIdIndex];
-                activity.SetUpdatePackage(DataConverter.Convert(deliveryPackageData, activity.ApplicationId));
+                activity.SetUpdatePackage((UpdatePackage)DataConverter.Convert(deliveryPackageData, activity.ApplicationId));
                 activity.DeliveryTargetParentName = (string)row[deliveryTargetParentNameIndex];
                 activity.DeliveryTargetName = (string)row[deliveryTargetNameIndex];
                 activity.DeliveryTargetDomain = (string)row[deliveryTargetDomainIndex];

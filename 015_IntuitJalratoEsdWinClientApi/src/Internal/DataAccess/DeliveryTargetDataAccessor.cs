@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Data.Common;
 using System.Globalization;
 using System.Windows.Forms;
-using Intuit.Jalrato.Esd.Client.BusinessLogic.Portable.Logging;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
 using Intuit.Jalrato.Esd.Client.DataAccess.Specific.Utilities;

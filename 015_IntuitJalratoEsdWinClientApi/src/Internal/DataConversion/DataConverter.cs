@@ -6,7 +6,6 @@ using Intuit.Jalrato.Esd.Core.Portable.Definitions;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
 using Intuit.Jalrato.Esd.Client.BusinessLogic;
-using Intuit.Jalrato.Esd.Client.Common.Portable.Helpers;
 using Intuit.Jalrato.Esd.Core.Portable.Exceptions;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
@@ -355,9 +354,9 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion
         /// </summary>
         /// <param name="activity">The activity object.</param>
         /// <returns>A filled out DeliveryTarget object from the activity.</returns>
-        internal static DeliveryTarget GetDeliveryTarget(ActivityBase activity)
+        internal static DeliveryTargetData GetDeliveryTarget(ActivityBase activity)
         {
-            DeliveryTarget deliveryTarget = new DeliveryTarget();
+            DeliveryTargetData deliveryTarget = new DeliveryTargetData();
 
             // Parent Name.
             deliveryTarget.ParentName = activity.DeliveryTargetParentName;

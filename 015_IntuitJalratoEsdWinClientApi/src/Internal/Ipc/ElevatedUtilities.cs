@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Portable;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
-using Intuit.Jalrato.Esd.Core.Portable.Xml.Configuration;
 using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;

@@ -5,6 +5,7 @@ using System.Runtime.Remoting;
 using Intuit.Jalrato.Esd.Client.Common.Exceptions;
 using Intuit.Jalrato.Esd.Client.Common.Logging;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Ipc

@@ -6,7 +6,6 @@ using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Esd.Client.Common.Logging;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 
-using Intuit.Jalrato.Map.Definitions;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging
 {

@@ -1,7 +1,6 @@
 namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.UX
 {
     using Intuit.Jalrato.Esd.Client.Common.Utilities;
-    using Intuit.Jalrato.Esd.Core.Specific.Serialization;
     using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
     using System;
     using System.ComponentModel;

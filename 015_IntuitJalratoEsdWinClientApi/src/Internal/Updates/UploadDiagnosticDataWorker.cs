@@ -7,7 +7,6 @@ using System.Threading;
 using Intuit.Jalrato.Esd.Client.BusinessLogic;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
-using Intuit.Jalrato.Esd.Core.Portable.GlobalAbstractions;
 using Intuit.Jalrato.Esd.Core.Specific.Net;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;

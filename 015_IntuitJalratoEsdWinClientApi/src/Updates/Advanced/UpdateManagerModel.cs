@@ -17,16 +17,15 @@ using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.Bits;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.SharedDownloads;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
+using Intuit.Jalrato.Esd.Core.Portable.Definitions;
 using Intuit.Jalrato.Esd.Core.Specific.Utilities;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
-using Intuit.Jalrato.Esd.WinClient.Api.Internal.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Updates;
-using Intuit.Jalrato.Esd.WinClient.Api.Virtualization;
 using Intuit.Jalrato.Esd.Core.Specific.Logging;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.Logging;
 using Intuit.Jalrato.Esd.Client.Common.Configuration;
@@ -1730,7 +1729,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
         /// Gets a flag indicating whether any of the packages supplied is an important update.
         /// </summary>
         /// <param name="packages">The packages to check for.</param>
-        /// <returns><b>true</b> if any of the specified packages is flagged as an <see cref="DeliveryPackageImportance.Critical"/> importance; otherwise, <b>false</b>.</returns>
+        /// <returns><b>true</b> if any of the specified packages is flagged as an <see cref="UpdateImportance.Critical"/> importance; otherwise, <b>false</b>.</returns>
         public bool IsAnyUpdateCritical(Collection<UpdatePackage> packages)
         {
             try
@@ -1739,7 +1738,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
 
                 foreach (UpdatePackage package in packages)
                 {
-                    if (package.Importance == DeliveryPackageImportance.Critical)
+                    if (package.Importance == UpdateImportance.Critical)
                     {
                         mLog.Debug("IsAnyUpdateCritical = true (package: '" + package.UniqueId + "' is critical)");
                         return true;
@@ -3074,9 +3073,9 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
 
             DeliveryTargetDataAccessor deliveryTargetDataAccessor = new DeliveryTargetDataAccessor(ApplicationDescriptor.GetExistingPersistentStoreDirectory(mApplicationId));
             AutomaticUpdateSetting automaticUpdateSetting = deliveryTargetDataAccessor.GetAutomaticUpdateSetting(mApplicationId);
-            // Startup updates are offered only under AutoCheck or AutoInstall; None and
+            // Startup updates are offered only under AutoCheck or AutoInstall; Disabled and
             // AskUserToCheck always return an empty list.
-            if (automaticUpdateSetting == AutomaticUpdateSetting.None || automaticUpdateSetting == AutomaticUpdateSetting.AskUserToCheck)
+            if (automaticUpdateSetting == AutomaticUpdateSetting.Disabled || automaticUpdateSetting == AutomaticUpdateSetting.AskUserToCheck)
             {
                 return packages;
             }
@@ -3106,7 +3105,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
                     // Critical packages ignore remind-me-later. Under AutoCheck, other packages
                     // are offered when no reminder is active; under any other setting, they are
                     // offered only once fully downloaded.
-                    if (package.Importance == DeliveryPackageImportance.Critical)
+                    if (package.Importance == UpdateImportance.Critical)
                     {
                         packages.Add(package);
                     }
@@ -3228,7 +3227,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
             foreach (UpdatePackage package in packages)
             {
                 //Download would commence if any of the packages has not started downloading
-                if (package.DownloadPhase == DeliveryPackageDownloadPhase.None)
+                if (package.DownloadPhase == DeliveryPackageDownloadPhase.ReadyToDownload)
                 {
                     anyDownloadRequired = true;
                     break;
