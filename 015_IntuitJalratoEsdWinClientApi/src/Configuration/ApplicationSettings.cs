@@ -610,7 +610,14 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Configuration
         {
             get
             {
-                return mDeliveryTargetDataAccessor.GetIsMetricsSender(ApplicationId);
+                bool? isMetricsSender = mDeliveryTargetDataAccessor.GetIsMetricsSender(ApplicationId);
+                // Decided on first use: SamplePercent of the clients send their metrics.
+                if (isMetricsSender == null)
+                {
+                    isMetricsSender = new Random().Next(100) < SamplePercent;
+                    mDeliveryTargetDataAccessor.SetIsMetricsSender(ApplicationId, isMetricsSender);
+                }
+                return isMetricsSender;
             }
             set
             {

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using File = System.IO.File;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Threading;
+using Intuit.Jalrato.Esd.Client.BusinessLogic.Tests;
+using Intuit.Jalrato.Esd.Core.Portable.Definitions;
+using Intuit.Jalrato.Esd.Core.Portable.Definitions.Metrics;
+using Intuit.Jalrato.Esd.Core.Portable.Xml;
+using Intuit.Jalrato.Esd.Core.Specific.Installation;
+using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
+using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
+using Intuit.Jalrato.Esd.WinClient.Api.Content;
+using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
+using Xunit;
+
+namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
+{
+    [Collection("DeliveryServer")]
+    public class UpdateTests : IDisposable
+    {
+        private readonly DeliveryServerFixture mServer;
+        private readonly RegisteredApplication mApp = new RegisteredApplication();
+
+        public UpdateTests(DeliveryServerFixture server)
+        {
+            mServer = server;
+        }
+
+        public void Dispose()
+        {
+            mApp.Dispose();
+        }
+
+        /// <summary>
+        /// Serves an installer update of the registered application: its file under files/, its description under packages/.
+        /// </summary>
+        private void Serve(string name, byte[] content)
+        {
+            string files = Directory.CreateDirectory(Path.Combine(mServer.Root, "files", mApp.Id, name)).FullName;
+            File.WriteAllBytes(Path.Combine(files, name + ".msi"), content);
+            var package = new DeliveryPackageData
+            {
+                DeliveryPackageType = DeliveryPackageType.MicrosoftInstallerSetUpdatePackage,
+                DeliveryTarget = new DeliveryTargetData { Domain = "DALVEVIK", Name = mApp.Name, Version = "2019", Platform = "Windows" },
+                Domain = "DALVEVIK",
+                InternalName = name,
+                MajorVersion = 1,
+                MinorVersion = 2,
+                MinimumSupportedClientVersion = "1.0",
+                PublishingPhase = "Live",
+                PublishDateTime = "2026-12-01T00:00:00",
+                DefaultLocale = "en-US",
+                SupportedLocales = new[] { "en-US" },
+                DisplayTitle = new[] { new LocalizedText { Locale = "en-US", Text = "Update " + name } },
+                FileContent = new FileContentData
+                {
+                    ContentNetworkBaseUri = "~/files/" + mApp.Id + "/" + name + "/",
+                    FileReferences = new[] { new FileReferenceData { LocalPath = name + ".msi", FileSize = content.Length, Signature = new SignatureData { Hash = Convert.ToBase64String(SHA256.Create().ComputeHash(content)) } } }
+                },
+                UpdateInfo = new UpdateInfoData { UpdateType = "ServicePack", Importance = "Critical" },
+                InstallerInfo = new InstallerInfoData { Summary = new[] { new LocalizedText { Locale = "en-US", Text = "Fixes" } }, ReleaseNotes = new LocalizedReleaseNotes[0], EndUserLicenseAgreement = new LocalizedEndUserLicenseAgreement[0], RequiresComputerRestart = "None" },
+                MicrosoftInstallerSet = new MicrosoftInstallerSetData
+                {
+                    MicrosoftInstallers = new[] { new MicrosoftInstallerData { InstallerFileName = name + ".msi", ProductCode = "{6F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}", ProductVersion = "19.1.2" } },
+                    MicrosoftPatches = new MicrosoftPatchData[0]
+                }
+            };
+            string channel = Directory.CreateDirectory(Path.Combine(mServer.Root, "packages", mApp.Channel("F"))).FullName;
+            File.WriteAllText(Path.Combine(channel, name + ".xml"), XmlSerializer.ToXml(package));
+        }
+
+        private static T Await<T>(Action<EventHandler<T>> subscribe, Action start) where T : EventArgs
+        {
+            var done = new ManualResetEvent(false);
+            T result = null;
+            subscribe((sender, e) => { result = e; done.Set(); });
+            start();
+            Assert.True(done.WaitOne(60000));
+            return result;
+        }
+
+        [Fact]
+        public void ChecksDownloadsAndInstallsTheServedUpdates()
+        {
+            string name = "fed" + Guid.NewGuid().ToString("N");
+            Serve(name, new byte[20000]);
+            ApplicationSettings settings = ConfigurationManager.GetSettings(mApp.Id);
+            settings.AutoUpdateSetting = AutomaticUpdateSetting.AskUserToCheck;
+            var model = new UpdateManagerModel(mApp.Id);
+
+            var check = Await<CheckForUpdatesCompletedEventArgs>(h => model.CheckForUpdatesCompleted += h, model.CheckForUpdatesAsync);
+            Assert.Null(check.Error);
+            Assert.True(check.UpdatesAvailable);
+            Assert.True(check.DownloadRequired);
+            UpdatePackage update = Assert.Single(model.GetAvailableUpdates());
+            Assert.Equal(name, update.InternalName);
+            Assert.Equal(UpdateImportance.Critical, update.Importance);
+            Assert.Equal(DeliveryPackageDownloadPhase.ReadyToDownload, update.DownloadPhase);
+
+            var progress = new List<int>();
+            model.DownloadUpdatesProgressChanged += (s, e) => progress.Add(e.ProgressPercentage);
+            var download = Await<DownloadUpdatesCompletedEventArgs>(h => model.DownloadUpdatesCompleted += h, () => model.DownloadUpdatesAsync(model.GetAvailableUpdates()));
+            Assert.Null(download.Error);
+            Assert.Contains(100, progress);
+            Assert.Equal(DeliveryPackageDownloadPhase.DownloadCompleted, model.GetAvailableUpdates()[0].DownloadPhase);
+
+            // the served file is no installer package: the installer stand-in refuses it, and the history tells so
+            var install = Await<InstallUpdatesCompletedEventArgs>(h => model.InstallUpdatesCompleted += h, () => model.InstallUpdatesAsync(model.GetAvailableUpdates(), null));
+            Assert.IsType<MsiException>(Assert.IsType<UpdatePackageErrorSummaryException>(install.Error).InnerException);
+            ReadOnlyCollection<UpdateActivity> history = model.GetUpdateHistory(null, null, null);
+            Assert.Equal(2, history.Count);
+            Assert.True(history.OfType<DownloadUpdateActivity>().Single().IsSuccessful);
+            InstallUpdateActivity failed = history.OfType<InstallUpdateActivity>().Single();
+            Assert.True(failed.IsFailure);
+            Assert.Equal(name, failed.UpdatePackage.InternalName);
+            Assert.Empty(model.GetCurrentlyInstalledUpdates(false));
+
+            // with the user's consent, the next check uploads the activities to the metrics server, on a thread of its own
+            settings.PermitDiagnosticDataUpload = true;
+            Assert.Null(Await<CheckForUpdatesCompletedEventArgs>(h => model.CheckForUpdatesCompleted += h, model.CheckForUpdatesAsync).Error);
+            var sent = new HashSet<Type>();
+            for (int i = 0; i < 100 && sent.Count < 2; i++)
+            {
+                Thread.Sleep(100);
+                string events = Path.Combine(mServer.Root, "events");
+                foreach (string file in Directory.Exists(events) ? Directory.GetFiles(events, mApp.Channel("T") + "-*.xml") : new string[0])
+                {
+                    sent.UnionWith(((Events)XmlSerializer.FromXml(new Events(), File.ReadAllText(file))).ApplicationEvents.Select(e => e.GetType()));
+                }
+            }
+            Assert.Equal(new HashSet<Type> { typeof(InstallPackageFailureEvent), typeof(DownloadPackageSuccessEvent) }, sent);
+        }
+
+        [Fact]
+        public void AHiddenUpdateComesBackWithUnhideAll()
+        {
+            Serve("hide" + Guid.NewGuid().ToString("N"), new byte[100]);
+            var model = new UpdateManagerModel(mApp.Id);
+            Assert.Null(Await<CheckForUpdatesCompletedEventArgs>(h => model.CheckForUpdatesCompleted += h, model.CheckForUpdatesAsync).Error);
+
+            model.GetAvailableUpdates()[0].Hide();
+            Assert.Empty(model.GetAvailableUpdates());
+            model.UnhideAllUpdates();
+            Assert.Single(model.GetAvailableUpdates());
+        }
+
+        [Fact]
+        public void TheHelpTopicIsAPageWithTheApplicationsName()
+        {
+            Uri topic = new UpdateManagerModel(mApp.Id).GetHelpTopic("Index");
+
+            Assert.Contains("Updates for Tax 2019", File.ReadAllText(topic.LocalPath));
+            Assert.Null(new UpdateManagerModel(mApp.Id).GetHelpTopic("Missing"));
+        }
+    }
+}
