@@ -136,6 +136,20 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
         }
 
         [Fact]
+        public void ACanceledDownloadStopsBeforeTheEnd()
+        {
+            Serve("big" + Guid.NewGuid().ToString("N"), new byte[30000000]);
+            var model = new UpdateManagerModel(mApp.Id);
+            Assert.Null(Await<CheckForUpdatesCompletedEventArgs>(h => model.CheckForUpdatesCompleted += h, model.CheckForUpdatesAsync).Error);
+            model.DownloadUpdatesProgressChanged += (s, e) => model.CancelAsync();
+
+            var download = Await<DownloadUpdatesCompletedEventArgs>(h => model.DownloadUpdatesCompleted += h, () => model.DownloadUpdatesAsync(model.GetAvailableUpdates()));
+
+            Assert.True(download.Cancelled);
+            Assert.NotEqual(DeliveryPackageDownloadPhase.DownloadCompleted, model.GetAvailableUpdates()[0].DownloadPhase);
+        }
+
+        [Fact]
         public void AHiddenUpdateComesBackWithUnhideAll()
         {
             Serve("hide" + Guid.NewGuid().ToString("N"), new byte[100]);
