@@ -1,4 +1,5 @@
 using Intuit.Jalrato.Esd.WinClient.Api.Exceptions;
+using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
 using Xunit;
 
 namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
@@ -24,6 +25,20 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
                 RegistrationManager.Unregister(app.Id);
                 Assert.True(RegistrationManager.IsRegistrationRequired(app.Id));
             }
+        }
+
+        [Fact]
+        public void ADescriptorWithoutItsRootOrReporterSettingsDoesNotLoad()
+        {
+            Assert.Throws<ApplicationDescriptorFailedToLoadException>(() => ApplicationDescriptor.FromXml("<Application />"));
+            Assert.Throws<ApplicationDescriptorFailedToLoadException>(() => ApplicationDescriptor.FromXml(
+                "<ApplicationDescriptor><ApplicationId>{0F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}</ApplicationId><Domain>D</Domain><Name>N</Name><Version>1</Version></ApplicationDescriptor>"));
+        }
+
+        [Fact]
+        public void AnUnregisteredApplicationHasNoUpdates()
+        {
+            Assert.Throws<ApplicationNotRegisteredException>(() => new UpdateManagerModel("{0F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F1}"));
         }
     }
 }
