@@ -143,10 +143,20 @@ static int find_product(const char *code, char *line, size_t size)
     return found;
 }
 
-static UINT install(const char *package, const char *commandLine)
+/* Windows paths reach the stand-in with backslashes; this host's use slashes. */
+static void slashes(char *path)
+{
+    for (char *p = path; *p; p++)
+        if (*p == '\\')
+            *p = '/';
+}
+
+static UINT install(const char *windowsPackage, const char *commandLine)
 {
     static char text[65536];
-    char code[64], version[64], name[256], dir[4096], path[8192], line[8192], action[300];
+    char code[64], version[64], name[256], dir[4096], path[8192], line[8192], action[300], package[4096];
+    snprintf(package, sizeof package, "%s", windowsPackage);
+    slashes(package);
     FILE *in = fopen(package, "r");
     size_t length;
     int files = 0;
@@ -160,9 +170,7 @@ static UINT install(const char *package, const char *commandLine)
     property(text, "ProductVersion", "\r\n", version, sizeof version);
     property(text, "ProductName", "\r\n", name, sizeof name);
     property(commandLine ? commandLine : "", "INSTALLDIR", " \r\n", dir, sizeof dir);
-    for (char *p = dir; *p; p++)
-        if (*p == '\\')
-            *p = '/';
+    slashes(dir);
     for (const char *p = text; (p = strstr(p, "File=")) != NULL; p += 5)
         files += p == text || p[-1] == '\n';
 
