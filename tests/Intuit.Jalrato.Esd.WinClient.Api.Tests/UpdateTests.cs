@@ -5,6 +5,7 @@ using System.IO;
 using File = System.IO.File;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Tests;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
@@ -24,15 +25,38 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
     {
         private readonly DeliveryServerFixture mServer;
         private readonly RegisteredApplication mApp = new RegisteredApplication();
+        private readonly string mInstallDir = Path.Combine(Path.GetTempPath(), "esd-install-" + Guid.NewGuid());
 
         public UpdateTests(DeliveryServerFixture server)
         {
             mServer = server;
+            // the msi.dll stand-in records the products it installs in this test's own database
+            Environment.SetEnvironmentVariable("MSISTUB_DB", mInstallDir + ".db");
         }
 
         public void Dispose()
         {
             mApp.Dispose();
+            if (Directory.Exists(mInstallDir))
+            {
+                Directory.Delete(mInstallDir, true);
+            }
+            File.Delete(mInstallDir + ".db");
+        }
+
+        private const string ProductCode = "{6F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}";
+
+        /// <summary>
+        /// An installer package as the msi.dll stand-in reads it (see the README): the served product, with one file.
+        /// </summary>
+        private static byte[] Package(string name)
+        {
+            return Encoding.UTF8.GetBytes("ProductCode=" + ProductCode + "\nProductName=" + name + "\nProductVersion=19.1.2\nFile=bin/" + name + ".txt\n");
+        }
+
+        private string InstalledFile(string name)
+        {
+            return Path.Combine(mInstallDir, "bin", name + ".txt");
         }
 
         /// <summary>
@@ -65,7 +89,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
                 InstallerInfo = new InstallerInfoData { Summary = new[] { new LocalizedText { Locale = "en-US", Text = "Fixes" } }, ReleaseNotes = new LocalizedReleaseNotes[0], EndUserLicenseAgreement = new LocalizedEndUserLicenseAgreement[0], RequiresComputerRestart = "None" },
                 MicrosoftInstallerSet = new MicrosoftInstallerSetData
                 {
-                    MicrosoftInstallers = new[] { new MicrosoftInstallerData { InstallerFileName = name + ".msi", ProductCode = "{6F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}", ProductVersion = "19.1.2" } },
+                    MicrosoftInstallers = new[] { new MicrosoftInstallerData { InstallerFileName = name + ".msi", ProductCode = ProductCode, ProductVersion = "19.1.2", InstallCommandLineArgs = "INSTALLDIR=\"" + mInstallDir + "\"" } },
                     MicrosoftPatches = new MicrosoftPatchData[0]
                 }
             };
@@ -83,16 +107,31 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
             return result;
         }
 
+        private static CheckForUpdatesCompletedEventArgs Check(UpdateManagerModel model)
+        {
+            return Await<CheckForUpdatesCompletedEventArgs>(h => model.CheckForUpdatesCompleted += h, model.CheckForUpdatesAsync);
+        }
+
+        private static void Download(UpdateManagerModel model)
+        {
+            Assert.Null(Await<DownloadUpdatesCompletedEventArgs>(h => model.DownloadUpdatesCompleted += h, () => model.DownloadUpdatesAsync(model.GetAvailableUpdates())).Error);
+        }
+
+        private static InstallUpdatesCompletedEventArgs Install(UpdateManagerModel model)
+        {
+            return Await<InstallUpdatesCompletedEventArgs>(h => model.InstallUpdatesCompleted += h, () => model.InstallUpdatesAsync(model.GetAvailableUpdates(), null));
+        }
+
         [Fact]
         public void ChecksDownloadsAndInstallsTheServedUpdates()
         {
             string name = "fed" + Guid.NewGuid().ToString("N");
-            Serve(name, new byte[20000]);
+            Serve(name, Package(name));
             ApplicationSettings settings = ConfigurationManager.GetSettings(mApp.Id);
             settings.AutoUpdateSetting = AutomaticUpdateSetting.AskUserToCheck;
             var model = new UpdateManagerModel(mApp.Id);
 
-            var check = Await<CheckForUpdatesCompletedEventArgs>(h => model.CheckForUpdatesCompleted += h, model.CheckForUpdatesAsync);
+            var check = Check(model);
             Assert.Null(check.Error);
             Assert.True(check.UpdatesAvailable);
             Assert.True(check.DownloadRequired);
@@ -103,25 +142,29 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
 
             var progress = new List<int>();
             model.DownloadUpdatesProgressChanged += (s, e) => progress.Add(e.ProgressPercentage);
-            var download = Await<DownloadUpdatesCompletedEventArgs>(h => model.DownloadUpdatesCompleted += h, () => model.DownloadUpdatesAsync(model.GetAvailableUpdates()));
-            Assert.Null(download.Error);
+            Download(model);
             Assert.Contains(100, progress);
             Assert.Equal(DeliveryPackageDownloadPhase.DownloadCompleted, model.GetAvailableUpdates()[0].DownloadPhase);
 
-            // the served file is no installer package: the installer stand-in refuses it, and the history tells so
-            var install = Await<InstallUpdatesCompletedEventArgs>(h => model.InstallUpdatesCompleted += h, () => model.InstallUpdatesAsync(model.GetAvailableUpdates(), null));
-            Assert.IsType<MsiException>(Assert.IsType<UpdatePackageErrorSummaryException>(install.Error).InnerException);
+            var installProgress = new List<int>();
+            model.InstallUpdatesProgressChanged += (s, e) => installProgress.Add(e.ProgressPercentage);
+            var install = Install(model);
+            Assert.Null(install.Error);
+            Assert.False(install.Cancelled);
+            Assert.Contains(100, installProgress);
+            Assert.Equal(name + " 19.1.2\n", File.ReadAllText(InstalledFile(name)));
+
+            // the installed update is in the history, is currently installed and is no longer offered
             ReadOnlyCollection<UpdateActivity> history = model.GetUpdateHistory(null, null, null);
             Assert.Equal(2, history.Count);
             Assert.True(history.OfType<DownloadUpdateActivity>().Single().IsSuccessful);
-            InstallUpdateActivity failed = history.OfType<InstallUpdateActivity>().Single();
-            Assert.True(failed.IsFailure);
-            Assert.Equal(name, failed.UpdatePackage.InternalName);
-            Assert.Empty(model.GetCurrentlyInstalledUpdates(false));
+            Assert.True(history.OfType<InstallUpdateActivity>().Single().IsSuccessful);
+            Assert.Equal(name, Assert.Single(model.GetCurrentlyInstalledUpdates(false)).UpdatePackage.InternalName);
+            Assert.Empty(model.GetAvailableUpdates());
 
             // with the user's consent, the next check uploads the activities to the metrics server, on a thread of its own
             settings.PermitDiagnosticDataUpload = true;
-            Assert.Null(Await<CheckForUpdatesCompletedEventArgs>(h => model.CheckForUpdatesCompleted += h, model.CheckForUpdatesAsync).Error);
+            Assert.Null(Check(model).Error);
             var sent = new HashSet<Type>();
             for (int i = 0; i < 100 && sent.Count < 2; i++)
             {
@@ -132,7 +175,47 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
                     sent.UnionWith(((Events)XmlSerializer.FromXml(new Events(), File.ReadAllText(file))).ApplicationEvents.Select(e => e.GetType()));
                 }
             }
-            Assert.Equal(new HashSet<Type> { typeof(InstallPackageFailureEvent), typeof(DownloadPackageSuccessEvent) }, sent);
+            Assert.Equal(new HashSet<Type> { typeof(InstallPackageSuccessEvent), typeof(DownloadPackageSuccessEvent) }, sent);
+        }
+
+        [Fact]
+        public void APausedInstallWaitsUntilItIsResumed()
+        {
+            string name = "pause" + Guid.NewGuid().ToString("N");
+            Serve(name, Package(name));
+            var model = new UpdateManagerModel(mApp.Id);
+            Check(model);
+            Download(model);
+
+            var install = Await<InstallUpdatesCompletedEventArgs>(h => model.InstallUpdatesCompleted += h, () =>
+            {
+                model.PauseInstallAsync();
+                model.InstallUpdatesAsync(model.GetAvailableUpdates(), null);
+                Thread.Sleep(2000);
+                Assert.False(File.Exists(InstalledFile(name)));
+                model.ResumeInstallAsync();
+            });
+
+            Assert.Null(install.Error);
+            Assert.True(File.Exists(InstalledFile(name)));
+        }
+
+        [Fact]
+        public void AnUpdateThatTheInstallerRefusesIsARecordedFailure()
+        {
+            string name = "bad" + Guid.NewGuid().ToString("N");
+            Serve(name, new byte[20000]);
+            var model = new UpdateManagerModel(mApp.Id);
+            Check(model);
+            Download(model);
+
+            // the served file is no installer package: the installer stand-in refuses it, and the history tells so
+            Assert.IsType<MsiException>(Assert.IsType<UpdatePackageErrorSummaryException>(Install(model).Error).InnerException);
+            InstallUpdateActivity failed = model.GetUpdateHistory(null, null, null).OfType<InstallUpdateActivity>().Single();
+            Assert.True(failed.IsFailure);
+            Assert.Equal(name, failed.UpdatePackage.InternalName);
+            Assert.Empty(model.GetCurrentlyInstalledUpdates(false));
+            Assert.Single(model.GetAvailableUpdates());
         }
 
         [Fact]
@@ -140,7 +223,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
         {
             Serve("big" + Guid.NewGuid().ToString("N"), new byte[30000000]);
             var model = new UpdateManagerModel(mApp.Id);
-            Assert.Null(Await<CheckForUpdatesCompletedEventArgs>(h => model.CheckForUpdatesCompleted += h, model.CheckForUpdatesAsync).Error);
+            Assert.Null(Check(model).Error);
             model.DownloadUpdatesProgressChanged += (s, e) => model.CancelAsync();
 
             var download = Await<DownloadUpdatesCompletedEventArgs>(h => model.DownloadUpdatesCompleted += h, () => model.DownloadUpdatesAsync(model.GetAvailableUpdates()));
@@ -154,7 +237,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
         {
             Serve("hide" + Guid.NewGuid().ToString("N"), new byte[100]);
             var model = new UpdateManagerModel(mApp.Id);
-            Assert.Null(Await<CheckForUpdatesCompletedEventArgs>(h => model.CheckForUpdatesCompleted += h, model.CheckForUpdatesAsync).Error);
+            Assert.Null(Check(model).Error);
 
             model.GetAvailableUpdates()[0].Hide();
             Assert.Empty(model.GetAvailableUpdates());
