@@ -9,7 +9,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
     using Intuit.Dalvevik.Quaroria.Service.Forms;
     using Intuit.Dalvevik.Quaroria.Service.Authentication;
 
-    public class TaxDataModelService : ITaxDataModelService, ITaxDocument, ITransferReturnService, IForms
+    public class TaxDataModelService : ITaxDataModelService, ITaxDocument, ITransferReturnService, IForms, Intuit.Dalvevik.Quaroria.Service.Filing.IPDFAttachments
     {
         private static readonly TaxDataModelService instance = new TaxDataModelService();
 
@@ -105,15 +105,21 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         /// <summary>
         /// Writes the open return, as TaxML, to the context's file.
         /// </summary>
+        /// <summary>Writes the return's TaxML to the file named; without a name (the pre-save before Save As) nothing is written.</summary>
         public TaxReturnProject PersistTaxReturnProject(PersistTaxReturnProjectContext context)
         {
-            this.Save(context.PersistenceName);
             TaxReturnProject project;
             if (!this.projects.TryGetValue(context.TaxReturnProjectId ?? string.Empty, out project))
             {
                 project = new TaxReturnProject(context.RuntimeId, context.TaxReturnProjectId);
             }
 
+            if (string.IsNullOrEmpty(context.PersistenceName))
+            {
+                return project;
+            }
+
+            this.Save(context.PersistenceName);
             project.PersistenceName = context.PersistenceName;
             project.Dirty = false;
             return project;
@@ -330,6 +336,11 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         public CreateContainerCopyContext CreateContainerCopy(CreateContainerCopyContext context) { return default(CreateContainerCopyContext); }
 
         public bool RemoveContainerCopy(RemoveContainerCopyContext context) { return false; }
+
+        /// <summary>The PDF documents attached to the return for e-filing: this engine attaches none.</summary>
+        public List<Intuit.Dalvevik.Quaroria.Service.Filing.PDFAttachmentEntry> GetPDFAttachments() { return new List<Intuit.Dalvevik.Quaroria.Service.Filing.PDFAttachmentEntry>(); }
+
+        public bool HasAttachment() { return this.GetPDFAttachments().Count > 0; }
 
         public TaxPayerInfo GetTaxPayer(TaxReturnProjectContext context) { return default(TaxPayerInfo); }
 

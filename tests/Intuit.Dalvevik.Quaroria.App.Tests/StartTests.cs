@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Intuit.Dalvevik.Map;
+using Intuit.Dalvevik.Map.Factory;
+using Intuit.Dalvevik.Map.Mediator;
+using Intuit.Dalvevik.Map.UI.WinForm;
+using Intuit.Dalvevik.Quaroria.Kernel;
+using Intuit.Dalvevik.Quaroria.Service.Authentication;
+using Intuit.Dalvevik.Quaroria.Service.CloudStore;
+using Intuit.Dalvevik.Quaroria.Service.Reporter;
+using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
+using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
+using Intuit.Dalvevik.Quaroria.UseCase;
+using Intuit.Dalvevik.Quaroria.UseCase.Startup;
+using Xunit;
+
+namespace Intuit.Dalvevik.Quaroria.App.Tests
+{
+    // The program's start as Main runs it, less the window, and the jobs of part 013 that run
+    // from its use-case controllers without loading a WPF type.
+    public class StartTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid());
+        private readonly LifeCycleUseCaseController lifeCycle = new LifeCycleUseCaseController();
+        private readonly UseCases useCases;
+        private readonly Queue<DialogResult> answers = new Queue<DialogResult>();
+        private readonly List<string> alerts = new List<string>();
+        private readonly Queue<string> files = new Queue<string>();
+        private readonly CommandHandler user;
+
+        public StartTests()
+        {
+            Directory.CreateDirectory(this.folder);
+            File.WriteAllText(Path.Combine(this.folder, "WntaConfiguration.xml"), "<Configuration><Item Key='Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder'>"
+                + this.folder + "</Item><Item Key='Intuit.Dalvevik.Quaroria.UseCase.HomeBase.FormsetIDEntry'><FormSetIDList><FormSetID Key='1040'>F1040</FormSetID></FormSetIDList></Item></Configuration>");
+            ConfigManager.ConfigDirectory = this.folder;
+
+            // PerformStartup takes the splash window, a WPF type that Mono can't load: what it
+            // registers for these jobs is registered here as it does, then its initializeMain runs.
+            UseCases.RegisterServices();
+            Ioc.Register<IAlertService>(() => AlertService.Instance);
+            Ioc.Register<IAuthentication>(new AuthenticationImpl());
+            Ioc.Register<ICloudStoreService>(new CloudStoreService());
+            this.useCases = new UseCases();
+            this.lifeCycle.InitializeShutdownManager(this.useCases);
+
+            // The engine's runtime is made in the background; its completion restores the default
+            // alert handler, after which the user (this test) answers the alerts and file dialogs.
+            for (int i = 0; i < 100 && TaxDataModelService.Instance.ActiveRuntime == null; i++)
+            {
+                Thread.Sleep(50);
+            }
+            Thread.Sleep(500);
+            AlertService.Instance.RegisterAlertHandler((caption, prompt, buttons, icon, legacyError) =>
+            {
+                this.alerts.Add(prompt);
+                return this.answers.Dequeue();
+            });
+            this.user = (sender, e) =>
+            {
+                var dialog = (FileDialog)typeof(CommonDialogPromptProxy).GetField("dialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sender);
+                dialog.FileName = this.files.Dequeue();
+                return DialogResult.OK;
+            };
+            UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DialogPrompt, UseCases.Prompt);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.DialogPrompt, this.user);
+        }
+
+        public void Dispose()
+        {
+            UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DialogPrompt, this.user);
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.ShutdownApplication, this, EventArgs.Empty);
+            this.lifeCycle.ShutdownCompleted();
+            Directory.Delete(this.folder, true);
+        }
+
+        private object Publish(string command, EventArgs args)
+        {
+            return UseCaseMeditor.CommandMediator.Publish(command, this, args);
+        }
+
+        // NewTaxReturn's own steps (its method also holds the template dialog, a WPF type, so Mono
+        // can't compile it): the engine creates the return, which becomes the active one.
+        private TaxReturnProject NewReturn()
+        {
+            TaxDataModelService engine = TaxDataModelService.Instance;
+            TaxReturnProject project = engine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(engine.ActiveRuntime) { GroupTemplateId = "F1040" });
+            engine.ActiveTaxReturnProject = project;
+            typeof(UseCase.TaxReturn.TaxReturnUseCaseController).GetProperty("ActiveTaxReturn").SetValue(this.useCases.TaxReturn, project);
+            TaxContainerPersistenceService.Instance.InitializeTaxContainerPersistence();
+            engine.SetFormFieldValue("F1040", "Name", 0, "Jane Doe");
+            return project;
+        }
+
+        [Fact]
+        public void AReturnIsSavedAsWithAPasswordSavedClosedOpenedOnlyWithItAndDeleted()
+        {
+            TaxReturnProject project = this.NewReturn();
+            var saved = new List<string>();
+            this.useCases.TaxReturn.TaxReturnSaved += (sender, e) => saved.Add(e.TaxReturn.PersistenceName);
+
+            // The password dialog's answer, then Save As to the name the user picks.
+            TaxContainerAuthenticationManager.Instance.Password = "s3cret";
+            Assert.True(TaxContainerPersistenceService.Instance.AddPasswordToTaxContainerReturn(project));
+            string path = Path.Combine(this.folder, "Jane.tax");
+            this.files.Enqueue(path);
+            Assert.Equal(true, this.Publish(UseCaseCommands.SaveTaxReturn, new SaveTaxReturnEventArgs { SaveAs = true }));
+            Assert.Equal(AuthenticationResultCode.CredentialsRequired, FileProtectionService.Instance.Authenticate(path, null));
+            Assert.False(this.useCases.TaxReturn.IsTaxReturnDirty());
+
+            // Save writes to the same file without asking.
+            TaxDataModelService.Instance.SetFormFieldValue("F1040", "Name", 0, "Jane Roe");
+            Assert.True(this.useCases.TaxReturn.IsTaxReturnDirty());
+            Assert.Equal(true, this.Publish(UseCaseCommands.SaveTaxReturn, new SaveTaxReturnEventArgs()));
+            Assert.Equal(new[] { path, path }, saved);
+
+            // Close: nothing left to save, so no prompt; the password is forgotten.
+            bool closed = false;
+            this.useCases.TaxReturn.TaxReturnClosed += (sender, e) => closed = true;
+            Assert.Equal(true, ServiceMediator.CommandMediator.Publish(ServiceCommands.CloseCurrentTaxReturn, this, new CloseTaxReturnDocumentEventArgs()));
+            Assert.True(closed);
+            Assert.Empty(this.alerts);
+            Assert.Null(this.useCases.TaxReturn.ActiveTaxReturn);
+            Assert.Null(TaxContainerAuthenticationManager.Instance.Password);
+
+            // Open, as OpenTaxReturn asks the container service: refused with a wrong password.
+            TaxContainerAuthenticationManager.Instance.Password = "wrong";
+            Assert.Null(TaxContainerPersistenceService.Instance.CreateTaxReturnProject(new CreateTaxReturnProjectContext(TaxDataModelService.Instance.ActiveRuntime) { PersistenceName = path }));
+            TaxContainerAuthenticationManager.Instance.Password = "s3cret";
+            Assert.NotNull(TaxContainerPersistenceService.Instance.CreateTaxReturnProject(new CreateTaxReturnProjectContext(TaxDataModelService.Instance.ActiveRuntime) { PersistenceName = path }));
+            Assert.Equal("Jane Roe", TaxDataModelService.Instance.GetFormFieldValue("F1040", "Name", 0));
+
+            bool deleted = false;
+            this.useCases.TaxReturn.TaxReturnDeleted += (sender, e) => deleted = true;
+            Assert.Equal(true, this.Publish(UseCaseCommands.DeleteTaxReturn, new DeleteTaxReturnEventArgs(path, "F1040", true)));
+            Assert.True(deleted);
+            Assert.False(File.Exists(path));
+        }
+
+        [Fact]
+        public void ShutdownIsVetoedWhileTheUserCancelsSavingTheReturnThenCompletes()
+        {
+            this.NewReturn();
+
+            this.answers.Enqueue(DialogResult.Cancel);
+            var request = new CancelEventArgs();
+            this.Publish(UseCaseCommands.RequestShutdown, request);
+            Assert.True(request.Cancel);
+            Assert.NotNull(this.useCases.TaxReturn.ActiveTaxReturn);
+
+            this.answers.Enqueue(DialogResult.No);
+            request = new CancelEventArgs();
+            this.Publish(UseCaseCommands.RequestShutdown, request);
+            Assert.False(request.Cancel);
+            Assert.Null(this.useCases.TaxReturn.ActiveTaxReturn);
+            Assert.Equal(2, this.alerts.Count);
+
+            // The tree shuts down once: the controllers no longer take commands, and no later
+            // request is vetoed.
+            this.Publish(UseCaseCommands.ShutdownApplication, EventArgs.Empty);
+            Assert.Null(this.Publish(UseCaseCommands.SaveTaxReturn, new SaveTaxReturnEventArgs()));
+            request = new CancelEventArgs { Cancel = true };
+            this.Publish(UseCaseCommands.RequestShutdown, request);
+            Assert.False(request.Cancel);
+        }
+    }
+}
