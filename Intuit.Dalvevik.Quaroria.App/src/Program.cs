@@ -70,6 +70,11 @@ namespace Intuit.Dalvevik.Quaroria.App
 
             useCases.TaxReturn.TaxReturnCreated += (sender, e) =>
             {
+                if (e.OldTaxReturn != null)
+                {
+                    forms.StopOpenForms();
+                }
+
                 home.Stop();
                 forms.StartOpenForms(openForms, workspace);
             };
@@ -91,7 +96,7 @@ namespace Intuit.Dalvevik.Quaroria.App
             file.Items.Add(Item("E_xit", () => window.Close()));
             MenuItem helpMenu = new MenuItem { Header = "_Help" };
             helpMenu.Items.Add(Item("_More about this screen", () => help.GoToMoreAboutThisScreen()));
-            helpMenu.Items.Add(Item("_Feedback...", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.Feedback, window, new FeedbackEventArgs { HelpContext = "window" })));
+            helpMenu.Items.Add(Item("_Feedback...", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.Feedback, window, new FeedbackEventArgs { StartContext = FeedbackStartContext.Help, HelpContext = home.myCurrentView.ToString() })));
             helpMenu.Items.Add(Item("_About", () => help.InvokeAboutDialog()));
             menu.Items.Add(file);
             menu.Items.Add(helpMenu);

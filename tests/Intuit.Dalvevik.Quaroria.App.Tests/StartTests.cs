@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -16,6 +17,9 @@ using Intuit.Dalvevik.Quaroria.Service.Reporter;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
 using Intuit.Dalvevik.Quaroria.UseCase;
+using Intuit.Dalvevik.Quaroria.UseCase.Help;
+using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel;
+using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal;
 using Intuit.Dalvevik.Quaroria.UseCase.Startup;
 using Xunit;
 
@@ -112,6 +116,9 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             Assert.Equal(true, this.Publish(UseCaseCommands.SaveTaxReturn, new SaveTaxReturnEventArgs { SaveAs = true }));
             Assert.Equal(AuthenticationResultCode.CredentialsRequired, FileProtectionService.Instance.Authenticate(path, null));
             Assert.False(this.useCases.TaxReturn.IsTaxReturnDirty());
+            var manager = new FileListIndividualBaseViewModel();
+            Assert.Equal(new[] { "Jane" }, manager.ExistingReturns.Select(r => r.DisplayName));
+            Assert.Equal(FileListViewModel.BlankImagePath, manager.ExistingReturns[0].IconPath);
 
             // Save writes to the same file without asking.
             TaxDataModelService.Instance.SetFormFieldValue("F1040", "Name", 0, "Jane Roe");
@@ -167,6 +174,35 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             request = new CancelEventArgs { Cancel = true };
             this.Publish(UseCaseCommands.RequestShutdown, request);
             Assert.False(request.Cancel);
+        }
+
+        [Fact]
+        public void LastYearsReturnIsOfferedAndTransferredIntoTheNewReturn()
+        {
+            string lastYear = Path.Combine(this.folder, "Jane 2017.taxprior");
+            File.WriteAllText(lastYear, "<TaxML><Field Form='F1040' Copy='0' Id='Occupation' Element='0'>Teacher</Field></TaxML>");
+            this.NewReturn();
+
+            // As the transfer screen does: the presenter offers last year's returns, then
+            // transfers the chosen one through the transfer service that the start registered.
+            Assert.Equal(new[] { "Jane 2017" }, new TaxReturnPresenter().TransferableReturns.Select(r => r.DisplayName));
+            var context = new TransferTaxReturnProjectContext(TaxDataModelService.Instance.ActiveTaxReturnProject) { FileNameToTransfer = lastYear, TransferYearOverYear = true };
+            Assert.True(TaxReturnPresenter.TransferReturn(context));
+            Assert.Equal("Teacher", TaxDataModelService.Instance.GetFormFieldValue("F1040", "Occupation", 0));
+            Assert.Equal("Jane Doe", TaxDataModelService.Instance.GetFormFieldValue("F1040", "Name", 0));
+        }
+
+        [Fact]
+        public void TheAboutBoxsMetricsSwitchDecidesWhetherOpeningAReturnReportsTheCustomerType()
+        {
+            var about = new AboutViewModel();
+            about.ToggleMetricsSendingSwitch = false;
+            this.useCases.TaxReturn.SendCustomerTypeMetrics();
+            Assert.True(this.useCases.TaxReturn.IsIdentifyCustomerTypePending);
+
+            about.ToggleMetricsSendingSwitch = true;
+            this.useCases.TaxReturn.SendCustomerTypeMetrics();
+            Assert.False(this.useCases.TaxReturn.IsIdentifyCustomerTypePending);
         }
     }
 }
