@@ -3,7 +3,6 @@ namespace Intuit.Dalvevik.Quaroria.App
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Media;
     using Intuit.Dalvevik.Map;
     using Intuit.Dalvevik.Map.UI;
     using Intuit.Dalvevik.Quaroria.Kernel;
@@ -45,6 +44,10 @@ namespace Intuit.Dalvevik.Quaroria.App
             }
 
             lifeCycle.InitializeShutdownManager(useCases);
+
+            // The engine's runtime is made in the background once the window runs, so that its
+            // completion comes back on the window's thread.
+            window.Loaded += (sender, e) => useCases.TaxReturn.StartRuntimeCreation();
             window.Closing += (sender, e) => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.RequestShutdown, window, e);
             window.Closed += (sender, e) =>
             {

@@ -29,7 +29,6 @@ namespace Intuit.Dalvevik.Quaroria.App
             this.TaxReturn = new TaxReturnUseCaseController();
             this.Feedback = new FeedbackUseCaseController();
             this.Add(this.TaxReturn);
-            this.TaxReturn.StartRuntimeCreation();
         }
 
         public TaxReturnUseCaseController TaxReturn { get; private set; }

@@ -52,9 +52,11 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             Ioc.Register<ICloudStoreService>(new CloudStoreService());
             this.useCases = new UseCases();
             this.lifeCycle.InitializeShutdownManager(this.useCases);
+            this.useCases.TaxReturn.StartRuntimeCreation();
 
-            // The engine's runtime is made in the background; its completion restores the default
-            // alert handler, after which the user (this test) answers the alerts and file dialogs.
+            // The engine's runtime is made in the background (once the window is loaded); its
+            // completion restores the default alert handler, after which the user (this test)
+            // answers the alerts and file dialogs.
             for (int i = 0; i < 100 && TaxDataModelService.Instance.ActiveRuntime == null; i++)
             {
                 Thread.Sleep(50);
