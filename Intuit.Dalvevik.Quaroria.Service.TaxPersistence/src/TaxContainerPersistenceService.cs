@@ -40,7 +40,10 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxPersistence
         }
 
         /// <summary>
-        /// Opens the container named by the context; null when its password is not the one given.
+        /// Opens the container named by the context with the password that the user gave (the
+        /// context's credentials, else the current password). When that does not open it, an
+        /// AuthenticationServiceOperationException tells why (CredentialsRequired, InvalidPassword),
+        /// and the caller asks the user for the password.
         /// </summary>
         public TaxReturnProject CreateTaxReturnProject(CreateTaxReturnProjectContext context)
         {
@@ -49,14 +52,22 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxPersistence
             {
                 container.OpenContainerAndPrepareManifest(context.PersistenceName);
                 SecurityData security = container.SecurityData;
-                if (!Authentication.SetDocumentKey(container, security, Authentication.Password))
+                string password = context.Credentials != null && !string.IsNullOrEmpty(context.Credentials.Password) ? context.Credentials.Password : Authentication.Password;
+                if (!Authentication.SetDocumentKey(container, security, password))
                 {
                     Logger.Instance().Warn("FileIO.TaxContainerPersistenceService.WrongPassword");
                     container.CloseContainer();
-                    return null;
+                    AuthenticationResultCode code = string.IsNullOrEmpty(password) ? AuthenticationResultCode.CredentialsRequired : AuthenticationResultCode.InvalidPassword;
+                    throw AuthenticationServiceOperationException.BuildAuthenticationServiceOperationException((int)code, "The return's password does not open it", "TaxContainerPersistenceService", "CreateTaxReturnProject", this.GetType().FullName);
                 }
 
+                // The next save keeps the return's password.
                 Authentication.SecurityData = security;
+                if (security != null)
+                {
+                    Authentication.Password = password;
+                }
+
                 this.iamAccountName = container.IAMUserNameForPasswordProtectedContainer;
                 taxML = Encoding.UTF8.GetString(container.GetDocument(EntityType.TAXML).DocumentContent);
                 container.CloseContainer();

@@ -137,11 +137,13 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             Assert.Null(this.useCases.TaxReturn.ActiveTaxReturn);
             Assert.Null(TaxContainerAuthenticationManager.Instance.Password);
 
-            // Open, as OpenTaxReturn asks the container service: refused with a wrong password.
-            TaxContainerAuthenticationManager.Instance.Password = "wrong";
-            Assert.Null(TaxContainerPersistenceService.Instance.CreateTaxReturnProject(new CreateTaxReturnProjectContext(TaxDataModelService.Instance.ActiveRuntime) { PersistenceName = path }));
-            TaxContainerAuthenticationManager.Instance.Password = "s3cret";
-            Assert.NotNull(TaxContainerPersistenceService.Instance.CreateTaxReturnProject(new CreateTaxReturnProjectContext(TaxDataModelService.Instance.ActiveRuntime) { PersistenceName = path }));
+            // Open, as OpenTaxReturn asks the container service, with the password the user gives
+            // when asked: a wrong one is refused (and the user asked again).
+            var open = new CreateTaxReturnProjectContext(TaxDataModelService.Instance.ActiveRuntime) { PersistenceName = path };
+            open.Credentials = new AuthenticationCredentialsData { Password = "wrong" };
+            Assert.Throws<AuthenticationServiceOperationException>(() => TaxContainerPersistenceService.Instance.CreateTaxReturnProject(open));
+            open.Credentials = new AuthenticationCredentialsData { Password = "s3cret" };
+            Assert.NotNull(TaxContainerPersistenceService.Instance.CreateTaxReturnProject(open));
             Assert.Equal("Jane Roe", TaxDataModelService.Instance.GetFormFieldValue("F1040", "Name", 0));
 
             bool deleted = false;

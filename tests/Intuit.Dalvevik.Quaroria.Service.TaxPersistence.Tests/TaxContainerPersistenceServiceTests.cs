@@ -62,12 +62,16 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxPersistence.Tests
             Assert.False(TaxContainerPersistenceService.Instance.AddPasswordToTaxContainerReturn(project));
             TaxContainerPersistenceService.Instance.PersistTaxReturnProject(new PersistTaxReturnProjectContext(project, path));
 
-            Assert.Null(Open(path, "wrong"));
-            Assert.Null(Open(path, null));
+            Assert.Equal((int)AuthenticationResultCode.InvalidPassword, Assert.Throws<AuthenticationServiceOperationException>(() => Open(path, "wrong")).Code);
+            Assert.Equal((int)AuthenticationResultCode.CredentialsRequired, Assert.Throws<AuthenticationServiceOperationException>(() => Open(path, null)).Code);
             Assert.Null(engine.LoadedTaxML);
 
-            Assert.NotNull(Open(path, "s3cret"));
+            // The password the user gives when asked comes with the context.
+            TaxContainerAuthenticationManager.Instance.ResetTaxContainerAuthenticationProperties();
+            var context = new CreateTaxReturnProjectContext("rt") { PersistenceName = path, Credentials = new AuthenticationCredentialsData { Password = "s3cret" } };
+            Assert.NotNull(TaxContainerPersistenceService.Instance.CreateTaxReturnProject(context));
             Assert.Equal("<TaxML>secret</TaxML>", engine.LoadedTaxML);
+            Assert.Equal("s3cret", TaxContainerAuthenticationManager.Instance.Password);
             Assert.False(TaxContainerPersistenceService.Instance.ShowPasswordDialog());
 
             // Another return's password is checked the same way (a transfer of last year's file).
