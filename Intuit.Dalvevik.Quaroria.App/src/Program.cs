@@ -4,6 +4,7 @@ namespace Intuit.Dalvevik.Quaroria.App
     using System.Windows;
     using System.Windows.Controls;
     using Intuit.Dalvevik.Map;
+    using Intuit.Dalvevik.Map.Mediator;
     using Intuit.Dalvevik.Map.UI;
     using Intuit.Dalvevik.Quaroria.Kernel;
     using Intuit.Dalvevik.Quaroria.Service.Reporter;
@@ -21,6 +22,8 @@ namespace Intuit.Dalvevik.Quaroria.App
     /// </summary>
     public static class Program
     {
+        private const string MoreAboutThisScreen = "Intuit.Dalvevik.Map.Mediator.Commands.MoreAboutThisScreen";
+
         [STAThread]
         public static int Main()
         {
@@ -71,6 +74,7 @@ namespace Intuit.Dalvevik.Quaroria.App
             useCases.Add(forms);
             useCases.Add(help);
 
+            bool formsMode = false;
             useCases.TaxReturn.TaxReturnCreated += (sender, e) =>
             {
                 if (e.OldTaxReturn != null)
@@ -80,6 +84,7 @@ namespace Intuit.Dalvevik.Quaroria.App
 
                 home.Stop();
                 forms.StartOpenForms(openForms, workspace);
+                formsMode = true;
             };
             useCases.TaxReturn.TaxReturnClosed += (sender, e) =>
             {
@@ -87,6 +92,7 @@ namespace Intuit.Dalvevik.Quaroria.App
                 {
                     forms.StopOpenForms();
                     home.Start(workspace);
+                    formsMode = false;
                 }
             };
 
@@ -97,11 +103,20 @@ namespace Intuit.Dalvevik.Quaroria.App
             file.Items.Add(Item("_Password...", () => useCases.TaxReturn.ModifyCredentials()));
             file.Items.Add(Item("_Close", () => ServiceMediator.CommandMediator.Publish(ServiceCommands.CloseCurrentTaxReturn, window, new CloseTaxReturnDocumentEventArgs())));
             file.Items.Add(Item("E_xit", () => window.Close()));
+            MenuItem formsMenu = new MenuItem { Header = "F_orms" };
+            formsMenu.Items.Add(Item("_Open form...", () => forms.ShowAddFormDialog()));
+            formsMenu.Items.Add(Item("_Remove form", () => forms.RemoveForm()));
+            formsMenu.Items.Add(Item("_Form errors", () => forms.ShowAllFormErrorsDialog(null)));
+            formsMenu.Items.Add(Item("Tax _summary", () => forms.ShowTaxSummary()));
+            formsMenu.Items.Add(Item("Tax _history", () => forms.ShowTaxHistory()));
+            formsMenu.Items.Add(Item("_Calculator", () => forms.ShowCalculator(null)));
             MenuItem helpMenu = new MenuItem { Header = "_Help" };
-            helpMenu.Items.Add(Item("_More about this screen", () => help.GoToMoreAboutThisScreen()));
+            helpMenu.Items.Add(Item("_Help", () => help.GoToMoreAboutThisScreen()));
+            helpMenu.Items.Add(Item("_More about this screen", () => (formsMode ? (ICommandTarget)forms : home).Execute(MoreAboutThisScreen, EventArgs.Empty)));
             helpMenu.Items.Add(Item("_Feedback...", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.Feedback, window, new FeedbackEventArgs { StartContext = FeedbackStartContext.Help, HelpContext = home.myCurrentView.ToString() })));
             helpMenu.Items.Add(Item("_About", () => help.InvokeAboutDialog()));
             menu.Items.Add(file);
+            menu.Items.Add(formsMenu);
             menu.Items.Add(helpMenu);
 
             DockPanel root = new DockPanel();
