@@ -8,6 +8,7 @@ namespace Intuit.Dalvevik.Quaroria.App
     using Intuit.Dalvevik.Quaroria.Service.Entitlement;
     using Intuit.Dalvevik.Quaroria.Service.Filing;
     using Intuit.Dalvevik.Quaroria.Service.Forms;
+    using Intuit.Dalvevik.Quaroria.Service.Help;
     using Intuit.Dalvevik.Quaroria.Service.Reporter;
     using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
     using Intuit.Dalvevik.Quaroria.UseCase;
@@ -37,7 +38,8 @@ namespace Intuit.Dalvevik.Quaroria.App
 
         /// <summary>
         /// Registers the engine's services and the presenters; a dialog is shown by its own
-        /// Prompt, an alert by the alert service, which answers in the alert's Result.
+        /// Prompt, an alert by the alert service, which answers in the alert's Result, and help by
+        /// the help display.
         /// </summary>
         public static void RegisterServices()
         {
@@ -52,6 +54,7 @@ namespace Intuit.Dalvevik.Quaroria.App
             Ioc.Register<IEntitlementPurchase>(EntitlementService.Instance);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.DialogPrompt, Prompt);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.AlertPrompt, Alert);
+            HelpDisplay.Start();
         }
 
         /// <summary>Shows the dialog that is published; its answer is the result.</summary>

@@ -208,5 +208,13 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             this.useCases.TaxReturn.SendCustomerTypeMetrics();
             Assert.False(this.useCases.TaxReturn.IsIdentifyCustomerTypePending);
         }
+
+        [Fact]
+        public void TheReturnManagersHelpReachesTheHelpDisplayWithItsTopic()
+        {
+            this.answers.Enqueue(DialogResult.OK);
+            new FileListIndividualBaseViewModel().HelpCommand.Execute("faqstr16");
+            Assert.Contains("faqstr16", Assert.Single(this.alerts));
+        }
     }
 }
