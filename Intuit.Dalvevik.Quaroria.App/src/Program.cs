@@ -101,6 +101,8 @@ namespace Intuit.Dalvevik.Quaroria.App
             file.Items.Add(Item("_Save", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.SaveTaxReturn, window, new SaveTaxReturnEventArgs())));
             file.Items.Add(Item("Save _As...", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.SaveTaxReturn, window, new SaveTaxReturnEventArgs { SaveAs = true })));
             file.Items.Add(Item("_Password...", () => useCases.TaxReturn.ModifyCredentials()));
+            file.Items.Add(Item("_Print...", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.PrintTaxReturn, window, EventArgs.Empty)));
+            file.Items.Add(Item("Save as P_DF...", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.SaveTaxReturnPDF, window, EventArgs.Empty)));
             file.Items.Add(Item("_Close", () => ServiceMediator.CommandMediator.Publish(ServiceCommands.CloseCurrentTaxReturn, window, new CloseTaxReturnDocumentEventArgs())));
             file.Items.Add(Item("E_xit", () => window.Close()));
             MenuItem formsMenu = new MenuItem { Header = "F_orms" };
