@@ -117,6 +117,22 @@ namespace Intuit.Dalvevik.Quaroria.App
             helpMenu.Items.Add(Item("_More about this screen", () => (formsMode ? (ICommandTarget)forms : home).Execute(MoreAboutThisScreen, EventArgs.Empty)));
             helpMenu.Items.Add(Item("_Feedback...", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.Feedback, window, new FeedbackEventArgs { StartContext = FeedbackStartContext.Help, HelpContext = home.myCurrentView.ToString() })));
             helpMenu.Items.Add(Item("_About", () => help.InvokeAboutDialog()));
+            // The return's commands need an open return (Exit, the last, does not); the forms'
+            // need forms mode.
+            file.SubmenuOpened += (sender, e) =>
+            {
+                for (int i = 0; i < file.Items.Count - 1; i++)
+                {
+                    ((MenuItem)file.Items[i]).IsEnabled = useCases.TaxReturn.ActiveTaxReturn != null;
+                }
+            };
+            formsMenu.SubmenuOpened += (sender, e) =>
+            {
+                foreach (MenuItem item in formsMenu.Items)
+                {
+                    item.IsEnabled = formsMode;
+                }
+            };
             menu.Items.Add(file);
             menu.Items.Add(formsMenu);
             menu.Items.Add(helpMenu);
