@@ -1,6 +1,9 @@
 namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.Wpf.Personal
 {
+    using System;
+    using System.Windows;
     using System.Windows.Controls;
+    using Intuit.Dalvevik.Map.UI.Wpf;
     using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel;
     using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal;
     using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz;
@@ -19,6 +22,26 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.Wpf.Personal
         public string LiveCommunityTag
         {
             get { return "Welcome"; }
+        }
+
+        /// <summary>
+        /// Deletes the selected return once the user confirms: from the list, and its file too when
+        /// chosen; the list is then read again.
+        /// </summary>
+        private void DeleteClick(object sender, RoutedEventArgs e)
+        {
+            TRMFileInfoItem selected = ((FileListViewModel)this.DataContext).SelectedReturn;
+            if (selected == null)
+            {
+                return;
+            }
+
+            DeleteReturnConfirmationDialog dialog = new DeleteReturnConfirmationDialog(selected.FullFileName);
+            if (true.Equals(UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, new WpfDialogPromptProxy(dialog), EventArgs.Empty)))
+            {
+                UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DeleteTaxReturn, this, new DeleteTaxReturnEventArgs(dialog.TaxReturnFile, null, dialog.DeleteFile));
+                this.DataContext = new TaxReturnManagerIndividualViewModel();
+            }
         }
     }
 }
