@@ -13,7 +13,8 @@ mkdir -p .build
 rm -f .build/*.xml
 for dll in tests/*/bin/Debug/net48/*.Tests.dll; do
     name=$(basename "$dll" .dll)
-    xvfb-run -a mono "$runner" "$dll" -noshadow -xml ".build/$name.xml" || true
+    # An assembly that has not ended within ten minutes is stopped; without its report it counts as failed.
+    xvfb-run -a timeout -k 10 600 mono "$runner" "$dll" -noshadow -xml ".build/$name.xml" || true
 done
 python3 - <<'PY'
 import glob, sys, xml.etree.ElementTree as ET
