@@ -169,7 +169,9 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UpdateService
             Logger.Log("Creating new appDomain ");
             // A GUID gives every domain a unique friendly name in the log.
             string name = Guid.NewGuid().ToString();
-            AppDomain newAppDomain = AppDomain.CreateDomain(name);
+            // The service's own setup (its folder and configuration file): under mono-service the service
+            // does not run in the default domain, whose setup a domain created without one would copy.
+            AppDomain newAppDomain = AppDomain.CreateDomain(name, null, AppDomain.CurrentDomain.SetupInformation);
             Logger.Log("Created appDomain " + newAppDomain.FriendlyName);
 
             try
