@@ -40,7 +40,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Application
         {
             sLog.Info("Starting " + PluginName);
 
-            Hashtable properties = new Hashtable { { "portName", NetworkUtilities.IpcPipeName } };
+            // The applications of every user call it.
+            Hashtable properties = new Hashtable { { "portName", NetworkUtilities.IpcPipeName }, { "authorizedGroup", OSUtilities.GetLocalizedEveryoneAccountName() } };
             mIpcChannel = new IpcChannel(properties, null, null);
             ChannelServices.RegisterChannel(mIpcChannel, false);
             RemotingServices.Marshal(new ElevatedUtilities(), ElevatedUtilitiesProxy.Uri);

@@ -127,13 +127,18 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Tests
             using (var server = new DeliveryServerFixture())
             using (var automatic = new RegisteredApplication())
             using (var checkOnly = new RegisteredApplication())
+            using (var scheduled = new RegisteredApplication())
             {
                 ConfigurationManager.GetSettings(automatic.Id).AutoUpdateSetting = AutomaticUpdateSetting.AutoInstall;
                 ConfigurationManager.GetSettings(checkOnly.Id).AutoUpdateSetting = AutomaticUpdateSetting.AutoCheck;
-                File.WriteAllText(products, automatic.Id + "\t2019\t/\tTax\t/tax.msi\n" + checkOnly.Id + "\t2019\t/\tTax\t/tax.msi\n");
+                ApplicationSettings later = ConfigurationManager.GetSettings(scheduled.Id);
+                later.AutoUpdateSetting = AutomaticUpdateSetting.AutoInstall;
+                later.AutoInstallSchedule = new InstallSchedule(DateTime.Now.AddHours(2), (DaysOfWeek)127); // every day
+                File.WriteAllText(products, automatic.Id + "\t2019\t/\tTax\t/tax.msi\n" + checkOnly.Id + "\t2019\t/\tTax\t/tax.msi\n" + scheduled.Id + "\t2019\t/\tTax\t/tax.msi\n");
                 string installed = NewDirectory();
                 string update = Serve(server, automatic, installed);
                 Serve(server, checkOnly, installed);
+                Serve(server, scheduled, installed);
                 // without the service, elevation is assumed to be needed for the shared downloads settings
                 Assert.True(ConfigurationManager.GetSettings(automatic.Id).ElevationNeededToSetSharedDownloadsClientOrServer);
                 automatic.MakeSharedDownloadsServer();
@@ -182,6 +187,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Tests
                 var model = new UpdateManagerModel(checkOnly.Id);
                 Assert.Empty(model.GetUpdateHistory(null, null, null));
                 Assert.Equal(DeliveryPackageDownloadPhase.ReadyToDownload, Assert.Single(model.GetAvailableUpdates()).DownloadPhase);
+                // the one to install two hours from now: downloaded, not yet installed
+                model = new UpdateManagerModel(scheduled.Id);
+                Assert.IsType<DownloadUpdateActivity>(Assert.Single(model.GetUpdateHistory(null, null, null)));
+                Assert.Equal(DeliveryPackageDownloadPhase.DownloadCompleted, Assert.Single(model.GetAvailableUpdates()).DownloadPhase);
             }
         }
     }
