@@ -56,7 +56,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Tests
         /// <summary>
         /// Serves an update of the application: an installer stand-in package that puts fix.txt into installDirectory.
         /// </summary>
-        static string Serve(DeliveryServerFixture server, RegisteredApplication app, string installDirectory)
+        static DeliveryPackageData Serve(DeliveryServerFixture server, RegisteredApplication app, string installDirectory)
         {
             string name = "fix" + Guid.NewGuid().ToString("N");
             byte[] content = Encoding.UTF8.GetBytes("ProductCode=" + Guid.NewGuid().ToString("B").ToUpperInvariant() + "\nProductName=Tax fix\nProductVersion=19.1.2\nFile=fix.txt\n");
@@ -91,7 +91,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Tests
             };
             string channel = Directory.CreateDirectory(Path.Combine(server.Root, "packages", "DALVEVIK~~" + app.Name + "~2019~Windows~F")).FullName;
             File.WriteAllText(Path.Combine(channel, name + ".xml"), XmlSerializer.ToXml(package));
-            return name;
+            return package;
         }
 
         static string ReadLog(long start)
@@ -136,7 +136,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Tests
                 later.AutoInstallSchedule = new InstallSchedule(DateTime.Now.AddHours(2), (DaysOfWeek)127); // every day
                 File.WriteAllText(products, automatic.Id + "\t2019\t/\tTax\t/tax.msi\n" + checkOnly.Id + "\t2019\t/\tTax\t/tax.msi\n" + scheduled.Id + "\t2019\t/\tTax\t/tax.msi\n");
                 string installed = NewDirectory();
-                string update = Serve(server, automatic, installed);
+                DeliveryPackageData update = Serve(server, automatic, installed);
                 Serve(server, checkOnly, installed);
                 Serve(server, scheduled, installed);
                 // without the service, elevation is assumed to be needed for the shared downloads settings
@@ -160,12 +160,22 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Tests
                         Assert.Equal("SUCCESS", WaitFor(Path.Combine(markers, worker + "_Finished.tmp")));
                     }
 
-                    // the service serves the elevated utilities over IPC and answers the shared downloads broadcast
+                    // the service serves the elevated utilities over IPC and answers the shared downloads broadcasts:
+                    // where its server is, that it holds the downloaded file, that it has checked for messages
                     Assert.False(ConfigurationManager.GetSettings(automatic.Id).ElevationNeededToSetSharedDownloadsClientOrServer);
-                    var request = new DiscoverSharedDownloadsServerRequest { ApplicationId = automatic.Id, TransactionId = Guid.NewGuid().ToString() };
-                    BroadcastMessage[] answers = BroadcastListener.Send(request, new IPEndPoint(IPAddress.Loopback, new SettingsDataAccessor().GetSharedDownloadsServerUdpPort()), 3000);
-                    var answer = Assert.IsType<DiscoverSharedDownloadsServerResponse>(Assert.Single(answers));
-                    Assert.Matches("^tcp://.+:[0-9]+/GlobalFileCache$", answer.ServerAddress);
+                    FileReferenceData file = update.FileContent.FileReferences[0];
+                    var requests = new BroadcastMessage[]
+                    {
+                        new DiscoverSharedDownloadsServerRequest { ApplicationId = automatic.Id },
+                        new DiscoverSharedFileRequest { ApplicationId = automatic.Id, FileName = file.LocalPath, FileSize = file.FileSize, SignatureData = file.Signature },
+                        new DiscoverSharedMessagesRequest { ApplicationId = automatic.Id }
+                    };
+                    foreach (BroadcastMessage request in requests)
+                    {
+                        request.TransactionId = Guid.NewGuid().ToString();
+                        BroadcastMessage[] answers = BroadcastListener.Send(request, new IPEndPoint(IPAddress.Loopback, new SettingsDataAccessor().GetSharedDownloadsServerUdpPort()), 3000);
+                        Assert.Matches("^tcp://.+:[0-9]+/GlobalFileCache$", Assert.IsAssignableFrom<SharedDownloadsResponse>(Assert.Single(answers)).ServerAddress);
+                    }
                 }
                 finally
                 {
@@ -180,7 +190,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Tests
                 Assert.True(history.OfType<DownloadUpdateActivity>().Single().IsSuccessful);
                 InstallUpdateActivity install = history.OfType<InstallUpdateActivity>().Single();
                 Assert.True(install.IsSuccessful);
-                Assert.Equal(update, install.UpdatePackage.InternalName);
+                Assert.Equal(update.InternalName, install.UpdatePackage.InternalName);
                 Assert.Equal("Tax fix 19.1.2\n", File.ReadAllText(Path.Combine(installed, "fix.txt")));
 
                 // the application set to check only: its update is known, not downloaded
