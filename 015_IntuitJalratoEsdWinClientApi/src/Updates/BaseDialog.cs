@@ -40,7 +40,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates {
     /// <summary>
     /// Hold a reference to the server channel.
     /// </summary>
-    private IpcServerChannel mServerChannel;
+    private IpcChannel mServerChannel;
     
     /// <summary>
     /// Hold a reference to the logger.
@@ -429,8 +429,9 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates {
       provider.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
 
 
-      // Create the IPC server with the properties and sink...
-      mServerChannel = new IpcServerChannel(portProperties, provider);
+      // Create the IPC channel with the properties and sink: a full channel, client and server, because
+      // under Mono an in-process dialog can't reach a server channel alone...
+      mServerChannel = new IpcChannel(portProperties, null, provider);
 
       // Register that IPC server with the .Net remoting framework...
       ChannelServices.RegisterChannel(mServerChannel, false);
@@ -441,7 +442,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates {
       ObjRef objRef = RemotingServices.Marshal(DialogData);
 
       // Return the URI...
-      return mServerChannel.GetChannelUri() + objRef.URI;
+      return mServerChannel.GetUrlsForUri(objRef.URI)[0];
     }
 
     /// <summary>
