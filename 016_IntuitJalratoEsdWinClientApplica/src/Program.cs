@@ -114,8 +114,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                         RegistrationManager.CachedApplicationId = sApplicationId;
                     }
 
-                    // Creates a proxy only; no remote call happens until a member is read.
-                    var remoteDialogData = (UXDialogData) Activator.GetObject(typeof (UXDialogData), remoteDialogDataUri);
+                    // Creates a proxy only; no remote call happens until a member is read. It is asked
+                    // for as the dialog's own data type: Mono casts a proxy to no type below that.
+                    var dataType = dialogType == UXDialogType.Setup ? typeof (UXSetupDialogData) : dialogType == UXDialogType.Update ? typeof (UXUpdateDialogData) : typeof (UXDialogData);
+                    var remoteDialogData = (UXDialogData) Activator.GetObject(dataType, remoteDialogDataUri);
 
                     // The first remote read can fail while the host is still starting. It is
                     // retried up to 3 more times with a 2-second pause, so it waits at most about

@@ -70,6 +70,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UX
         protected Button AddButton(string text, DialogResult result)
         {
             var button = new Button { Text = text, DialogResult = result, AutoSize = true };
+            // A result closes only a modal form: a form that the workflow shows closes itself, once
+            // the button's other handlers have run.
+            if (result != DialogResult.None)
+                button.Click += (sender, e) => { if (!Modal) BeginInvoke(new MethodInvoker(() => Close(result))); };
             mButtons.Controls.Add(button);
             if (result == DialogResult.OK || result == DialogResult.Yes)
                 AcceptButton = button;

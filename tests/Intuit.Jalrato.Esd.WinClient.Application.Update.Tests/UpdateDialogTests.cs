@@ -1,0 +1,237 @@
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Ipc;
+using System.Security.Cryptography;
+using System.Security.Principal;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Intuit.Jalrato.Esd.Client.BusinessLogic.Tests;
+using Intuit.Jalrato.Esd.Client.Common.Utilities;
+using Intuit.Jalrato.Esd.Core.Portable.Definitions;
+using Intuit.Jalrato.Esd.Core.Portable.Xml;
+using Intuit.Jalrato.Esd.WinClient.Api;
+using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
+using Intuit.Jalrato.Esd.WinClient.Api.Internal.UX;
+using Intuit.Jalrato.Esd.WinClient.Api.Updates;
+using Xunit;
+
+namespace Intuit.Jalrato.Esd.WinClient.Application.Update.Tests
+{
+    [Collection("DeliveryServer")]
+    public class UpdateDialogTests : IDisposable
+    {
+        private static readonly string UpdateExe = typeof(UX.BaseForm).Assembly.Location;
+        private readonly DeliveryServerFixture mServer;
+        private readonly string mId = Guid.NewGuid().ToString("B").ToUpperInvariant();
+        private readonly string mName = "Tax" + Guid.NewGuid().ToString("N");
+        private readonly string mProducts = Path.GetTempFileName();
+
+        public UpdateDialogTests(DeliveryServerFixture server)
+        {
+            mServer = server;
+            // the msi.dll stand-in keeps its products here
+            Environment.SetEnvironmentVariable("MSISTUB_DB", mProducts);
+            RegistrationManager.Register(ApplicationDescriptor.FromXml(
+                "<ApplicationDescriptor><ApplicationId>" + mId + "</ApplicationId><Domain>DALVEVIK</Domain><Name>" + mName + "</Name><Version>2019</Version>" +
+                "<DisplayName>Tax 2019</DisplayName><ReporterSettings><ProductName>Tax</ProductName><Version>2019</Version>" +
+                "<ProblemReporterSettings><Destination>" + server.MessageServer + "problems</Destination></ProblemReporterSettings></ReporterSettings></ApplicationDescriptor>"));
+        }
+
+        public void Dispose()
+        {
+            RegistrationManager.Unregister(mId);
+            Directory.Delete(ClientDirectoryUtilities.GetApplicationDataDirectory(mId), true);
+            System.IO.File.Delete(mProducts);
+        }
+
+        /// <summary>
+        /// One UI thread for all the tests, the first to use Windows Forms: Mono's Windows Forms posts
+        /// to that thread, as a program's own UI thread is.
+        /// </summary>
+        private static readonly BlockingCollection<Action> sUiThread = StartUiThread();
+
+        private static BlockingCollection<Action> StartUiThread()
+        {
+            var work = new BlockingCollection<Action>();
+            var ready = new ManualResetEvent(false);
+            var thread = new Thread(() =>
+            {
+                new Control().CreateControl();
+                ready.Set();
+                foreach (Action action in work.GetConsumingEnumerable())
+                    action();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+            return work;
+        }
+
+        /// <summary>
+        /// Runs the action on the UI thread while a timer clicks the accept button of each form that
+        /// shows (but "Restart later" when asked to restart the computer); returns the forms' types
+        /// in the order they showed.
+        /// </summary>
+        private static List<string> ClickThrough(Action show)
+        {
+            var shown = new List<string>();
+            Exception error = null;
+            var done = new ManualResetEvent(false);
+            var clicked = new HashSet<Form>();
+            // A pool timer looks for the forms and clicks on the UI thread.
+            var timer = new System.Threading.Timer(state =>
+            {
+                foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (form.IsHandleCreated && form.AcceptButton != null && clicked.Add(form))
+                    {
+                        form.BeginInvoke(new MethodInvoker(() =>
+                        {
+                            shown.Add(form.GetType().Name);
+                            ((Button) (form is UX.RestartRequiredForm ? form.CancelButton : form.AcceptButton)).PerformClick();
+                        }));
+                    }
+                }
+            }, null, 500, 500);
+            sUiThread.Add(() =>
+            {
+                try
+                {
+                    show();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+                done.Set();
+            });
+            Assert.True(done.WaitOne(120000));
+            timer.Dispose();
+            Assert.Null(error);
+            return shown;
+        }
+
+        [Fact]
+        public void ElevateAnswersWhetherTheUserIsAnAdministrator()
+        {
+            Process process = Process.Start(new ProcessStartInfo("mono", "\"" + UpdateExe + "\" elevate") { UseShellExecute = false });
+            Assert.True(process.WaitForExit(60000));
+            bool admin = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+            Assert.Equal(admin ? 1 : 0, process.ExitCode);
+        }
+
+        [Fact]
+        public void TheSetupDialogStoresTheChoiceAndAnswersOverRemoting()
+        {
+            var manager = new UpdateManagerUX(mId);
+            Assert.True(manager.IsSetupRequired);
+            DialogResult result = DialogResult.None;
+
+            List<string> shown = ClickThrough(() => result = manager.CreateSetupDialog().ShowDialog(null));
+
+            Assert.Equal(new[] { "SetAutomaticUpdateSettingForm" }, shown);
+            Assert.Equal(DialogResult.OK, result);
+            Assert.False(new UpdateManagerUX(mId).IsSetupRequired);
+        }
+
+        [Fact]
+        public void TheUpdateWorkflowDownloadsAndInstallsTheServedUpdate()
+        {
+            const string productCode = "{7A1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}";
+            byte[] msi = Encoding.ASCII.GetBytes("ProductCode=" + productCode + "\nProductName=Tax Forms\nProductVersion=19.1.2\n");
+            Serve("forms", msi, productCode);
+            var data = new UXUpdateDialogData { ApplicationId = mId, DisplayName = "Tax 2019", UXSettings = new UXSettingsDescriptor() };
+
+            // as 015's BaseDialog hands the dialog data to 016, here in this process
+            var channel = new IpcChannel(new Hashtable { { "name", "" }, { "portName", Guid.NewGuid().ToString() } }, null,
+                new BinaryServerFormatterSinkProvider { TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full });
+            ChannelServices.RegisterChannel(channel, false);
+            string uri = channel.GetUrlsForUri(RemotingServices.Marshal(data).URI)[0];
+            List<string> shown;
+            try
+            {
+                shown = ClickThrough(() => AppDomain.CurrentDomain.ExecuteAssemblyByName(typeof(UX.BaseForm).Assembly.FullName, "Update", uri, "InProcess", mId));
+            }
+            finally
+            {
+                RemotingServices.Disconnect(data);
+                ChannelServices.UnregisterChannel(channel);
+            }
+
+            Assert.Equal(UpdateDialogStatus.InstallCompleted, data.UpdateDialogResult.Status);
+            Assert.Equal(DialogResult.OK, data.DialogResult);
+            Assert.Contains("UpdatesAvailableForm", shown);
+            Assert.Contains("EulaForm", shown);
+            Assert.Contains("RecentUpdatesForm", shown);
+            Assert.Contains("RestartRequiredForm", shown);
+            Assert.StartsWith(productCode + "\t19.1.2", System.IO.File.ReadAllText(mProducts));
+        }
+
+        /// <summary>
+        /// Serves an installer update of the application, with a license agreement.
+        /// </summary>
+        private void Serve(string name, byte[] content, string productCode)
+        {
+            string files = Directory.CreateDirectory(Path.Combine(mServer.Root, "files", mId, name)).FullName;
+            System.IO.File.WriteAllBytes(Path.Combine(files, name + ".msi"), content);
+            byte[] eula = Encoding.ASCII.GetBytes("You may use the forms.");
+            System.IO.File.WriteAllBytes(Path.Combine(files, "eula.txt"), eula);
+            var package = new DeliveryPackageData
+            {
+                DeliveryPackageType = DeliveryPackageType.MicrosoftInstallerSetUpdatePackage,
+                DeliveryTarget = new DeliveryTargetData { Domain = "DALVEVIK", Name = mName, Version = "2019", Platform = "Windows" },
+                Domain = "DALVEVIK",
+                InternalName = name,
+                MajorVersion = 1,
+                MinorVersion = 2,
+                MinimumSupportedClientVersion = "1.0",
+                PublishingPhase = "Live",
+                PublishDateTime = "2026-12-01T00:00:00",
+                DefaultLocale = "en-US",
+                SupportedLocales = new[] { "en-US" },
+                DisplayTitle = new[] { new LocalizedText { Locale = "en-US", Text = "Tax forms update" } },
+                FileContent = new FileContentData
+                {
+                    ContentNetworkBaseUri = "~/files/" + mId + "/" + name + "/",
+                    FileReferences = new[] { File(name + ".msi", content) }
+                },
+                UpdateInfo = new UpdateInfoData { UpdateType = "ServicePack", Importance = "Critical" },
+                InstallerInfo = new InstallerInfoData
+                {
+                    Summary = new[] { new LocalizedText { Locale = "en-US", Text = "New forms" } },
+                    ReleaseNotes = new LocalizedReleaseNotes[0],
+                    EndUserLicenseAgreement = new[]
+                    {
+                        new LocalizedEndUserLicenseAgreement
+                        {
+                            Locale = "en-US",
+                            MainFile = "eula.txt",
+                            FileContent = new FileContentData { ContentNetworkBaseUri = "~/files/" + mId + "/" + name + "/", FileReferences = new[] { File("eula.txt", eula) } }
+                        }
+                    },
+                    RequiresComputerRestart = "Never"
+                },
+                MicrosoftInstallerSet = new MicrosoftInstallerSetData
+                {
+                    MicrosoftInstallers = new[] { new MicrosoftInstallerData { InstallerFileName = name + ".msi", ProductCode = productCode, ProductVersion = "19.1.2" } },
+                    MicrosoftPatches = new MicrosoftPatchData[0]
+                }
+            };
+            string channel = Directory.CreateDirectory(Path.Combine(mServer.Root, "packages", "DALVEVIK~~" + mName + "~2019~Windows~F")).FullName;
+            System.IO.File.WriteAllText(Path.Combine(channel, name + ".xml"), XmlSerializer.ToXml(package));
+        }
+
+        private static FileReferenceData File(string path, byte[] content)
+        {
+            return new FileReferenceData { LocalPath = path, FileSize = content.Length, Signature = new SignatureData { Hash = Convert.ToBase64String(SHA256.Create().ComputeHash(content)) } };
+        }
+    }
+}
