@@ -77,10 +77,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update.Tests
 
         /// <summary>
         /// Runs the action on the UI thread while a timer clicks the accept button of each form that
-        /// shows (but "Restart later" when asked to restart the computer); returns the forms' types
-        /// in the order they showed.
+        /// shows (but "Restart later" when asked to restart the computer, and "Decline" a license when
+        /// told to); returns the forms' types in the order they showed.
         /// </summary>
-        private static List<string> ClickThrough(Action show)
+        private static List<string> ClickThrough(Action show, bool declineLicense = false)
         {
             var shown = new List<string>();
             Exception error = null;
@@ -96,7 +96,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update.Tests
                         form.BeginInvoke(new MethodInvoker(() =>
                         {
                             shown.Add(form.GetType().Name);
-                            ((Button) (form is UX.RestartRequiredForm ? form.CancelButton : form.AcceptButton)).PerformClick();
+                            bool cancel = form is UX.RestartRequiredForm || (declineLicense && form is UX.EulaForm);
+                            ((Button) (cancel ? form.CancelButton : form.AcceptButton)).PerformClick();
                         }));
                     }
                 }
@@ -145,34 +146,52 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update.Tests
         [Fact]
         public void TheUpdateWorkflowDownloadsAndInstallsTheServedUpdate()
         {
-            const string productCode = "{7A1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}";
-            byte[] msi = Encoding.ASCII.GetBytes("ProductCode=" + productCode + "\nProductName=Tax Forms\nProductVersion=19.1.2\n");
-            Serve("forms", msi, productCode);
-            var data = new UXUpdateDialogData { ApplicationId = mId, DisplayName = "Tax 2019", UXSettings = new UXSettingsDescriptor() };
+            List<string> shown;
+            UXUpdateDialogData data = RunUpdateWorkflow(false, out shown);
 
-            // as 015's BaseDialog hands the dialog data to 016, here in this process
+            Assert.Equal(UpdateDialogStatus.InstallCompleted, data.UpdateDialogResult.Status);
+            Assert.Equal(DialogResult.OK, data.DialogResult);
+            Assert.Equal(new[] { "UpdatesAvailableForm", "EulaForm", "RecentUpdatesForm", "RestartRequiredForm" }, shown);
+            Assert.StartsWith(ProductCode + "\t19.1.2", System.IO.File.ReadAllText(mProducts));
+        }
+
+        [Fact]
+        public void ADeclinedLicenseDefersTheUpdate()
+        {
+            List<string> shown;
+            UXUpdateDialogData data = RunUpdateWorkflow(true, out shown);
+
+            Assert.Equal(UpdateDialogStatus.UpdatesAvailableButDeferred, data.UpdateDialogResult.Status);
+            Assert.Equal(new[] { "UpdatesAvailableForm", "EulaForm", "RecentUpdatesForm" }, shown);
+            Assert.Empty(System.IO.File.ReadAllText(mProducts));
+            Assert.True(new Api.Updates.Advanced.UpdateManagerModel(mId).GetAvailableUpdates().Single().IsEndUserLicenseAgreementDeclined);
+        }
+
+        private const string ProductCode = "{7A1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}";
+
+        /// <summary>
+        /// Serves an update and runs 016's update workflow on it in this process, as 015's BaseDialog
+        /// does: the dialog data offered over IPC remoting, 016's Main given its address.
+        /// </summary>
+        private UXUpdateDialogData RunUpdateWorkflow(bool declineLicense, out List<string> shown)
+        {
+            byte[] msi = Encoding.ASCII.GetBytes("ProductCode=" + ProductCode + "\nProductName=Tax Forms\nProductVersion=19.1.2\n");
+            Serve("forms", msi, ProductCode);
+            var data = new UXUpdateDialogData { ApplicationId = mId, DisplayName = "Tax 2019", UXSettings = new UXSettingsDescriptor() };
             var channel = new IpcChannel(new Hashtable { { "name", "" }, { "portName", Guid.NewGuid().ToString() } }, null,
                 new BinaryServerFormatterSinkProvider { TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full });
             ChannelServices.RegisterChannel(channel, false);
             string uri = channel.GetUrlsForUri(RemotingServices.Marshal(data).URI)[0];
-            List<string> shown;
             try
             {
-                shown = ClickThrough(() => AppDomain.CurrentDomain.ExecuteAssemblyByName(typeof(UX.BaseForm).Assembly.FullName, "Update", uri, "InProcess", mId));
+                shown = ClickThrough(() => AppDomain.CurrentDomain.ExecuteAssemblyByName(typeof(UX.BaseForm).Assembly.FullName, "Update", uri, "InProcess", mId), declineLicense);
             }
             finally
             {
                 RemotingServices.Disconnect(data);
                 ChannelServices.UnregisterChannel(channel);
             }
-
-            Assert.Equal(UpdateDialogStatus.InstallCompleted, data.UpdateDialogResult.Status);
-            Assert.Equal(DialogResult.OK, data.DialogResult);
-            Assert.Contains("UpdatesAvailableForm", shown);
-            Assert.Contains("EulaForm", shown);
-            Assert.Contains("RecentUpdatesForm", shown);
-            Assert.Contains("RestartRequiredForm", shown);
-            Assert.StartsWith(productCode + "\t19.1.2", System.IO.File.ReadAllText(mProducts));
+            return data;
         }
 
         /// <summary>

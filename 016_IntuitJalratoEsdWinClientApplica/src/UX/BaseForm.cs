@@ -136,6 +136,14 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UX
         }
 
         /// <summary>
+        /// The text of a local file, else the address itself.
+        /// </summary>
+        protected static string TextOf(Uri uri)
+        {
+            return uri != null && uri.IsFile && System.IO.File.Exists(uri.LocalPath) ? System.IO.File.ReadAllText(uri.LocalPath) : Convert.ToString(uri);
+        }
+
+        /// <summary>
         /// One line a package: its title and size.
         /// </summary>
         protected static string Describe(Api.Updates.Advanced.UpdatePackage update)

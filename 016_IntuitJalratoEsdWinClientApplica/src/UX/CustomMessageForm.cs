@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows.Forms;
 
 namespace Intuit.Jalrato.Esd.WinClient.Application.UX
@@ -28,7 +27,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UX
             set
             {
                 mUri = value;
-                mText.Text = value.IsFile && File.Exists(value.LocalPath) ? File.ReadAllText(value.LocalPath) : value.ToString();
+                mText.Text = TextOf(value);
             }
         }
 

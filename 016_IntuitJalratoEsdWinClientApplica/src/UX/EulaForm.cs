@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Windows.Forms;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
 
@@ -32,8 +30,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UX
             {
                 mUpdatePackage = value;
                 Message = "Please read the license agreement of " + value.DisplayTitle + ".";
-                Uri eula = value.EndUserLicenseAgreement;
-                mText.Text = eula != null && eula.IsFile && File.Exists(eula.LocalPath) ? File.ReadAllText(eula.LocalPath) : Convert.ToString(eula);
+                mText.Text = TextOf(value.EndUserLicenseAgreement);
             }
         }
     }
