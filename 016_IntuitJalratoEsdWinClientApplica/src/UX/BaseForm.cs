@@ -83,11 +83,13 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UX
         }
 
         /// <summary>
-        /// Adds the form's content between the message and the buttons.
+        /// Adds the form's content between the message and the buttons, filling the room unless
+        /// docked otherwise.
         /// </summary>
         protected T AddContent<T>(T control) where T : Control
         {
-            control.Dock = DockStyle.Fill;
+            if (control.Dock == DockStyle.None)
+                control.Dock = DockStyle.Fill;
             Controls.Add(control);
             control.BringToFront();
             return control;

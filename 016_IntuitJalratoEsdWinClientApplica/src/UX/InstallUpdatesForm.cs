@@ -170,7 +170,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UX
 
         private static string Key(UpdateActivity activity)
         {
-            return activity.GetType().Name + activity.StartDateTime.Ticks + (activity.UpdatePackage == null ? string.Empty : activity.UpdatePackage.GetUniqueId());
+            var package = RecentUpdatesForm.PackageOf(activity);
+            return activity.GetType().Name + activity.StartDateTime.Ticks + (package == null ? string.Empty : package.GetUniqueId());
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)

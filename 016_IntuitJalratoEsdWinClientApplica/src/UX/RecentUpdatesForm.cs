@@ -75,13 +75,22 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.UX
             return list;
         }
 
+        /// <summary>
+        /// The package of a download or install; a check for updates has none.
+        /// </summary>
+        internal static UpdatePackage PackageOf(UpdateActivity activity)
+        {
+            return activity is InstallUpdateActivity || activity is DownloadUpdateActivity ? activity.UpdatePackage : null;
+        }
+
         internal static void Fill(ListView list, ReadOnlyCollection<UpdateActivity> activities)
         {
             foreach (var activity in activities)
             {
                 string result = activity.IsSuccessful ? "Succeeded" : activity.IsCancel ? "Canceled" : "Failed: " + activity.ErrorMessage;
                 string kind = activity is InstallUpdateActivity ? "Install" : activity is DownloadUpdateActivity ? "Download" : "Check";
-                string title = activity.UpdatePackage == null ? string.Empty : activity.UpdatePackage.DisplayTitle;
+                var package = PackageOf(activity);
+                string title = package == null ? string.Empty : package.DisplayTitle;
                 list.Items.Add(new ListViewItem(new[] { title, kind, result, activity.EndDateTime.ToString("g") }));
             }
         }
