@@ -184,6 +184,7 @@ namespace Intuit.Jalrato.Map.Features.Reporter
         {
             var fields = new NameValueCollection(mFields);
             fields["ErrorCode"] = mReport.ErrorCode.ToString();
+            fields["Product"] = mReport.ProductInfo.ProductName + " " + mReport.ProductInfo.SubproductName + " " + mReport.ProductInfo.ProductRelease;
             fields["Info"] = string.Join("\n", mReport.Info);
             fields["Attachments"] = string.Join("\n", mReport.Attachments);
             using (var client = new WebClient())
@@ -224,10 +225,13 @@ namespace Intuit.Jalrato.Map.Features.Reporter
     }
 
     /// <summary>
-    /// Asks the user whether to send a report, and sends it when they agree.
+    /// Shows a problem report in a dialog. An error's report (CheckForSolutionAndSend) is sent at
+    /// once and the dialog tells the outcome; a report of the user's own (Send) is sent when the
+    /// user chooses Send.
     /// </summary>
     public class ProblemReportController
     {
+        private static readonly TimeSpan SendTimeout = TimeSpan.FromSeconds(30);
         private readonly ReportSender mSender;
         private readonly ViewConfiguration mView;
 
@@ -238,17 +242,47 @@ namespace Intuit.Jalrato.Map.Features.Reporter
         }
 
         /// <summary>
-        /// True when the user sent the report, false when they declined.
+        /// True when the report was sent, false when it was not.
         /// </summary>
         public bool? ShowModal(ProblemReportOperation operation)
         {
-            string text = mView.HeaderWhenSolutionNotFound + "\n\n" + mView.DetailWhenSolutionNotFound + "\n\nSend a report of this problem?";
-            if (MessageBox.Show(text, mView.Title, MessageBoxButtons.YesNo, MessageBoxIcon.Error) != DialogResult.Yes)
+            bool automatic = operation == ProblemReportOperation.CheckForSolutionAndSend;
+            bool sent = automatic && Send();
+            string status = automatic ? (sent ? "A report of this problem was sent." : "The report of this problem could not be sent.") : "Send a report of this problem?";
+            using (var dialog = new Form { Text = mView.Title, FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterScreen, ClientSize = new System.Drawing.Size(440, 190), MinimizeBox = false, MaximizeBox = false })
             {
-                return false;
+                dialog.Controls.Add(new Label { Text = mView.HeaderWhenSolutionNotFound + "\n\n" + mView.DetailWhenSolutionNotFound + "\n\n" + status, Location = new System.Drawing.Point(12, 12), Size = new System.Drawing.Size(416, 130) });
+                if (!automatic)
+                {
+                    var send = new Button { Text = "Send", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(254, 152) };
+                    dialog.Controls.Add(send);
+                    dialog.AcceptButton = send;
+                }
+                var close = new Button { Text = automatic ? "Close" : "Don't Send", DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(340, 152) };
+                dialog.Controls.Add(close);
+                dialog.CancelButton = close;
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    sent = Send();
+                }
             }
+            return sent;
+        }
+
+        private bool Send()
+        {
+            Exception error = new TimeoutException("The report was not sent in time.");
+            var done = new ManualResetEvent(false);
+            EventHandler<SendReportCompletedEventArgs> completed = (sender, e) =>
+            {
+                error = e.Error;
+                done.Set();
+            };
+            mSender.SendReportCompleted += completed;
             mSender.SendReportAsync();
-            return true;
+            done.WaitOne(SendTimeout);
+            mSender.SendReportCompleted -= completed;
+            return error == null;
         }
     }
 }

@@ -3,13 +3,16 @@
  * Intuit.Jalrato.Esd.Core.dll.config. There is no installer service: a "package" is a plain
  * text file of lines NAME=VALUE (ProductCode, ProductName, ProductVersion, and any number of
  * File=relative/path lines). Installing it creates each File under the INSTALLDIR given on the
- * command line (PROP=value or PROP="value"), reports progress to the external UI handler and
+ * command line (a copy of relative/path beside the package when there is one, as in an
+ * uncompressed package; else a line of the product's name and version) (PROP=value or PROP="value"), reports progress to the external UI handler and
  * records the product in this stand-in's own product database (one tab-separated line a product:
  * code, version, install location, name, package), the file named by $MSISTUB_DB or else
  * ~/.msistub-products. Product queries read that database; anything else answers
- * ERROR_UNKNOWN_PRODUCT. A package without a ProductCode fails with ERROR_INSTALL_SERVICE_FAILURE,
- * a missing one with ERROR_INSTALL_PACKAGE_OPEN_FAILED; every install is written to the log that
- * MsiEnableLog set. Strings are UTF-8 (Mono's CharSet.Auto).
+ * ERROR_UNKNOWN_PRODUCT. REMOVE=ALL on the command line uninstalls: the package's files and its
+ * database line go. A package without a ProductCode fails with ERROR_INSTALL_SERVICE_FAILURE,
+ * a missing one with ERROR_INSTALL_PACKAGE_OPEN_FAILED; $MSISTUB_FAIL=<code> makes every install
+ * (not a removal) fail with that Windows Installer error code once it has started. Every install
+ * is written to the log that MsiEnableLog set. Strings are UTF-8 (Mono's CharSet.Auto).
  * Build: gcc -shared -fPIC -o libmsi.so msi.c
  */
 #include <stdio.h>
@@ -154,12 +157,12 @@ static void slashes(char *path)
 static UINT install(const char *windowsPackage, const char *commandLine)
 {
     static char text[65536];
-    char code[64], version[64], name[256], dir[4096], path[8192], line[8192], action[300], package[4096];
+    char code[64], version[64], name[256], dir[4096], path[8192], line[8192], action[300], package[4096], remove[8];
     snprintf(package, sizeof package, "%s", windowsPackage);
     slashes(package);
     FILE *in = fopen(package, "r");
     size_t length;
-    int files = 0;
+    int files = 0, removing;
     if (!in)
         return ERROR_INSTALL_PACKAGE_OPEN_FAILED;
     length = fread(text, 1, sizeof text - 1, in);
@@ -170,23 +173,46 @@ static UINT install(const char *windowsPackage, const char *commandLine)
     property(text, "ProductVersion", "\r\n", version, sizeof version);
     property(text, "ProductName", "\r\n", name, sizeof name);
     property(commandLine ? commandLine : "", "INSTALLDIR", " \r\n", dir, sizeof dir);
+    property(commandLine ? commandLine : "", "REMOVE", " \r\n", remove, sizeof remove);
+    removing = strcmp(remove, "ALL") == 0;
+    if (removing) {
+        char *field;
+        if (!find_product(code, line, sizeof line))
+            return ERROR_UNKNOWN_PRODUCT;
+        field = strchr(strchr(line, '\t') + 1, '\t') + 1; /* code, version, then the location */
+        snprintf(dir, sizeof dir, "%.*s", (int) strcspn(field, "\t\n"), field);
+    }
     slashes(dir);
     for (const char *p = text; (p = strstr(p, "File=")) != NULL; p += 5)
         files += p == text || p[-1] == '\n';
 
-    snprintf(action, sizeof action, "InstallFiles. Installing %s", name);
+    snprintf(action, sizeof action, "%s %s", removing ? "RemoveFiles. Removing" : "InstallFiles. Installing", name);
     notify(INSTALLMESSAGE_ACTIONSTART, action);
     snprintf(line, sizeof line, "1: 0 2: %d 3: 0 4: 0", files + 1);
     notify(INSTALLMESSAGE_PROGRESS, line);
+    if (!removing && getenv("MSISTUB_FAIL") && atoi(getenv("MSISTUB_FAIL")))
+        return (UINT) atoi(getenv("MSISTUB_FAIL"));
     for (const char *p = text; (p = strstr(p, "File=")) != NULL; p += 5) {
         if (p != text && p[-1] != '\n')
             continue;
         snprintf(path, sizeof path, "%s/%.*s", dir, (int) strcspn(p + 5, "\r\n"), p + 5);
+        if (removing) {
+            unlink(path);
+            continue;
+        }
         make_dirs(path);
         FILE *out = fopen(path, "w");
         if (!out)
             return ERROR_INSTALL_SERVICE_FAILURE;
-        fprintf(out, "%s %s\n", name, version);
+        /* An uncompressed package: the file's source beside the package, else name and version. */
+        snprintf(line, sizeof line, "%.*s/%.*s", (int) (strrchr(package, '/') ? strrchr(package, '/') - package : 1),
+                 strrchr(package, '/') ? package : ".", (int) strcspn(p + 5, "\r\n"), p + 5);
+        if ((in = fopen(line, "rb")) != NULL) {
+            while ((length = fread(action, 1, sizeof action, in)) > 0)
+                fwrite(action, 1, length, out);
+            fclose(in);
+        } else
+            fprintf(out, "%s %s\n", name, version);
         fclose(out);
         if (notify(INSTALLMESSAGE_PROGRESS, "1: 2 2: 1 3: 0") == IDCANCEL)
             return ERROR_INSTALL_USEREXIT;
@@ -202,7 +228,8 @@ static UINT install(const char *windowsPackage, const char *commandLine)
             fputs(line, out);
     if (db)
         fclose(db);
-    fprintf(out, "%s\t%s\t%s\t%s\t%s\n", code, version, dir, name, package);
+    if (!removing)
+        fprintf(out, "%s\t%s\t%s\t%s\t%s\n", code, version, dir, name, package);
     fclose(out);
     rename(path, db_path());
     notify(INSTALLMESSAGE_PROGRESS, "1: 2 2: 1 3: 0");

@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
+using Intuit.Jalrato.Esd.WinClient.Api;
+using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Tax.Installers.Setup;
 using Microsoft.Win32;
 using Xunit;
@@ -14,6 +16,7 @@ namespace Setup.Tests
     {
         private const string Product = "{6A0B8C52-7F3E-4B8D-9E61-0C2F5A7D3B10}";
         private const string Forms = "{1D4E7A90-3B2C-4F5E-8A61-9C0B2D3E4F51}";
+        private const string AppId = "{B7E2C1D4-5A69-4F83-9D0E-2C4B6A8F1E37}";
 
         [Fact]
         public void InstallPutsTheSamplePackagesInAndWritesTheRegistryIniFilesAndConfiguration()
@@ -45,9 +48,14 @@ namespace Setup.Tests
                     Assert.Equal(ApplicationUtils.getProgramFilesPath() + "\\Intuit\\TurboTax 2018", key.GetValue("InstallDir"));
                 }
                 Assert.Contains("TurboTax.msi", File.ReadAllText(ApplicationUtils.getCachedConfigFilePath()));
+
+                // Registered with the update client, which installs updates itself (the default choice).
+                Assert.False(RegistrationManager.IsRegistrationRequired(AppId));
+                Assert.Equal(AutomaticUpdateSetting.AutoInstall, ConfigurationManager.GetSettings(AppId).AutoUpdateSetting);
             }
             finally
             {
+                RegistrationManager.Unregister(AppId);
                 Directory.Delete(installDir, true);
                 File.Delete(ApplicationUtils.getCachedConfigFilePath());
                 Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Intuit\TurboTax\TY18PER", false);

@@ -27,7 +27,10 @@ namespace Intuit.Tax.Installers.Setup
         private MsiInstallProvider m_provider;
         private volatile bool m_cancel;
         private volatile bool m_installing;
+        private volatile bool m_succeeded;
+        private volatile bool m_removed;
         private int m_itemsInstalled;
+        private int m_offset;
         private bool m_finished;
         private bool m_exited;
 
@@ -37,7 +40,10 @@ namespace Intuit.Tax.Installers.Setup
             List<MsiPackageVariable> packages = m_data.getVariablesOfType<MsiPackageVariable>();
             m_data.setInstallVariableForKey("MSIPACKAGECOUNT", new RuntimeVariable("MSIPACKAGECOUNT", packages.Count));
             ApplicationUtils.ProductClass = Convert.ToString(((RuntimeVariable)m_data.getInstallVariableForKey<RuntimeVariable>("PRODUCTCLASS")).Value);
-            m_mode = checkIfAllMSIsInstalled() && packages.Count > 0 ? ApplicationMode.Uninstall : ApplicationMode.Install;
+            // Maintenance when asked for (/m) or when these packages, at their versions, are in; an
+            // update brings newer versions of installed packages.
+            m_mode = !ApplicationUtils.isInstallMode() || (packages.Count > 0 && packages.All(package => MsiHelper.IsProductInstalled(package.MsiProductCode)
+                && MsiHelper.GetProductVersion(package.MsiProductCode) == package.MsiVersion)) ? ApplicationMode.Uninstall : ApplicationMode.Install;
 
             if (!OSInfo.IsSupportedOs())
             {
@@ -124,20 +130,42 @@ namespace Intuit.Tax.Installers.Setup
         }
 
         /// <summary>
-        /// Installs the packages, in their install order, on a worker thread. Each package counts
-        /// 100 on the progress bar; the last 100 are reported once all are in.
+        /// Installs the packages, in their install order, on a worker thread (once a removal that
+        /// runs has ended: a repair by reinstalling). Each package counts 100 on the progress bar,
+        /// whose end is reported once all are in.
         /// </summary>
         public void startInstallProcess()
         {
             m_cancel = false;
             m_installing = true;
-            m_worker = new Thread(installPackages) { IsBackground = true, Name = "Install" };
+            // After a removal (repair by reinstalling) the bar goes on from where it ended.
+            m_offset = m_worker != null && m_worker.Name == "Uninstall" && m_worker.IsAlive ? 100 * m_data.getVariablesOfType<MsiPackageVariable>().Count : 0;
+            m_worker = chain(m_worker, () => runPackages(false), "Install");
             m_worker.Start();
         }
 
+        /// <summary>
+        /// Removes the installed packages, last first, on a worker thread: the uninstall, and the
+        /// rollback of a canceled or failed install (once that install has stopped).
+        /// </summary>
         public void startUninstallProcess()
         {
-            ApplicationUtils.WriteLiteLog("Uninstall is not part of this installer's flows yet");
+            cancelInstallProcess();
+            m_installing = true;
+            m_worker = chain(m_worker, () => runPackages(true), "Uninstall");
+            m_worker.Start();
+        }
+
+        private static Thread chain(Thread previous, ThreadStart work, string name)
+        {
+            return new Thread(() =>
+            {
+                if (previous != null)
+                {
+                    previous.Join();
+                }
+                work();
+            }) { IsBackground = true, Name = name };
         }
 
         public void cancelInstallProcess()
@@ -150,45 +178,52 @@ namespace Intuit.Tax.Installers.Setup
             }
         }
 
-        private void installPackages()
+        private void runPackages(bool remove)
         {
-            List<MsiPackageVariable> packages = m_data.getVariablesOfType<MsiPackageVariable>().OrderBy(package => package.InstallOrder).ToList();
-            string properties = msiProperties();
+            List<MsiPackageVariable> all = m_data.getVariablesOfType<MsiPackageVariable>().OrderBy(package => package.InstallOrder).ToList();
+            List<MsiPackageVariable> packages = remove ? all.Where(package => MsiHelper.IsProductInstalled(package.MsiProductCode)).Reverse().ToList() : all;
+            string properties = remove ? "REMOVE=ALL" : msiProperties();
+            int offset = remove ? 0 : m_offset;
             bool verbose = ApplicationUtils.isVerboseLoggingMode(m_data.getInstallVariableForKey<MsiInstallVariable>("MSILOGLEVEL") as MsiInstallVariable);
             try
             {
                 foreach (MsiPackageVariable package in packages)
                 {
-                    int installed = m_itemsInstalled;
+                    int done = packages.IndexOf(package);
                     string path = package.MsiPackagePath.Replace('\\', Path.DirectorySeparatorChar);
                     var product = new MsiInfo(Path.GetFileName(path), package.MsiProductCode, package.MsiVersion, File.Exists(path) ? new FileInfo(path).Length : 0, null);
-                    product.InstallCommandLineArgs = (properties + " " + package.CommandLineArgs).Trim();
-                    product.ReinstallCommandLineArgs = product.InstallCommandLineArgs + " REINSTALL=ALL REINSTALLMODE=vomus";
+                    product.InstallCommandLineArgs = remove ? properties : (properties + " " + package.CommandLineArgs).Trim();
+                    product.ReinstallCommandLineArgs = remove ? properties : product.InstallCommandLineArgs + " REINSTALL=ALL REINSTALLMODE=vomus";
                     m_provider = new MsiInstallProvider(Path.GetDirectoryName(path)) { Product = product };
                     m_provider.EnableInstallLogging(verbose ? InstallLoggingMode.Verbose : InstallLoggingMode.None,
                         Path.Combine(ApplicationUtils.getLogFilesParentFolder(), package.Name + ".log"));
-                    m_provider.ProgressChanged += (sender, e) => reportProgress(installed * 100 + Math.Min(e.ProgressPercentage, 99), e.Description);
+                    m_provider.ProgressChanged += (sender, e) => reportProgress(offset + done * 100 + Math.Min(e.ProgressPercentage, 99), e.Description);
                     m_provider.FilesInUseDetected += (sender, e) => m_ui.installFilesInUseDetected(sender, e);
                     bool canceled;
                     m_provider.Install(IntPtr.Zero, out canceled);
-                    if (canceled || m_cancel)
+                    if (!remove && (canceled || m_cancel))
                     {
                         m_installing = false;
                         ApplicationUtils.WriteLiteLog("Install canceled at " + package.Name);
                         return;
                     }
-                    m_itemsInstalled++;
-                    Trace.WriteLine("Installed " + package.Name);
+                    m_itemsInstalled += remove ? -1 : 1;
+                    Trace.WriteLine((remove ? "Removed " : "Installed ") + package.Name);
                 }
                 m_installing = false;
-                reportProgress(100 * packages.Count, "Installed");
+                if (m_worker == Thread.CurrentThread)
+                {
+                    m_succeeded = !remove;
+                    m_removed = remove;
+                }
+                reportProgress(offset + 100 * all.Count, remove ? "Removed" : "Installed");
             }
             catch (MsiException e)
             {
                 m_installing = false;
                 ApplicationUtils.WriteLiteLog("Install failed: " + e);
                 InstallationError error = InstallationErrorsController.ControllerInstance.GetErrorObjectForCode(e.ErrorCode);
-                m_ui.ParentWindow.Invoke((MethodInvoker)(() => m_ui.displayRollbackScreen(error)));
+                m_ui.ParentWindow.BeginInvoke((MethodInvoker)(() => m_ui.displayRollbackScreen(error)));
             }
         }
 
@@ -214,15 +249,26 @@ namespace Intuit.Tax.Installers.Setup
 
         /// <summary>
         /// The packages are in: writes the registry entries and INI files of config.xml, keeps the
-        /// configuration for maintenance and goes on to the screen after the progress.
+        /// configuration for maintenance, registers the product with the update service and goes on
+        /// to the screen after the progress (the state module and update screens go on by
+        /// themselves). After an uninstall the registry entries and the kept configuration go.
         /// </summary>
         public void installProcessFinished(object sender, EventArgs args)
         {
-            if (m_finished || m_mode != ApplicationMode.Install)
+            if (m_finished || !(m_succeeded || m_removed))
             {
                 return;
             }
             m_finished = true;
+            if (m_removed && m_mode == ApplicationMode.Uninstall)
+            {
+                m_data.deleteRegistryEntries();
+                File.Delete(ApplicationUtils.getCachedConfigFilePath());
+            }
+            if (m_removed || m_mode != ApplicationMode.Install)
+            {
+                return;
+            }
             try
             {
                 m_data.writeRegistryEntries();
@@ -230,20 +276,45 @@ namespace Intuit.Tax.Installers.Setup
                 string installDir = Convert.ToString(m_data.getInstallVariableForKey<MsiInstallVariable>("INSTALLDIR").Value);
                 Directory.CreateDirectory(installDir);
                 Directory.CreateDirectory(Path.GetDirectoryName(ApplicationUtils.getCachedConfigFilePath()));
-                m_data.saveConfigurationXmlFile(Path.Combine(installDir, "config.xml"));
+                if (addFeature() != "1")
+                {
+                    // The kept configuration is the product's (a state module's is not kept).
+                    m_data.saveConfigurationXmlFile(Path.Combine(installDir, "config.xml"));
+                }
             }
             catch (InstallerException e)
             {
                 m_ui.displayRuntimeErrorMessageAndExit(e.Message + (e.InnerException == null ? string.Empty : ": " + e.InnerException.Message), "Installer");
                 return;
             }
+            try
+            {
+                new Delivery.eDelivery(this).RegisterTurboTaxComponents();
+            }
+            catch (Intuit.Jalrato.Esd.WinClient.Api.BaseException e)
+            {
+                ApplicationUtils.WriteLiteLog("Registration with the update service failed: " + e);
+            }
             if (ApplicationUtils.isCommandLineMode())
             {
                 m_ui.exitUI(true);
                 return;
             }
+            if (addFeature() != "0")
+            {
+                return;
+            }
             InstallerScreenVariable progress = m_data.getInstallVariableForKey<InstallerScreenVariable>("MsiInstallProgress") as InstallerScreenVariable;
             m_ui.displayInstallerScreen(null, progress != null ? progress.NextScreenName : "SuccessScreen", false);
+        }
+
+        /// <summary>
+        /// The flow config.xml sets: "0" (or none) install, "1" state modules, "2" update.
+        /// </summary>
+        private string addFeature()
+        {
+            RuntimeVariable addFeature = m_data.getInstallVariableForKey<RuntimeVariable>("ADDFEATURE") as RuntimeVariable;
+            return addFeature == null ? "0" : Convert.ToString(addFeature.Value);
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Configuration;
 using System.Threading;
 using Intuit.Jalrato.Map.Features.Reporter;
-using Intuit.Jalrato.Esd.WinClient.Api.Install;
 
 namespace Intuit.Tax.Installers.Setup
 {
@@ -295,7 +294,7 @@ namespace Intuit.Tax.Installers.Setup
         public void UserInitiatedReport()
         {
             // Appends the report before the dialog is shown.
-            IReportAppender ra = Intuit.Jalrato.Esd.WinClient.Api.Install.ProblemReporter.CreateReportAppender();
+            IReportAppender ra = Intuit.Jalrato.Esd.WinClient.Api.ProblemReportAppender.CreateReportAppender();
             ra.AppendToReport(report);
 
             // Replaces the not-found texts that PrepReport set. The detail becomes empty, so the

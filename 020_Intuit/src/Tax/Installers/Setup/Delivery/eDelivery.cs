@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Intuit.Jalrato.Esd.WinClient.Api;
-using Intuit.Jalrato.Esd.WinClient.Api.Redistributable;
 using System.Xml;
 using System.IO;
 using System.Xml.XPath;
 using Microsoft.Win32;
-using Intuit.Jalrato.Map.CLS;
-using Intuit.Jalrato.Map.Reporter;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 
@@ -320,13 +317,13 @@ namespace Intuit.Tax.Installers.Setup.Delivery
                     // AskFirst- every time the updater finds an update, it will display a prompt thus giving the user the opportunity to update or cancel the update process.
                     // Manual- the update process is NOT automatic and has to be initiated by the user after selecting [Other Actions] –> [Check for Updates]
                     case ApplicationUtils.UPDATE_TYPE.Automatic :
-                        appSettings.AutoUpdateSetting = AutomaticUpdateSetting.Automatic;
+                        appSettings.AutoUpdateSetting = AutomaticUpdateSetting.AutoInstall;
                         break;
                     case ApplicationUtils.UPDATE_TYPE.AskFirst:
-                        appSettings.AutoUpdateSetting = AutomaticUpdateSetting.AskFirst;
+                        appSettings.AutoUpdateSetting = AutomaticUpdateSetting.AutoCheck;
                         break;
                     case ApplicationUtils.UPDATE_TYPE.Manual:
-                        appSettings.AutoUpdateSetting = AutomaticUpdateSetting.Manual;
+                        appSettings.AutoUpdateSetting = AutomaticUpdateSetting.Disabled;
                         break;
                 }
             }
