@@ -3,8 +3,8 @@
 # The last line printed is "N passed, N failed"; the exit code is 1 when a test fails.
 set -e
 cd "$(dirname "$0")"
-if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v gcc >/dev/null; then
-    apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb gcc
+if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v gcc >/dev/null || ! command -v xdotool >/dev/null; then
+    apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb gcc xdotool
 fi
 dotnet build -v q -nologo
 export MONO_IOMAP=all
