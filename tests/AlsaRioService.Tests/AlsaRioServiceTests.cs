@@ -41,6 +41,11 @@ namespace Esd.Tests
 
         static string ReadLog(long start)
         {
+            // the service makes the log (and its folder) a moment after it starts: until then it reads as empty
+            if (!File.Exists(LogFile))
+            {
+                return "";
+            }
             using (FileStream stream = new FileStream(LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 stream.Position = start;
@@ -64,14 +69,21 @@ namespace Esd.Tests
 
             string lockFile = Path.Combine(NewDirectory(), "service.lock");
             Process service = Start("mono-service", "--no-daemon -l:" + Quote(lockFile) + " " + Quote(Path.Combine(TestDirectory, "AlsaRioService.exe")), "MONO_GAC_PREFIX", gac);
-            // The service takes the stop signal once its start has returned.
-            for (int i = 0; i < 300 && !ReadLog(logStart).Contains("Leaving Start"); i++)
+            string output;
+            try
             {
-                Thread.Sleep(100);
+                // The service takes the stop signal once its start has returned.
+                for (int i = 0; i < 300 && !ReadLog(logStart).Contains("Leaving Start"); i++)
+                {
+                    Thread.Sleep(100);
+                }
             }
-            Process.Start("kill", service.Id.ToString()).WaitForExit();
-            string output = service.StandardOutput.ReadToEnd();
-            Assert.True(service.WaitForExit(30000));
+            finally
+            {
+                Process.Start("kill", service.Id.ToString()).WaitForExit();
+                output = service.StandardOutput.ReadToEnd();
+                Assert.True(service.WaitForExit(30000));
+            }
 
             // The worker names each plug-in's domain with a new GUID.
             Match run = Regex.Match(output, "^Signed started in (.+)\nSigned stopped\n$");

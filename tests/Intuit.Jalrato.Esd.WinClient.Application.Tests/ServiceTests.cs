@@ -96,6 +96,11 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Tests
 
         static string ReadLog(long start)
         {
+            // the service makes the log (and its folder) a moment after it starts: until then it reads as empty
+            if (!File.Exists(LogFile))
+            {
+                return "";
+            }
             using (FileStream stream = new FileStream(LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 stream.Position = start;
