@@ -54,7 +54,7 @@ namespace Intuit.Dalvevik.Quaroria.Persistence.Tests
                 zip[ManifestService.ManifestName].Extract(stream);
                 var manifestProvider = new AESEncryptionProvider(Encoding.UTF8.GetBytes("MANIFEST_IV_HERE"), Encoding.UTF8.GetBytes("MANIFESTKEY_HERE"));
                 string manifest = Encoding.UTF8.GetString(manifestProvider.Decrypt(stream.ToArray()));
-                Assert.Contains("/relationship/taxreturn/turbotax/experience", manifest);
+                Assert.Contains(StringEnum.GetStringValue(RelationshipType.EXPERIENCE), manifest);
                 Assert.Contains("/tax/income/individual/taxreturn/taxml", manifest);
             }
 
