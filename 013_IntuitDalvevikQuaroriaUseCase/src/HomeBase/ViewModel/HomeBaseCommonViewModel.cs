@@ -98,6 +98,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
 
         private ObservableCollection<TRMFileInfoItem> existingReturns;
 
+        private TRMFileInfoItem selectedReturn;
+
         protected FileListViewModel()
         {
             this.taxReturnPresenter = new TaxReturnPresenter();
@@ -125,7 +127,22 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
             get { return this.ExistingReturns.Count > 0; }
         }
 
-        public TRMFileInfoItem SelectedReturn { get; set; }
+        /// <summary>
+        /// The return selected in the list; the view asks again whether Continue can run.
+        /// </summary>
+        public TRMFileInfoItem SelectedReturn
+        {
+            get
+            {
+                return this.selectedReturn;
+            }
+
+            set
+            {
+                this.selectedReturn = value;
+                this.OnPropertyChanged("ContinueReturnCommand");
+            }
+        }
 
         /// <summary>
         /// Whether the user keeps returns in the cloud store too.
@@ -140,15 +157,27 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel
         }
 
         /// <summary>
-        /// Opens the given return (else the selected one) in this view's mode.
+        /// Opens the given return (else the selected one) in this view's mode; it can't run without one.
         /// </summary>
         public ICommand ContinueReturnCommand
         {
             get
             {
-                return new RelayCommand<TRMFileInfoItem>(item => UseCaseMeditor.CommandMediator.Publish(
-                    UseCaseCommands.OpenTaxReturn, this, new OpenTaxReturnEventArgs((item ?? this.SelectedReturn).FullFileName, this.GetReturnMode())));
+                return new RelayCommand<TRMFileInfoItem>(
+                    item => UseCaseMeditor.CommandMediator.Publish(
+                        UseCaseCommands.OpenTaxReturn, this, new OpenTaxReturnEventArgs((item ?? this.SelectedReturn).FullFileName, this.GetReturnMode())),
+                    item => (item ?? this.SelectedReturn) != null);
             }
+        }
+
+        /// <summary>
+        /// Reads the returns again (after one is deleted); nothing stays selected.
+        /// </summary>
+        public void RefreshExistingReturns()
+        {
+            this.existingReturns = null;
+            this.selectedReturn = null;
+            this.OnPropertyChanged(null);
         }
 
         public abstract string GetIconPath(string statusText);

@@ -26,11 +26,12 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.Wpf.Personal
 
         /// <summary>
         /// Deletes the selected return once the user confirms: from the list, and its file too when
-        /// chosen; the list is then read again.
+        /// chosen; the view model (which the return manager listens to) then reads the list again.
         /// </summary>
         private void DeleteClick(object sender, RoutedEventArgs e)
         {
-            TRMFileInfoItem selected = ((FileListViewModel)this.DataContext).SelectedReturn;
+            FileListViewModel viewModel = (FileListViewModel)this.DataContext;
+            TRMFileInfoItem selected = viewModel.SelectedReturn;
             if (selected == null)
             {
                 return;
@@ -40,7 +41,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.Wpf.Personal
             if (true.Equals(UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DialogPrompt, new WpfDialogPromptProxy(dialog), EventArgs.Empty)))
             {
                 UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DeleteTaxReturn, this, new DeleteTaxReturnEventArgs(dialog.TaxReturnFile, null, dialog.DeleteFile));
-                this.DataContext = new TaxReturnManagerIndividualViewModel();
+                viewModel.RefreshExistingReturns();
             }
         }
     }
