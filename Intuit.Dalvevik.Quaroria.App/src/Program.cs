@@ -7,6 +7,7 @@ namespace Intuit.Dalvevik.Quaroria.App
     using Intuit.Dalvevik.Map.Mediator;
     using Intuit.Dalvevik.Map.UI;
     using Intuit.Dalvevik.Quaroria.Kernel;
+    using Intuit.Dalvevik.Quaroria.Service.Forms.RenderModel;
     using Intuit.Dalvevik.Quaroria.Service.Reporter;
     using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
     using Intuit.Dalvevik.Quaroria.UseCase;
@@ -83,7 +84,7 @@ namespace Intuit.Dalvevik.Quaroria.App
                 }
 
                 home.Stop();
-                forms.StartOpenForms(openForms, workspace);
+                forms.StartOpenForms(openForms, workspace, new FormRenderModel(), new FormInteractionModel());
                 formsMode = true;
             };
             useCases.TaxReturn.TaxReturnClosed += (sender, e) =>

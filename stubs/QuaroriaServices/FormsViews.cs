@@ -1,6 +1,7 @@
 // Stand-in for the forms renderer (the WPF views that draw tax forms from their render model and
-// the lists around them): plain windows and controls that hold what part 013's forms mode hands
-// them and raise the requests it subscribes to; no form is drawn.
+// the lists around them, and the render and interaction models): plain windows and controls that
+// hold what part 013's forms mode hands them and raise the requests it subscribes to; no form is
+// drawn, no field is known.
 namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
 {
     using System;
@@ -192,13 +193,16 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
         public FormListViewModel ViewModel { get; private set; }
     }
 
-    /// <summary>The forms of the open return.</summary>
+    /// <summary>The forms of the open return, listed by name.</summary>
     public class OpenFormsView : UserControl
     {
         public OpenFormsView()
         {
             this.ViewModel = new OpenFormsViewModel();
             this.DataContext = this.ViewModel;
+            ListBox forms = new ListBox { DisplayMemberPath = "ShortName" };
+            forms.SetBinding(ItemsControl.ItemsSourceProperty, "Forms");
+            this.Content = forms;
         }
 
         public OpenFormsViewModel ViewModel { get; private set; }
@@ -208,6 +212,8 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
 namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using System.Windows.Controls;
     using System.Windows.Input;
     using Intuit.Dalvevik.Map.ViewModel;
@@ -298,9 +304,22 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
 
         public ValueAddress ActiveCopyContext { get; private set; }
 
+        /// <summary>The form copies of the open return, as the engine lists them.</summary>
+        public IList<ContainerCopy> Forms
+        {
+            get
+            {
+                ITaxDataModelService engine = Intuit.Dalvevik.Map.Factory.Ioc.Resolve<ITaxDataModelService>();
+                return engine.ActiveTaxReturnProject == null ? new List<ContainerCopy>()
+                    : engine.EnumerateContainerCopies(new EnumerateContainerCopiesContext(engine.ActiveTaxReturnProject)).SelectMany(list => list.Containers).ToList();
+            }
+        }
+
+        /// <summary>Selects a form; the list is read again (a form may have been added).</summary>
         public void SetActiveCopyContext(ValueAddress address)
         {
             this.ActiveCopyContext = address;
+            this.OnPropertyChanged(null);
         }
 
         public void ShowAddFormDialog()
@@ -364,5 +383,87 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
         {
             this.SwitchToInterviewMode?.Invoke(this, EventArgs.Empty);
         }
+    }
+}
+
+namespace Intuit.Dalvevik.Quaroria.Service.Forms.RenderModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Windows;
+
+    /// <summary>The render model of a form: no form is drawn, so it has no primitives.</summary>
+    public class FormRenderModel : IFormRenderModel
+    {
+        public event EventHandler<UpdateRenderModelEventArgs> RenderModelUpdated { add { } remove { } }
+
+        public List<UIElement> Primitives { get; } = new List<UIElement>();
+
+        public void UpdateRenderModel() { }
+
+        public bool IsTableHorizontal(int tableIndex) { return false; }
+
+        public void DisposeResources() { }
+
+        public List<List<UIElement>> GetTableControls(int tableIndex) { return new List<List<UIElement>>(); }
+
+        public List<UIElement> GetTableControls(int tableIndex, int iRow) { return new List<UIElement>(); }
+    }
+
+    /// <summary>
+    /// The interaction model of the forms: a form's help address is its form ("form:copy" gives
+    /// "form"); no field is drawn or in error, so none is found in any direction.
+    /// </summary>
+    public class FormInteractionModel : IFormInteractionModel
+    {
+        public event EventHandler<FormFieldValueEventArgs> FieldValueChanged { add { } remove { } }
+
+        public string GetHelpAddress(string formAddress) { return (formAddress ?? string.Empty).Split(':')[0]; }
+
+        public FieldDescriptor GetFieldInDirection(string formAddress, FieldDescriptor startingPoint, int fieldDirection, bool bOnlyErrors, bool bWraps) { return null; }
+
+        public void PushFinalValue(string formAddress, int fieldIndex, int elementIndex, string finalValue) { }
+
+        public void PushFinalValue(string formAddress, int fieldIndex, int elementIndex, bool finalValue) { }
+
+        public void RequestValueUpdate(FormFieldValueEventArgs valueArgs) { }
+
+        public void SetActiveContext(string formAddress, int fieldIndex, int elementIndex) { }
+
+        public string GetActiveContext() { return string.Empty; }
+
+        public bool CanInsertTableRow(string formAddress, int tableIndex, int rowIndex) { return false; }
+
+        public bool InsertTableRow(string formAddress, int tableIndex, int rowIndex) { return false; }
+
+        public int GetNumberTableRows(string formAddress, int tableIndex) { return 0; }
+
+        public bool InsertTableRow(string formAddress, int tableIndex) { return false; }
+
+        public void DeleteTableRow(string formAddress, int tableIndex, int rowIndex) { }
+
+        public bool CanDeleteTableRow(string formAddress, int tableIndex, int rowIndex) { return false; }
+
+        public void SortTable(string formAddress, int tableIndex) { }
+
+        public bool CanSortTable(string formAddress, int tableIndex) { return false; }
+
+        public FieldCopyContextAttributes GetEditFieldAttributes(string formAddress, int fieldIndex, int elementIndex) { return null; }
+
+        public void SetEditFieldAttributes(FieldCopyContextAttributes copyAttributes, string formAddress, int fieldIndex, int elementIndex) { }
+
+        public List<FieldDescriptor> GetFormFields(string formAddress) { return new List<FieldDescriptor>(); }
+
+        public FieldDescriptor GetFirstField(string formAddress) { return null; }
+
+        public FieldDescriptor GetFirstAssociatedField(string formAddress, FieldDescriptor startingPoint) { return null; }
+
+        public FieldDescriptor GetNextField(string formAddress, FieldDescriptor startingPoint) { return null; }
+
+        public FieldDescriptor GetPreviousField(string formAddress, FieldDescriptor startingPoint) { return null; }
+
+        public bool CanExecuteGuideMe() { return false; }
+
+        public void ExecuteGuideMe() { }
     }
 }

@@ -315,7 +315,26 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 
         public IList<GroupCopy> EnumerateGroupCopies(EnumerateGroupCopiesContext context) { return new List<GroupCopy>(); }
 
-        public IList<ContainerCopyList> EnumerateContainerCopies(EnumerateContainerCopiesContext context) { return new List<ContainerCopyList>(); }
+        /// <summary>
+        /// The return's form copies ("form:copy"): each copy of a form that holds a value; Primary asks
+        /// for those of the form set's own form.
+        /// </summary>
+        public IList<ContainerCopyList> EnumerateContainerCopies(EnumerateContainerCopiesContext context)
+        {
+            string formset = this.GetFormFieldValue("Return", "Template", 0);
+            ContainerCopyList list = new ContainerCopyList();
+            foreach (string key in this.fields.Keys)
+            {
+                string[] parts = key.Split('|');
+                string address = parts[0] + ":" + parts[1];
+                if (parts[0] != "Return" && parts[0] != "Attributes" && (!context.Primary || parts[0] == formset) && !list.Containers.Contains(new ContainerCopy(context.RuntimeId, address)))
+                {
+                    list.Containers.Add(new ContainerCopy(context.RuntimeId, address) { TemplateAddress = parts[0], ShortName = parts[0], LongName = parts[0] });
+                }
+            }
+
+            return new List<ContainerCopyList> { list };
+        }
 
         public GroupCopy CreateGroupCopy(CreateGroupCopyContext context) { return default(GroupCopy); }
 
@@ -333,9 +352,38 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 
         public event EventHandler<ContainerCopyEventArgs> CalcsCompleteOnContainer;
 
-        public CreateContainerCopyContext CreateContainerCopy(CreateContainerCopyContext context) { return default(CreateContainerCopyContext); }
+        /// <summary>
+        /// A new copy of the asked form (else of the form set's own form), numbered after the last;
+        /// it holds its form's name as "Form".
+        /// </summary>
+        public CreateContainerCopyContext CreateContainerCopy(CreateContainerCopyContext context)
+        {
+            string formId = string.IsNullOrEmpty(context.ContainerTemplateId) ? this.GetFormFieldValue("Return", "Template", 0) : context.ContainerTemplateId;
+            int copy = this.GetNumOfFormCopies(formId);
+            this.SetFormFieldValue(formId, copy, "Form", 0, formId);
+            context.Copy = new ContainerCopy(context.RuntimeId, formId + ":" + copy) { TemplateAddress = formId, ShortName = formId, LongName = formId };
+            return context;
+        }
 
-        public bool RemoveContainerCopy(RemoveContainerCopyContext context) { return false; }
+        /// <summary>Removes a form copy ("form:copy") with its values; false when it has none.</summary>
+        public bool RemoveContainerCopy(RemoveContainerCopyContext context)
+        {
+            string prefix = (context.ContainerFormAddress ?? string.Empty).Replace(':', '|') + "|";
+            List<string> keys = new List<string>(this.fields.Keys).FindAll(key => key.StartsWith(prefix, StringComparison.Ordinal));
+            keys.ForEach(key => this.fields.Remove(key));
+            if (keys.Count == 0)
+            {
+                return false;
+            }
+
+            if (this.activeProject != null)
+            {
+                this.activeProject.Dirty = true;
+            }
+
+            this.ContainerCopyRemoved?.Invoke(this, new ContainerCopyEventArgs(new ContainerCopy(context.RuntimeId, context.ContainerFormAddress)));
+            return true;
+        }
 
         /// <summary>The PDF documents attached to the return for e-filing: this engine attaches none.</summary>
         public List<Intuit.Dalvevik.Quaroria.Service.Filing.PDFAttachmentEntry> GetPDFAttachments() { return new List<Intuit.Dalvevik.Quaroria.Service.Filing.PDFAttachmentEntry>(); }
