@@ -9,7 +9,8 @@ namespace Intuit.Dalvevik.Quaroria.UseCase
     {
         public static CultureInfo Culture { get; set; }
 
-        public static string DefaultDirectory { get { return @"%Personal%\Tax Returns"; } }
+        /// <summary>Where returns are saved and listed: the configured returns folder, else "Tax Returns" in the user's documents.</summary>
+        public static string DefaultDirectory { get { return Intuit.Dalvevik.Map.ConfigManager.GetString(Intuit.Dalvevik.Quaroria.Kernel.Config.ConfigConst.WntaConfiguration, "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder", @"%Personal%\Tax Returns"); } }
         public static string DefaultTransferExtension { get { return ".taxprior"; } }
         public static string DefaultSanitizedFileName { get { return "{0} (diagnostic copy)"; } }
         public static string OpenDialogTitle { get { return "Open Tax Return"; } }

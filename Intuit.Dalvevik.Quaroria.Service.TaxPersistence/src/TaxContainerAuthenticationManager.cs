@@ -14,8 +14,11 @@ namespace Intuit.Dalvevik.Quaroria.Service.Authentication
     /// </summary>
     public class TaxContainerAuthenticationManager
     {
-        /// <summary>The security data version written by this manager, and the lowest it reads.</summary>
+        /// <summary>The lowest security data version read; a return that has it is asked to upgrade its password.</summary>
         public const string MIN_SUPPORTED_VERSION = "1.0";
+
+        /// <summary>The security data version written by this manager.</summary>
+        public const string CURRENT_VERSION = "2.0";
 
         private const int Iterations = 10000;
         private static readonly byte[] UnprotectedSalt = Encoding.UTF8.GetBytes("Quaroria.TaxContainer");
@@ -49,7 +52,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Authentication
                 random.GetBytes(salt);
             }
 
-            SecurityData data = new SecurityData { Version = MIN_SUPPORTED_VERSION, Type = "PBKDF2", Pad = Convert.ToBase64String(salt) };
+            SecurityData data = new SecurityData { Version = CURRENT_VERSION, Type = "PBKDF2", Pad = Convert.ToBase64String(salt) };
             data.HashedPassword = Convert.ToBase64String(Derive(password, salt).Take(16).ToArray());
             return data;
         }

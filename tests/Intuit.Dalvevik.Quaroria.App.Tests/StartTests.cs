@@ -113,7 +113,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             // The password dialog's answer, then Save As to the name the user picks.
             TaxContainerAuthenticationManager.Instance.Password = "s3cret";
             Assert.True(TaxContainerPersistenceService.Instance.AddPasswordToTaxContainerReturn(project));
-            string path = Path.Combine(this.folder, "Jane.tax");
+            string path = Path.Combine(this.folder, "Jane.tax2018");
             this.files.Enqueue(path);
             Assert.Equal(true, this.Publish(UseCaseCommands.SaveTaxReturn, new SaveTaxReturnEventArgs { SaveAs = true }));
             Assert.Equal(AuthenticationResultCode.CredentialsRequired, FileProtectionService.Instance.Authenticate(path, null));

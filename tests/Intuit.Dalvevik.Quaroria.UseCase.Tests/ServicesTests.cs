@@ -42,20 +42,16 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         }
 
         [Fact]
-        public void ExistingReturnsAreListedLatestFirstAndDeleted()
+        public void ExistingReturnsAreListedLatestFirst()
         {
-            Return("Older.tax", 3);
-            Return("Newer.tax", 1);
+            Return("Older.tax2018", 3);
+            Return("Newer.tax2018", 1);
             Return("LastYear.taxprior", 2);
             Return("notes.txt", 0);
 
             var presenter = new TaxReturnPresenter { ExistingReturnSortComparer = new MostRecentlyUsedExistingReturnComparer() };
             Assert.Equal(new[] { "Newer", "Older" }, presenter.GetExistingReturns().Select(r => r.DisplayName));
             Assert.Equal(new[] { "LastYear" }, presenter.TransferableReturns.Select(r => r.DisplayName));
-
-            Assert.True(TaxReturnService.Instance.DeleteReturn(Path.Combine(folder, "Older.tax"), null));
-            Assert.False(TaxReturnService.Instance.DeleteReturn(Path.Combine(folder, "Older.tax"), null));
-            Assert.Equal(new[] { "Newer" }, presenter.GetExistingReturns().Select(r => r.DisplayName));
         }
 
         [Fact]

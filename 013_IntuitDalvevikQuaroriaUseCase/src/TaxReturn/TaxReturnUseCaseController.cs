@@ -78,7 +78,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
         
 
-        private const string DefaultExtension = "tax2018";
+        internal const string DefaultExtension = "tax2018";
 
         private const string DefaultTaxMlExtension = "taxml";
 

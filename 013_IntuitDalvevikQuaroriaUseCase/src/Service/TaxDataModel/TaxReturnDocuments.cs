@@ -27,7 +27,8 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 
         public bool SaveAs { get; set; }
 
-        public TaxDocumentFormat SaveAsFormat { get; set; }
+        /// <summary>The format to save in; none (null) saves in the return's own format.</summary>
+        public TaxDocumentFormat? SaveAsFormat { get; set; }
 
         public string TargetFileName { get; set; }
     }
@@ -58,14 +59,12 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
     }
 
     /// <summary>
-    /// The returns kept on this computer: the tax files in the returns folder (the configured
-    /// "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder", else the
-    /// user's documents), and last year's among them.
+    /// The returns kept on this computer: the tax files in the returns folder, where Save As puts
+    /// them (UserPrompts.DefaultDirectory, with the save dialog's extension), and last year's
+    /// among them.
     /// </summary>
     public class TaxReturnService : ITaxReturnService
     {
-        private const string FolderKey = "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder";
-        private const string ExtensionKey = "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.Extension";
         private const string PriorYearExtensionKey = "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.PriorYearExtension";
         private static readonly TaxReturnService instance = new TaxReturnService();
 
@@ -105,11 +104,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 
         private static string Folder
         {
-            get
-            {
-                string folder = Intuit.Dalvevik.Map.ConfigManager.GetString(Intuit.Dalvevik.Quaroria.Kernel.Config.ConfigConst.WntaConfiguration, FolderKey, string.Empty);
-                return string.IsNullOrEmpty(folder) ? Environment.GetFolderPath(Environment.SpecialFolder.Personal) : Intuit.Dalvevik.Map.SystemFix.FolderMapperStrategy.ReplaceMacroFolder(folder);
-            }
+            get { return Intuit.Dalvevik.Map.SystemFix.FolderMapperStrategy.ReplaceMacroFolder(Intuit.Dalvevik.Quaroria.UseCase.UserPrompts.DefaultDirectory); }
         }
 
         private static string Config(string key, string defaultValue)
@@ -119,7 +114,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 
         public IList<ReturnInfo> GetExistingReturns()
         {
-            return Find(Config(ExtensionKey, ".tax"));
+            return Find("." + Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.TaxReturnUseCaseController.DefaultExtension);
         }
 
         /// <summary>
@@ -145,15 +140,13 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
             return Ioc.Resolve<ITransferReturnService>().TransferReturn(context);
         }
 
+        /// <summary>
+        /// Forgets the return: the program keeps no recent-files list apart from the returns folder,
+        /// so there is no entry to remove; the file stays (the caller deletes it when asked).
+        /// </summary>
         public bool DeleteReturn(string fileName, string templateId)
         {
-            if (!System.IO.File.Exists(fileName))
-            {
-                return false;
-            }
-
-            System.IO.File.Delete(fileName);
-            return true;
+            return System.IO.File.Exists(fileName);
         }
 
         public TaxFileFormat GetLatestTaxFileFormat()

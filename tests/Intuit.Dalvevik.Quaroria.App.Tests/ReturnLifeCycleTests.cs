@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Intuit.Dalvevik.Map;
+using Intuit.Dalvevik.Map.Factory;
+using Intuit.Dalvevik.Map.Mediator;
+using Intuit.Dalvevik.Map.UI.WinForm;
+using Intuit.Dalvevik.Quaroria.Kernel;
+using Intuit.Dalvevik.Quaroria.Service.Authentication;
+using Intuit.Dalvevik.Quaroria.Service.CloudStore;
+using Intuit.Dalvevik.Quaroria.Service.Reporter;
+using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
+using Intuit.Dalvevik.Quaroria.Service.TaxPersistence;
+using Intuit.Dalvevik.Quaroria.UseCase;
+using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.Personal;
+using Intuit.Dalvevik.Quaroria.UseCase.Startup;
+using Intuit.Dalvevik.Quaroria.UseCase.TaxReturn;
+using Xunit;
+
+namespace Intuit.Dalvevik.Quaroria.App.Tests
+{
+    // The return's life cycle from the start as Main makes it (less the window, as in StartTests,
+    // whose collection this shares: both use the program's singletons): the configuration that
+    // New and Open need, the password on Save As and its change, the return manager's list, Delete.
+    [Collection("Test collection for Intuit.Dalvevik.Quaroria.App.Tests.StartTests")]
+    public class ReturnLifeCycleTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid());
+        private readonly LifeCycleUseCaseController lifeCycle = new LifeCycleUseCaseController();
+        private readonly UseCases useCases;
+        private readonly CommandHandler user;
+
+        public ReturnLifeCycleTests()
+        {
+            Directory.CreateDirectory(this.folder);
+            File.WriteAllText(Path.Combine(this.folder, "WntaConfiguration.xml"), "<Configuration><Item Key='Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder'>"
+                + this.folder + "</Item><Item Key='Intuit.Dalvevik.Quaroria.UseCase.HomeBase.FormsetIDEntry'><FormSetIDList><FormSetID Key='1040'>F1040</FormSetID></FormSetIDList></Item></Configuration>");
+            ConfigManager.ConfigDirectory = this.folder;
+
+            // What PerformStartup registers for these jobs, then its main handler's use cases.
+            UseCases.RegisterServices();
+            Ioc.Register<IAlertService>(() => AlertService.Instance);
+            Ioc.Register<IAuthentication>(new AuthenticationImpl());
+            Ioc.Register<ICloudStoreService>(new CloudStoreService());
+            this.useCases = new UseCases();
+            this.lifeCycle.InitializeShutdownManager(this.useCases);
+            this.useCases.TaxReturn.StartRuntimeCreation();
+            for (int i = 0; i < 100 && TaxDataModelService.Instance.ActiveRuntime == null; i++)
+            {
+                Thread.Sleep(50);
+            }
+            Thread.Sleep(500);
+
+            // As at the program's start, no return has been saved or opened yet; the user takes
+            // the file name that the Save As dialog proposes.
+            typeof(TaxReturnUseCaseController).GetProperty("DefaultDirectory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
+            this.user = (sender, e) =>
+            {
+                var dialog = (FileDialog)typeof(CommonDialogPromptProxy).GetField("dialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sender);
+                dialog.FileName = Path.Combine(dialog.InitialDirectory, "Jane." + dialog.DefaultExt);
+                return DialogResult.OK;
+            };
+            UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DialogPrompt, UseCases.Prompt);
+            UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.DialogPrompt, this.user);
+        }
+
+        public void Dispose()
+        {
+            UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DialogPrompt, this.user);
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.ShutdownApplication, this, EventArgs.Empty);
+            this.lifeCycle.ShutdownCompleted();
+            Directory.Delete(this.folder, true);
+        }
+
+        // NewTaxReturn's own steps (its method holds a WPF type), then Save As.
+        private string NewReturnSavedAs(string password)
+        {
+            TaxDataModelService engine = TaxDataModelService.Instance;
+            TaxReturnProject project = engine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(engine.ActiveRuntime) { GroupTemplateId = "F1040" });
+            engine.ActiveTaxReturnProject = project;
+            typeof(TaxReturnUseCaseController).GetProperty("ActiveTaxReturn").SetValue(this.useCases.TaxReturn, project);
+            TaxContainerPersistenceService.Instance.InitializeTaxContainerPersistence();
+            engine.SetFormFieldValue("F1040", "Name", 0, "Jane Doe");
+            TaxContainerAuthenticationManager.Instance.Password = password;
+            Assert.True(TaxContainerPersistenceService.Instance.AddPasswordToTaxContainerReturn(project));
+            Assert.Equal(true, UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.SaveTaxReturn, this, new SaveTaxReturnEventArgs { SaveAs = true }));
+            return project.PersistenceName;
+        }
+
+        // Closes the return, then opens it as OpenTaxReturn does, with the password the user gives.
+        private void CloseAndOpen(string path, string password)
+        {
+            Assert.Equal(true, ServiceMediator.CommandMediator.Publish(ServiceCommands.CloseCurrentTaxReturn, this, new CloseTaxReturnDocumentEventArgs()));
+            var open = new CreateTaxReturnProjectContext(TaxDataModelService.Instance.ActiveRuntime) { PersistenceName = path };
+            open.Credentials = new AuthenticationCredentialsData { Password = password };
+            Assert.NotNull(TaxContainerPersistenceService.Instance.CreateTaxReturnProject(open));
+            Assert.Equal("Jane Doe", TaxDataModelService.Instance.GetFormFieldValue("F1040", "Name", 0));
+        }
+
+        [Fact]
+        public void TheProgramShipsTheFormAndCachePathsThatNewAndOpenCheck()
+        {
+            // The file in the program's output, read as AnyLockedFileProblem, which New and Open
+            // call first, reads it (that method also holds the alert's WPF window).
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProductConfiguration.xml"), Path.Combine(this.folder, "ProductConfiguration.xml"));
+            ConfigManager.ConfigDirectory = this.folder;
+            IBaseConfiguration product = ConfigManager.GetConfiguration("ProductConfiguration");
+            Assert.NotEmpty(product.GetString("EngineOptions.FormPath1", string.Empty));
+            Assert.NotEmpty(product.GetString("EngineOptions.CachePath", string.Empty));
+        }
+
+        [Fact]
+        public void AReturnSavedAsWithAPasswordWhereProposedIsListedAndReopensWithoutTheUpgradePrompt()
+        {
+            string path = this.NewReturnSavedAs("s3cret");
+            Assert.Equal(Path.Combine(this.folder, "Jane.tax2018"), path);
+            Assert.Equal(new[] { "Jane" }, new FileListIndividualBaseViewModel().ExistingReturns.Select(r => r.DisplayName));
+
+            this.CloseAndOpen(path, "s3cret");
+            Assert.NotEqual(TaxContainerAuthenticationManager.MIN_SUPPORTED_VERSION, TaxContainerAuthenticationManager.Instance.SecurityData.Version);
+        }
+
+        [Fact]
+        public void AChangedPasswordIsSavedInTheReturnsOwnFormatAndOpensIt()
+        {
+            string path = this.NewReturnSavedAs("s3cret");
+
+            // ModifyCredentials after its dialog: the new password, then the save that names no format.
+            TaxContainerAuthenticationManager.Instance.Password = "n3w";
+            Assert.True(TaxContainerPersistenceService.Instance.AddPasswordToTaxContainerReturn(this.useCases.TaxReturn.ActiveTaxReturn));
+            Assert.Equal(true, ServiceMediator.CommandMediator.Publish(ServiceCommands.SaveCurrentTaxReturn, this, new SaveTaxReturnDocumentEventArgs { SaveAs = false }));
+
+            this.CloseAndOpen(path, "n3w");
+        }
+
+        [Fact]
+        public void DeleteRemovesTheFileOnlyWhenAskedTo()
+        {
+            string path = Path.Combine(this.folder, "Jane.tax2018");
+            File.WriteAllText(path, string.Empty);
+            Assert.Equal(true, UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DeleteTaxReturn, this, new DeleteTaxReturnEventArgs(path, "F1040", false)));
+            Assert.True(File.Exists(path));
+            Assert.Equal(true, UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DeleteTaxReturn, this, new DeleteTaxReturnEventArgs(path, "F1040", true)));
+            Assert.False(File.Exists(path));
+        }
+    }
+}
