@@ -42,7 +42,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
         [Fact]
         public void ContinueWaitsForAReturnAndDeleteRereadsTheSameViewModelsList()
         {
-            string path = Path.Combine(this.folder, "Jane.tax");
+            string path = Path.Combine(this.folder, "Jane.tax2018");
             File.WriteAllText(path, "<TaxML />");
             var manager = new FileListIndividualBaseViewModel();
             var changed = new List<string>();
