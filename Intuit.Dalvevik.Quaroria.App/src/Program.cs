@@ -7,6 +7,7 @@ namespace Intuit.Dalvevik.Quaroria.App
     using Intuit.Dalvevik.Map.Mediator;
     using Intuit.Dalvevik.Map.UI;
     using Intuit.Dalvevik.Quaroria.Kernel;
+    using Intuit.Dalvevik.Quaroria.Service.Interview;
     using Intuit.Dalvevik.Quaroria.Service.Reporter;
     using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
     using Intuit.Dalvevik.Quaroria.UseCase;
@@ -147,6 +148,7 @@ namespace Intuit.Dalvevik.Quaroria.App
 
             help.Start(workspace);
             home.Start(workspace);
+            InterviewService.Instance.Workspace = workspace;
             return useCases;
         }
 

@@ -9,6 +9,8 @@ namespace Intuit.Dalvevik.Quaroria.App
     using Intuit.Dalvevik.Quaroria.Service.Filing;
     using Intuit.Dalvevik.Quaroria.Service.Forms;
     using Intuit.Dalvevik.Quaroria.Service.Help;
+    using Intuit.Dalvevik.Quaroria.Service.Import;
+    using Intuit.Dalvevik.Quaroria.Service.Interview;
     using Intuit.Dalvevik.Quaroria.Service.Reporter;
     using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
     using Intuit.Dalvevik.Quaroria.UseCase;
@@ -52,6 +54,8 @@ namespace Intuit.Dalvevik.Quaroria.App
             Ioc.Register<ITaxReturnService>(TaxReturnService.Instance);
             Ioc.Register<IEntitlementService>(EntitlementService.Instance);
             Ioc.Register<IEntitlementPurchase>(EntitlementService.Instance);
+            Ioc.Register<IInterview>(InterviewService.Instance);
+            Ioc.Register<IImportService>(new ImportService(new ImportInterop()));
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.DialogPrompt, Prompt);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.AlertPrompt, Alert);
             HelpDisplay.Start();

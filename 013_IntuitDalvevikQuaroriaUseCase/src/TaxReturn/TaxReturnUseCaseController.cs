@@ -566,7 +566,9 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
 
                 if (newTaxReturnEventArgs != null)
                 {
-                    this.TaxReturnCreated(this, new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.Interview, oldTaxReturn, newTaxReturnEventArgs.Mode, context.GroupTemplateId, newTaxReturnEventArgs.TransferFilename));
+                    TaxReturnCreatedEventArgs created = new TaxReturnCreatedEventArgs(this.ActiveTaxReturn, DisplayTaxReturnMode.Interview, oldTaxReturn, newTaxReturnEventArgs.Mode, context.GroupTemplateId, newTaxReturnEventArgs.TransferFilename);
+                    this.TaxReturnCreated(this, created);
+                    UseCaseMeditor.EventMediator.Publish(UseCaseEvents.TaxReturnProjectCreated, this, created);
                 }
 
                 // The old project is deleted only after TaxReturnCreated has been raised with it.

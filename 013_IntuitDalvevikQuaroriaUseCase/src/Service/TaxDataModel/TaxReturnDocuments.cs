@@ -81,9 +81,21 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
             get { return instance; }
         }
 
-        public bool HasFederalYearToYearTransfer { get; set; }
+        /// <summary>Whether last year's returns are found to transfer.</summary>
+        public bool HasFederalYearToYearTransfer
+        {
+            get { return this.TransferableReturns.Count > 0; }
+        }
 
-        public bool IsUnnamedTaxFile { get; set; }
+        /// <summary>Whether the open return has not been saved under a name yet.</summary>
+        public bool IsUnnamedTaxFile
+        {
+            get
+            {
+                TaxReturnProject project = Ioc.Resolve<ITaxDataModelService>().ActiveTaxReturnProject;
+                return project != null && string.IsNullOrEmpty(project.PersistenceName);
+            }
+        }
 
         public string DirectoryPermissionError { get; set; }
 
