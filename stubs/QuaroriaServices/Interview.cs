@@ -42,16 +42,22 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview
         public IExternalContent ExternalContentManager { get; set; }
 
         /// <summary>
-        /// The screen's result code (Done, or Back from this first step) ends the step: its screen
-        /// goes, and the workspace shows again what it covered.
+        /// The screen's result code (Done, or Back from this first step) ends the step.
         /// </summary>
         public void SetUserControlResultCode(int resultCode)
         {
-            if (this.step == null)
+            if (this.step != null)
             {
-                return;
+                this.EndStep();
             }
+        }
 
+        /// <summary>
+        /// Ends the step: its screen goes, and the workspace shows again what it covered (unless
+        /// the screen has left the workspace already, e.g. with the return closed).
+        /// </summary>
+        private void EndStep()
+        {
             this.step = null;
             if (this.transfer != null)
             {
@@ -74,13 +80,22 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview
         /// </summary>
         private void TaxReturnProjectCreated(object sender, EventArgs e)
         {
-            if (this.step == null && TaxReturnActions.CanTransferFile(null, null, null) == EasyStepActions.True)
+            if (this.step != null)
+            {
+                this.EndStep();
+            }
+
+            if (TaxReturnActions.CanTransferFile(null, null, null) == EasyStepActions.True)
             {
                 this.step = TransferStep;
                 this.Start?.Invoke(this, EventArgs.Empty);
                 this.ShowEasyStepView?.Invoke(this, new EasyStepViewEventArgs { ViewFile = TransferStep });
                 this.transfer = new TransferFilesViewModel();
                 this.ShowScreen(this.transfer);
+
+                // The view model, made after the return's creation was published, hears of it: a
+                // return begun from last year's file (Open) shows that file's transfer.
+                this.transfer.TaxReturnProjectCreatedHandler(sender, e);
             }
         }
 
@@ -99,10 +114,13 @@ namespace Intuit.Dalvevik.Quaroria.Service.Interview
         private void CloseScreen()
         {
             Panel workspace = (Panel)this.Workspace;
-            workspace.Children.Remove((UIElement)this.screen);
-            foreach (UIElement element in this.covered)
+            if (workspace.Children.Contains((UIElement)this.screen))
             {
-                workspace.Children.Add(element);
+                workspace.Children.Remove((UIElement)this.screen);
+                foreach (UIElement element in this.covered)
+                {
+                    workspace.Children.Add(element);
+                }
             }
 
             this.screen = null;
