@@ -16,6 +16,7 @@ using Intuit.Dalvevik.Quaroria.Service.Reporter;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 using Intuit.Dalvevik.Quaroria.UseCase;
 using Intuit.Dalvevik.Quaroria.UseCase.HomeBase;
+using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel;
 using Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz;
 using Intuit.Dalvevik.Quaroria.UseCase.Startup;
 using Intuit.Dalvevik.Quaroria.UseCase.TaxReturn;
@@ -40,7 +41,8 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
         {
             Directory.CreateDirectory(this.folder);
             File.WriteAllText(Path.Combine(this.folder, "WntaConfiguration.xml"), "<Configuration><Item Key='Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder'>"
-                + this.folder + "</Item><Item Key='Intuit.Dalvevik.Quaroria.UseCase.HomeBase.FormsetIDEntry'><FormSetIDList><FormSetID Key='1040'>F1040</FormSetID><FormSetID Key='W21099'>W21099</FormSetID></FormSetIDList></Item></Configuration>");
+                + this.folder + "</Item><Item Key='Intuit.Dalvevik.Quaroria.UseCase.HomeBase.FormsetIDEntry'><FormSetIDList><FormSetID Key='1040'>F1040</FormSetID><FormSetID Key='W21099'>W21099</FormSetID></FormSetIDList></Item>"
+                + "<Item Key='Intuit.Dalvevik.Quaroria.Service.Import.UseLeadByQuickBooks'>true</Item></Configuration>");
             ConfigManager.ConfigDirectory = this.folder;
             // The form set ids are read once a process; this configuration's are read again.
             typeof(TemplateIdConfig).GetField("myTemplateIdW21099", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -117,6 +119,14 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
         [Fact]
         public void TheAccountingProductLedStartAsksTheImportServicesConnectorAndTellsItIsNotInstalled()
         {
+            // The business return manager's Start (its view model is internal to the use cases),
+            // as the configuration asks, leads a new user to the accounting-product-led start.
+            var manager = (TaxReturnManagerBaseViewModel)Activator.CreateInstance(typeof(DoYouWantToImportBizInfoViewModel).Assembly.GetType(typeof(DoYouWantToImportBizInfoViewModel).Namespace + ".TaxReturnManagerSmallBizViewModel"), true);
+            var views = new List<TRMView>();
+            manager.ActivateTRMViewEvent += (sender, e) => views.Add(e.NewView);
+            manager.StartNewReturnCommand.Execute(null);
+            Assert.Equal(TRMView.ConfirmNewUser, Assert.Single(views));
+
             // As the home screen's StartLeadByQB view does: the session's connector is kept on
             // the import service; then the user answers yes to importing the business's details.
             IImportService import = Ioc.Resolve<IImportService>();
