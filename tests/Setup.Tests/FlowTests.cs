@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Intuit.Jalrato.Esd.Core.Specific.Installation;
+using Intuit.Jalrato.Esd.WinClient.Api;
+using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Tax.Installers.Setup;
 using Microsoft.Win32;
 using Xunit;
@@ -25,6 +28,7 @@ namespace Setup.Tests
         private const string Product = "{6A0B8C52-7F3E-4B8D-9E61-0C2F5A7D3B10}";
         private const string Forms = "{1D4E7A90-3B2C-4F5E-8A61-9C0B2D3E4F51}";
         private const string California = "{3C5F9B21-8E4D-4A7C-B0F2-6D1E9A3C5B72}";
+        private const string AppId = "{B7E2C1D4-5A69-4F83-9D0E-2C4B6A8F1E37}";
         private static readonly string Config = ApplicationUtils.getConfigFilePath("config.xml");
         private readonly string mConfig = File.ReadAllText(Config);
 
@@ -168,14 +172,20 @@ namespace Setup.Tests
 
         /// <summary>
         /// The program itself (a report tells the program's version): the report of a failed
-        /// install, with the bootstrapper's error code after the installer's, reaches the server.
+        /// install, with the bootstrapper's error code after the installer's, reaches the server
+        /// with the install's logs attached.
         /// </summary>
         [Fact]
-        public void AFailedInstallSendsAProblemReportWithTheBootstrappersCode()
+        public void AFailedInstallSendsAProblemReportWithTheBootstrappersCodeAndLogs()
         {
+            string logs = ApplicationUtils.getLogFilesParentFolder();
+            Directory.Delete(logs, true);
             string report = SendReport(new[] { "/r", "/e:2" }, "1603");
             Assert.Contains("ErrorCode: 16032\n", report);
             Assert.Contains("ErrorMessage: " + InstallationErrorsController.ControllerInstance.GetErrorObjectForCode(1603).ErrorDescription, report);
+            string[] written = Directory.GetFiles(logs).Select(Path.GetFileName).OrderBy(name => name).ToArray();
+            Assert.Equal(new[] { "Setup.log", "TurboTax.msi.log" }, written);
+            Assert.All(written, name => Assert.Contains(logs + "/" + name + "\n", report.Replace('\\', '/')));
         }
 
         [Fact]
@@ -232,6 +242,7 @@ namespace Setup.Tests
         public void APriorityCodeThatIsNotListedIsRefused()
         {
             IInstallerScreenOwner owner = null;
+            Size? size = null;
             Assert.Equal(new[] { "WelcomeScreen", "LicenseAgreement", "PriorityCodeScreen", "UpdateOptionsScreen", "ExitScreen" }, Drive(new string[0], screen =>
             {
                 switch (screen.ScreenName)
@@ -239,6 +250,8 @@ namespace Setup.Tests
                     case "LicenseAgreement":
                         return "Agree";
                     case "PriorityCodeScreen":
+                        // The screen fills the form's content area, so its box is not cut off.
+                        size = screen.Parent.Size - screen.Size;
                         Controls(screen).OfType<TextBox>().Single().Text = "1234567890";
                         return "Next";
                     case "UpdateOptionsScreen":
@@ -249,6 +262,55 @@ namespace Setup.Tests
                 return "Next";
             }));
             Assert.Equal("", owner.getInstallVariableForKey<RegistryVariable>("PriorityCode").Value);
+            Assert.Equal(Size.Empty, size);
+        }
+
+        /// <summary>
+        /// The update option chosen with the keyboard (xdotool): the list opens (Alt+Down), Down
+        /// picks the next option and Enter closes the list on it; Enter again is Next, and the
+        /// product is registered with that choice.
+        /// </summary>
+        [Fact]
+        public void AnUpdateOptionChosenWithTheKeyboardIsTheOneInstalled()
+        {
+            bool? stayed = null;
+            try
+            {
+                Assert.Equal(new[] { "WelcomeScreen", "LicenseAgreement", "PriorityCodeScreen", "UpdateOptionsScreen", "MsiInstallProgress", "SuccessScreen" }, Drive(new string[0], screen =>
+                {
+                    switch (screen.ScreenName)
+                    {
+                        case "LicenseAgreement":
+                            return "Agree";
+                        case "UpdateOptionsScreen":
+                            ComboBox list = Controls(screen).OfType<ComboBox>().Single();
+                            Form window = screen.FindForm();
+                            list.Focus();
+                            Press(window, "alt+Down Down Return");
+                            // The keys wait for the message loop (DoEvents would take them
+                            // without the form's dialog keys).
+                            var check = new System.Windows.Forms.Timer { Interval = 1500 };
+                            check.Tick += (sender, e) =>
+                            {
+                                check.Dispose();
+                                stayed = screen.Parent != null && !list.DroppedDown && list.SelectedIndex == 1;
+                                Press(window, "Return");
+                            };
+                            check.Start();
+                            return null;
+                        case "SuccessScreen":
+                            return "Close";
+                    }
+                    return "Next";
+                }));
+                Assert.True(stayed);
+                Assert.Equal(AutomaticUpdateSetting.AutoCheck, ConfigurationManager.GetSettings(AppId).AutoUpdateSetting);
+            }
+            finally
+            {
+                ApplicationUtils.UpdateType = ApplicationUtils.UPDATE_TYPE.Automatic;
+                RegistrationManager.Unregister(AppId);
+            }
         }
 
         [Fact]
@@ -265,6 +327,14 @@ namespace Setup.Tests
                 other.ReleaseMutex();
             }
             Assert.Equal(new[] { "TurboTax 2018 Installer" }, dialogs);
+        }
+
+        /// <summary>
+        /// Presses the keys (xdotool's names, in turn) in the window.
+        /// </summary>
+        private static void Press(Form window, string keys)
+        {
+            Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"^" + window.Text + "$\" windowfocus --sync key --delay 300 " + keys) { UseShellExecute = false }).WaitForExit();
         }
 
         /// <summary>

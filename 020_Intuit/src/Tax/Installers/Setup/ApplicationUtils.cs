@@ -212,9 +212,13 @@ namespace Intuit.Tax.Installers.Setup
             return Path.Combine(Path.Combine(getCommonApplicationDataPath(), @"Intuit\TurboTax\MSI\TY18".Replace('\\', Path.DirectorySeparatorChar)), "config.xml");
         }
 
+        /// <summary>
+        /// The install's logs: Logs beside the kept configuration, the folder a problem report
+        /// attaches (ProblemReporter.PrepReport).
+        /// </summary>
         public static string getLogFilesParentFolder()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "TurboTax 2018 Install Logs");
+            string folder = Path.Combine(Path.GetDirectoryName(getCachedConfigFilePath()), "Logs");
             Directory.CreateDirectory(folder);
             return folder;
         }

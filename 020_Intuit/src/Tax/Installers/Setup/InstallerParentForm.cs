@@ -312,8 +312,11 @@ namespace Intuit.Tax.Installers.Setup
                     m_contentTableLayout.Controls.Clear();
                     m_contentTableLayout.Controls.Add(control, 0, 0);
                     // With no anchor, the screen keeps the size set below and does not stretch
-                    // with the panel.
+                    // with the panel. It is not auto-sized: Mono's table layout gives an AutoSize
+                    // control its preferred size, which for a screen is less than the panel (the
+                    // screen sat in the middle of it, its lower content cut off).
                     control.Anchor = AnchorStyles.None;
+                    control.AutoSize = false;
                     control.Size = m_contentTableLayout.Size;
                     m_contentTableLayout.ResumeLayout(true);
                     
@@ -333,6 +336,7 @@ namespace Intuit.Tax.Installers.Setup
                 m_contentTableLayout.Controls.Clear();
                 m_contentTableLayout.Controls.Add(control, 0, 0);
                 control.Anchor = AnchorStyles.None;
+                control.AutoSize = false;
                 control.Size = m_contentTableLayout.Size;
                 m_contentTableLayout.ResumeLayout(true);
 

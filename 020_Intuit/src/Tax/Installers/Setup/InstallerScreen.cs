@@ -26,10 +26,12 @@ namespace Intuit.Tax.Installers.Setup
             m_prevScreenName = prev;
             m_nextScreenName = next;
             // This must follow InitializeComponent, because m_nextButton is only created there.
-            // Setting AcceptButton makes Enter in the parent window act as Next.
+            // Setting AcceptButton makes Enter in the parent window act as Next: that of the
+            // screen shown, set as it is added (Mono's form throws when Enter activates a button
+            // it does not hold).
             m_defaultControl = m_nextButton;
             if ((m_owner != null) && (m_owner.ParentWindow != null))
-                m_owner.ParentWindow.AcceptButton = m_nextButton;
+                ParentChanged += (sender, e) => { if (Parent != null) m_owner.ParentWindow.AcceptButton = m_nextButton; };
         }
 
         private IInstallerScreenOwner m_owner;

@@ -14,6 +14,9 @@ namespace Intuit.Tax.Installers.Setup
             // three designer items. The switch below maps them by index, so the item order in the
             // designer must match the cases.
             m_comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            // Enter in the open list closes it on the choice, as Windows' list takes it; Mono's
+            // would hand it to the form's AcceptButton.
+            m_comboBox.PreviewKeyDown += (sender, e) => e.IsInputKey |= e.KeyCode == Keys.Enter && m_comboBox.DroppedDown;
 
         }
         private void aboutUpdates_Clicked(object sender, LinkLabelLinkClickedEventArgs e)
