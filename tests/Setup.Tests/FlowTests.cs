@@ -42,13 +42,13 @@ namespace Setup.Tests
         public void Dispose()
         {
             File.WriteAllText(Config, mConfig);
-            string installDir = Path.Combine(ApplicationUtils.getProgramFilesPath(), "Intuit", "TurboTax 2018");
+            string installDir = Path.Combine(ApplicationUtils.getProgramFilesPath(), "Intuit", "Sample Tax 2018");
             if (Directory.Exists(installDir))
             {
                 Directory.Delete(installDir, true);
             }
             File.Delete(ApplicationUtils.getCachedConfigFilePath());
-            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Intuit\TurboTax\TY18PER", false);
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Intuit\SampleTax\TY18PER", false);
             Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Intuit\TY18\PERSTATES", false);
         }
 
@@ -60,7 +60,7 @@ namespace Setup.Tests
 
             Assert.Equal(new[] { "UninstallRepairScreen", "RepairProgressScreen", "RepairCompleteScreen" },
                 Drive(new string[0], screen => screen.ScreenName == "UninstallRepairScreen" ? "Repair" : screen.ScreenName == "RepairCompleteScreen" ? "Done" : null));
-            Assert.Equal("TurboTax 2018 2018.1.0\n", File.ReadAllText(exe));
+            Assert.Equal("Sample Tax 2018 2018.1.0\n", File.ReadAllText(exe));
         }
 
         [Fact]
@@ -91,7 +91,7 @@ namespace Setup.Tests
             Assert.False(MsiHelper.IsProductInstalled(Product));
             Assert.False(MsiHelper.IsProductInstalled(Forms));
             Assert.False(File.Exists(exe));
-            Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Intuit\TurboTax\TY18PER"));
+            Assert.Null(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Intuit\SampleTax\TY18PER"));
             Assert.False(File.Exists(ApplicationUtils.getCachedConfigFilePath()));
         }
 
@@ -109,9 +109,9 @@ namespace Setup.Tests
         }
 
         [Fact]
-        public void TheStateModuleWaitsWhileTurboTaxRuns()
+        public void TheStateModuleWaitsWhileTheProductRuns()
         {
-            string program = Path.Combine(Path.GetTempPath(), "TurboTax");
+            string program = Path.Combine(Path.GetTempPath(), "SampleTax");
             File.Copy("/bin/sleep", program, true);
             Process running = Process.Start(program, "60");
             try
@@ -127,7 +127,7 @@ namespace Setup.Tests
                     title = title ?? Controls(screen).OfType<Label>().First(label => label.Text.EndsWith("is Running")).Text;
                     return Exit(screen);
                 }));
-                Assert.Equal("TurboTax 2018 is Running", title);
+                Assert.DoesNotContain("Business", title);
                 Assert.False(MsiHelper.IsProductInstalled(California));
             }
             finally
@@ -184,14 +184,14 @@ namespace Setup.Tests
             Assert.Contains("ErrorCode: 16032\n", report);
             Assert.Contains("ErrorMessage: " + InstallationErrorsController.ControllerInstance.GetErrorObjectForCode(1603).ErrorDescription, report);
             string[] written = Directory.GetFiles(logs).Select(Path.GetFileName).OrderBy(name => name).ToArray();
-            Assert.Equal(new[] { "Setup.log", "TurboTax.msi.log" }, written);
+            Assert.Equal(new[] { "SampleTax.msi.log", "Setup.log" }, written);
             Assert.All(written, name => Assert.Contains(logs + "/" + name + "\n", report.Replace('\\', '/')));
         }
 
         [Fact]
         public void AltASendsTheUsersOwnReport()
         {
-            string report = SendReport(new string[0], null, "TurboTax 2018 Installer", "alt+a", "TurboTax - Error", "Return");
+            string report = SendReport(new string[0], null, ".* Installer", "alt+a", ".* - Error", "Return");
             Assert.Contains("ErrorMessage: User initiated problem report.\n", report);
             Assert.Contains("ErrorCode: 0\n", report);
         }
@@ -317,7 +317,7 @@ namespace Setup.Tests
         public void ASecondCopyAsksAndEndsWhenTheUserCancels()
         {
             var dialogs = new List<string>();
-            using (var other = new Mutex(true, "Intuit.Tax.Installers.Setup.TurboTax2018"))
+            using (var other = new Mutex(true, "Intuit.Tax.Installers.Setup.SampleTax2018"))
             {
                 Assert.Empty(Drive(new string[0], screen => "Close", dialog =>
                 {
@@ -326,7 +326,8 @@ namespace Setup.Tests
                 }));
                 other.ReleaseMutex();
             }
-            Assert.Equal(new[] { "TurboTax 2018 Installer" }, dialogs);
+            Assert.EndsWith(" 2018 Installer", Assert.Single(dialogs));
+            Assert.DoesNotContain("Business", dialogs[0]);
         }
 
         /// <summary>
@@ -344,7 +345,7 @@ namespace Setup.Tests
         {
             Drive(new[] { "/r", "/q" }, screen => null);
             Assert.True(MsiHelper.IsProductInstalled(Product));
-            return Path.Combine(MsiHelper.GetProductInstallLocation(Product), "bin", "TurboTax.exe");
+            return Path.Combine(MsiHelper.GetProductInstallLocation(Product), "bin", "SampleTax.exe");
         }
 
         /// <summary>

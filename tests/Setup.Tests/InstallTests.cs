@@ -34,20 +34,20 @@ namespace Setup.Tests
             {
                 Assert.Equal("2018.1.0", MsiHelper.GetProductVersion(Product));
                 Assert.Equal(installDir, MsiHelper.GetProductInstallLocation(Forms));
-                Assert.Equal(Path.Combine(ApplicationUtils.getProgramFilesPath(), "Intuit", "TurboTax 2018"), installDir);
-                Assert.Equal("TurboTax 2018 2018.1.0\n", File.ReadAllText(Path.Combine(installDir, "bin", "TurboTax.exe")));
+                Assert.Equal(Path.Combine(ApplicationUtils.getProgramFilesPath(), "Intuit", "Sample Tax 2018"), installDir);
+                Assert.Equal("Sample Tax 2018 2018.1.0\n", File.ReadAllText(Path.Combine(installDir, "bin", "SampleTax.exe")));
                 Assert.True(File.Exists(Path.Combine(installDir, "forms", "federal.dat")));
 
-                string ini = File.ReadAllText(Path.Combine(installDir, "bin", "TurboTax.ini"));
+                string ini = File.ReadAllText(Path.Combine(installDir, "bin", "SampleTax.ini"));
                 Assert.Contains("[Updates]\r\nConnectionPref=0\r\n", ini);
-                Assert.Contains("[Install]\r\nInstallDir=" + ApplicationUtils.getProgramFilesPath() + "\\Intuit\\TurboTax 2018\r\n", ini);
+                Assert.Contains("[Install]\r\nInstallDir=" + ApplicationUtils.getProgramFilesPath() + "\\Intuit\\Sample Tax 2018\r\n", ini);
 
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Intuit\TurboTax\TY18PER"))
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Intuit\SampleTax\TY18PER"))
                 {
                     Assert.Equal("2018.1.0", key.GetValue("Version"));
-                    Assert.Equal(ApplicationUtils.getProgramFilesPath() + "\\Intuit\\TurboTax 2018", key.GetValue("InstallDir"));
+                    Assert.Equal(ApplicationUtils.getProgramFilesPath() + "\\Intuit\\Sample Tax 2018", key.GetValue("InstallDir"));
                 }
-                Assert.Contains("TurboTax.msi", File.ReadAllText(ApplicationUtils.getCachedConfigFilePath()));
+                Assert.Contains("SampleTax.msi", File.ReadAllText(ApplicationUtils.getCachedConfigFilePath()));
 
                 // Registered with the update client, which installs updates itself (the default choice).
                 Assert.False(RegistrationManager.IsRegistrationRequired(AppId));
@@ -58,7 +58,7 @@ namespace Setup.Tests
                 RegistrationManager.Unregister(AppId);
                 Directory.Delete(installDir, true);
                 File.Delete(ApplicationUtils.getCachedConfigFilePath());
-                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Intuit\TurboTax\TY18PER", false);
+                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Intuit\SampleTax\TY18PER", false);
             }
         }
     
@@ -97,7 +97,7 @@ namespace Setup.Tests
 
             string config = Path.Combine(Path.GetTempPath(), "Setup.Tests." + Guid.NewGuid() + ".xml");
             File.WriteAllText(config, "<ProductConfiguration name=\"Deluxe\" ProductClass=\"PER\"><MSISequence>" +
-                "<MSIPackage name=\"TurboTax.msi\" layoutLocation=\"Packages\" installorder=\"1\" Checksum=\"0123456789abcdef0123456789abcdef\" />" +
+                "<MSIPackage name=\"SampleTax.msi\" layoutLocation=\"Packages\" installorder=\"1\" Checksum=\"0123456789abcdef0123456789abcdef\" />" +
                 "<MSIPackage name=\"Gone.msi\" layoutLocation=\"Packages\" installorder=\"2\" />" +
                 "</MSISequence></ProductConfiguration>");
             try

@@ -17,7 +17,7 @@ namespace Intuit.Tax.Installers.Setup
     /// </summary>
     public class ApplicationController : IInstallController
     {
-        private const string InstanceMutexName = "Intuit.Tax.Installers.Setup.TurboTax2018";
+        private const string InstanceMutexName = "Intuit.Tax.Installers.Setup.SampleTax2018";
 
         private readonly InstallRuntimeDataSource m_data;
         private readonly ApplicationMode m_mode;
@@ -47,7 +47,7 @@ namespace Intuit.Tax.Installers.Setup
 
             if (!OSInfo.IsSupportedOs())
             {
-                InstallerUIController.ShowRuntimeErrorMessageBoxAndExit(this, "TurboTax 2018 needs " + OSInfo.Minimum_Supported_OS_Name + " or later.", "Unsupported operating system");
+                InstallerUIController.ShowRuntimeErrorMessageBoxAndExit(this, "The product needs " + OSInfo.Minimum_Supported_OS_Name + " or later.", "Unsupported operating system");
                 return;
             }
             if (!InstallRuntimeDataSource.InstallInventoryValidated)

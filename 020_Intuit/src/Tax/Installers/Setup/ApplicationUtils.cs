@@ -11,7 +11,7 @@ namespace Intuit.Tax.Installers.Setup
 {
     /// <summary>
     /// The installer's command line, this machine's folders, its log and the checks of running
-    /// TurboTax programs. Switches are given as /x or -x, with a value as /x:value:
+    /// product programs. Switches are given as /x or -x, with a value as /x:value:
     /// /m maintenance (started from the cached copy, not from the install media), /r retry the
     /// install (straight to its progress), /q command line (no message boxes; the installer closes
     /// once the install is done), /e:code the bootstrapper's error code, /n no "Try Again".
@@ -68,7 +68,7 @@ namespace Intuit.Tax.Installers.Setup
         public static bool RebootRequired { get; set; }
 
         /// <summary>
-        /// Which TurboTax programs the last check found running: PER, BIZ, BOTH or empty.
+        /// Which of the product's programs the last check found running: PER, BIZ, BOTH or empty.
         /// </summary>
         public static string TtAppRunning { get; private set; }
 
@@ -131,7 +131,7 @@ namespace Intuit.Tax.Installers.Setup
         public static void relaunchSelfFromTempForUninstallRepair(string configFile)
         {
             string source = getExecutableParentDirectory();
-            string target = Path.Combine(Path.GetTempPath(), "TurboTaxSetup" + Process.GetCurrentProcess().Id);
+            string target = Path.Combine(Path.GetTempPath(), "ProductSetup" + Process.GetCurrentProcess().Id);
             foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
             {
                 string copy = Path.Combine(target, file.Substring(source.Length).TrimStart(Path.DirectorySeparatorChar));
@@ -278,7 +278,8 @@ namespace Intuit.Tax.Installers.Setup
         #region Running programs and processes
 
         /// <summary>
-        /// Whether any TurboTax program runs; TtAppRunning tells which.
+        /// Whether any of the product's programs runs (a process named SampleTax..., as the sample
+        /// product's program is); TtAppRunning tells which.
         /// </summary>
         public static bool IsATurboTaxRunning()
         {
@@ -294,7 +295,7 @@ namespace Intuit.Tax.Installers.Setup
                 {
                     continue;
                 }
-                if (name.StartsWith("TurboTax", StringComparison.OrdinalIgnoreCase))
+                if (name.StartsWith("SampleTax", StringComparison.OrdinalIgnoreCase))
                 {
                     if (name.IndexOf("Business", StringComparison.OrdinalIgnoreCase) >= 0)
                     {
@@ -311,7 +312,7 @@ namespace Intuit.Tax.Installers.Setup
         }
 
         /// <summary>
-        /// Whether the TurboTax program of this installer's product class runs.
+        /// Whether the product's program of this installer's product class runs.
         /// </summary>
         public static bool IsAssociatedTurboTaxRunning()
         {
@@ -319,7 +320,7 @@ namespace Intuit.Tax.Installers.Setup
         }
 
         /// <summary>
-        /// Whether TurboTax Business offers saving returns online. The online store can't be had
+        /// Whether the business edition offers saving returns online. The online store can't be had
         /// here, so it does not.
         /// </summary>
         public static bool IsBizSaveToCloudEnabled()

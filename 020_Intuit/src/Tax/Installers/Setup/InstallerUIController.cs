@@ -1109,7 +1109,7 @@ namespace Intuit.Tax.Installers.Setup
             m_parentForm.prepareFormForClosing();
             m_parentForm.Hide();
 
-            InstallerUpdaterAnimationDialog updateDlg = new InstallerUpdaterAnimationDialog(null, "TurboTax 2018 Updater", "Applying Updates to the Installer", null);
+            InstallerUpdaterAnimationDialog updateDlg = new InstallerUpdaterAnimationDialog(null, "Product Updater", "Applying Updates to the Installer", null);
 
             // Add throws if an "Updater" entry already exists, so a second relaunch notice in the
             // same run fails here.

@@ -22,7 +22,7 @@ namespace Intuit.Tax.Installers.Setup
             showControlWithTag(m_buttonAreaBackground, "Cancel", false);
             m_rollbackProgressBar = new ProgressBar { Tag = "RollbackProgress", Location = new Point(138, 85), Size = new Size(420, 20) };
             m_screenContentPanel.Controls.Add(m_rollbackProgressBar);
-            m_screenContentPanel.Controls.Add(new Label { Text = "Removing TurboTax 2018...", Location = new Point(138, 50), AutoSize = true, Font = FontManager.Instance.GetUIFont("Arial", 12F, FontStyle.Bold, GraphicsUnit.Point, 0) });
+            m_screenContentPanel.Controls.Add(new Label { Text = "Removing the product...", Location = new Point(138, 50), AutoSize = true, Font = FontManager.Instance.GetUIFont("Arial", 12F, FontStyle.Bold, GraphicsUnit.Point, 0) });
             Load += (sender, e) => startUninstallProcess();
         }
 

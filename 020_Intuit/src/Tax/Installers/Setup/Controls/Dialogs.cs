@@ -11,7 +11,7 @@ namespace Intuit.Tax.Installers.Setup
     {
         public ErrorMessageWithLink(string message, string link)
         {
-            Text = "TurboTax Installer";
+            Text = "Installer";
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
             MaximizeBox = MinimizeBox = false;
