@@ -36,24 +36,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
 
         public ReturnLifeCycleTests()
         {
-            Directory.CreateDirectory(this.folder);
-            File.WriteAllText(Path.Combine(this.folder, "WntaConfiguration.xml"), "<Configuration><Item Key='Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder'>"
-                + this.folder + "</Item><Item Key='Intuit.Dalvevik.Quaroria.UseCase.HomeBase.FormsetIDEntry'><FormSetIDList><FormSetID Key='1040'>F1040</FormSetID></FormSetIDList></Item></Configuration>");
-            ConfigManager.ConfigDirectory = this.folder;
-
-            // What PerformStartup registers for these jobs, then its main handler's use cases.
-            UseCases.RegisterServices();
-            Ioc.Register<IAlertService>(() => AlertService.Instance);
-            Ioc.Register<IAuthentication>(new AuthenticationImpl());
-            Ioc.Register<ICloudStoreService>(new CloudStoreService());
-            this.useCases = new UseCases();
-            this.lifeCycle.InitializeShutdownManager(this.useCases);
-            this.useCases.TaxReturn.StartRuntimeCreation();
-            for (int i = 0; i < 100 && TaxDataModelService.Instance.ActiveRuntime == null; i++)
-            {
-                Thread.Sleep(50);
-            }
-            Thread.Sleep(500);
+            this.useCases = StartTests.StartProgram(this.folder, StartTests.Form1040, this.lifeCycle);
 
             // As at the program's start, no return has been saved or opened yet; the user takes
             // the file name that the Save As dialog proposes.

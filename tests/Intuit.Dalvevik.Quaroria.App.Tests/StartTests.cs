@@ -39,29 +39,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
 
         public StartTests()
         {
-            Directory.CreateDirectory(this.folder);
-            File.WriteAllText(Path.Combine(this.folder, "WntaConfiguration.xml"), "<Configuration><Item Key='Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder'>"
-                + this.folder + "</Item><Item Key='Intuit.Dalvevik.Quaroria.UseCase.HomeBase.FormsetIDEntry'><FormSetIDList><FormSetID Key='1040'>F1040</FormSetID></FormSetIDList></Item></Configuration>");
-            ConfigManager.ConfigDirectory = this.folder;
-
-            // PerformStartup takes the splash window, a WPF type that Mono can't load: what it
-            // registers for these jobs is registered here as it does, then its initializeMain runs.
-            UseCases.RegisterServices();
-            Ioc.Register<IAlertService>(() => AlertService.Instance);
-            Ioc.Register<IAuthentication>(new AuthenticationImpl());
-            Ioc.Register<ICloudStoreService>(new CloudStoreService());
-            this.useCases = new UseCases();
-            this.lifeCycle.InitializeShutdownManager(this.useCases);
-            this.useCases.TaxReturn.StartRuntimeCreation();
-
-            // The engine's runtime is made in the background (once the window is loaded); its
-            // completion restores the default alert handler, after which the user (this test)
-            // answers the alerts and file dialogs.
-            for (int i = 0; i < 100 && TaxDataModelService.Instance.ActiveRuntime == null; i++)
-            {
-                Thread.Sleep(50);
-            }
-            Thread.Sleep(500);
+            this.useCases = StartProgram(this.folder, Form1040, this.lifeCycle);
             AlertService.Instance.RegisterAlertHandler((caption, prompt, buttons, icon, legacyError) =>
             {
                 this.alerts.Add(prompt);
@@ -75,6 +53,40 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             };
             UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DialogPrompt, UseCases.Prompt);
             UseCaseMeditor.CommandMediator.Subscribe(UseCaseCommands.DialogPrompt, this.user);
+        }
+
+        /// <summary>The form set of the personal edition, as the program's WntaConfiguration names it.</summary>
+        internal const string Form1040 = "<Item Key='Intuit.Dalvevik.Quaroria.UseCase.HomeBase.FormsetIDEntry'><FormSetIDList><FormSetID Key='1040'>F1040</FormSetID></FormSetIDList></Item>";
+
+        /// <summary>
+        /// The start over a configuration folder of the test's own (its returns folder and the
+        /// given items): PerformStartup takes the splash window, a WPF type that Mono can't load,
+        /// so what it registers for these jobs is registered here as it does, then its
+        /// initializeMain runs.
+        /// </summary>
+        internal static UseCases StartProgram(string folder, string configuration, LifeCycleUseCaseController lifeCycle)
+        {
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "WntaConfiguration.xml"), "<Configuration><Item Key='Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder'>"
+                + folder + "</Item>" + configuration + "</Configuration>");
+            ConfigManager.ConfigDirectory = folder;
+            UseCases.RegisterServices();
+            Ioc.Register<IAlertService>(() => AlertService.Instance);
+            Ioc.Register<IAuthentication>(new AuthenticationImpl());
+            Ioc.Register<ICloudStoreService>(new CloudStoreService());
+            var useCases = new UseCases();
+            lifeCycle.InitializeShutdownManager(useCases);
+            useCases.TaxReturn.StartRuntimeCreation();
+
+            // The engine's runtime is made in the background (once the window is loaded); its
+            // completion restores the default alert handler, after which the user (the test)
+            // answers the alerts and file dialogs.
+            for (int i = 0; i < 100 && TaxDataModelService.Instance.ActiveRuntime == null; i++)
+            {
+                Thread.Sleep(50);
+            }
+            Thread.Sleep(500);
+            return useCases;
         }
 
         public void Dispose()

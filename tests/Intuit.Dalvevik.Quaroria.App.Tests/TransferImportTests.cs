@@ -36,28 +36,10 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
 
         public TransferImportTests()
         {
-            Directory.CreateDirectory(this.folder);
-            File.WriteAllText(Path.Combine(this.folder, "WntaConfiguration.xml"), "<Configuration><Item Key='Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.ReturnsFolder'>"
-                + this.folder + "</Item><Item Key='Intuit.Dalvevik.Quaroria.UseCase.HomeBase.FormsetIDEntry'><FormSetIDList><FormSetID Key='1040'>F1040</FormSetID><FormSetID Key='W21099'>W21099</FormSetID></FormSetIDList></Item>"
-                + "<Item Key='Intuit.Dalvevik.Quaroria.Service.Import.UseLeadByQuickBooks'>true</Item></Configuration>");
-            ConfigManager.ConfigDirectory = this.folder;
             // The form set ids are read once a process; this configuration's are read again.
             typeof(TemplateIdConfig).GetField("myTemplateIdW21099", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-
-            // As StartTests: what PerformStartup registers for these jobs, then its initializeMain.
-            UseCases.RegisterServices();
-            Ioc.Register<IAlertService>(() => AlertService.Instance);
-            Ioc.Register<IAuthentication>(new AuthenticationImpl());
-            Ioc.Register<ICloudStoreService>(new CloudStoreService());
-            this.useCases = new UseCases();
-            this.lifeCycle.InitializeShutdownManager(this.useCases);
-            this.useCases.TaxReturn.StartRuntimeCreation();
-            for (int i = 0; i < 100 && TaxDataModelService.Instance.ActiveRuntime == null; i++)
-            {
-                Thread.Sleep(50);
-            }
-
-            Thread.Sleep(500);
+            this.useCases = StartTests.StartProgram(this.folder, "<Item Key='Intuit.Dalvevik.Quaroria.UseCase.HomeBase.FormsetIDEntry'><FormSetIDList><FormSetID Key='1040'>F1040</FormSetID><FormSetID Key='W21099'>W21099</FormSetID></FormSetIDList></Item>"
+                + "<Item Key='Intuit.Dalvevik.Quaroria.Service.Import.UseLeadByQuickBooks'>true</Item>", this.lifeCycle);
             AlertService.Instance.RegisterAlertHandler((caption, prompt, buttons, icon, legacyError) =>
             {
                 this.alerts.Add(prompt);
