@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using File = System.IO.File;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Tests;
@@ -64,37 +63,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
         /// </summary>
         private void Serve(string name, byte[] content)
         {
-            string files = Directory.CreateDirectory(Path.Combine(mServer.Root, "files", mApp.Id, name)).FullName;
-            File.WriteAllBytes(Path.Combine(files, name + ".msi"), content);
-            var package = new DeliveryPackageData
-            {
-                DeliveryPackageType = DeliveryPackageType.MicrosoftInstallerSetUpdatePackage,
-                DeliveryTarget = new DeliveryTargetData { Domain = "DALVEVIK", Name = mApp.Name, Version = "2019", Platform = "Windows" },
-                Domain = "DALVEVIK",
-                InternalName = name,
-                MajorVersion = 1,
-                MinorVersion = 2,
-                MinimumSupportedClientVersion = "1.0",
-                PublishingPhase = "Live",
-                PublishDateTime = "2026-12-01T00:00:00",
-                DefaultLocale = "en-US",
-                SupportedLocales = new[] { "en-US" },
-                DisplayTitle = new[] { new LocalizedText { Locale = "en-US", Text = "Update " + name } },
-                FileContent = new FileContentData
-                {
-                    ContentNetworkBaseUri = "~/files/" + mApp.Id + "/" + name + "/",
-                    FileReferences = new[] { new FileReferenceData { LocalPath = name + ".msi", FileSize = content.Length, Signature = new SignatureData { Hash = Convert.ToBase64String(SHA256.Create().ComputeHash(content)) } } }
-                },
-                UpdateInfo = new UpdateInfoData { UpdateType = "ServicePack", Importance = "Critical" },
-                InstallerInfo = new InstallerInfoData { Summary = new[] { new LocalizedText { Locale = "en-US", Text = "Fixes" } }, ReleaseNotes = new LocalizedReleaseNotes[0], EndUserLicenseAgreement = new LocalizedEndUserLicenseAgreement[0], RequiresComputerRestart = "None" },
-                MicrosoftInstallerSet = new MicrosoftInstallerSetData
-                {
-                    MicrosoftInstallers = new[] { new MicrosoftInstallerData { InstallerFileName = name + ".msi", ProductCode = ProductCode, ProductVersion = "19.1.2", InstallCommandLineArgs = "INSTALLDIR=\"" + mInstallDir + "\"" } },
-                    MicrosoftPatches = new MicrosoftPatchData[0]
-                }
-            };
-            string channel = Directory.CreateDirectory(Path.Combine(mServer.Root, "packages", mApp.Channel("F"))).FullName;
-            File.WriteAllText(Path.Combine(channel, name + ".xml"), XmlSerializer.ToXml(package));
+            mServer.ServeInstallerUpdate(mApp.Id, mApp.Name, name, content, new MicrosoftInstallerData { ProductCode = ProductCode, ProductVersion = "19.1.2", InstallCommandLineArgs = "INSTALLDIR=\"" + mInstallDir + "\"" }, null);
         }
 
         private static T Await<T>(Action<EventHandler<T>> subscribe, Action start) where T : EventArgs

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.Broadcast;
@@ -12,7 +11,6 @@ using Intuit.Jalrato.Esd.Client.BusinessLogic.Specific.SharedDownloads;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Tests;
 using Intuit.Jalrato.Esd.Client.DataAccess.Portable;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.Core.Portable.Xml;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Content;
 using Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced;
@@ -60,38 +58,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Tests
         {
             string name = "fix" + Guid.NewGuid().ToString("N");
             byte[] content = Encoding.UTF8.GetBytes("ProductCode=" + Guid.NewGuid().ToString("B").ToUpperInvariant() + "\nProductName=Tax fix\nProductVersion=19.1.2\nFile=fix.txt\n");
-            string files = Directory.CreateDirectory(Path.Combine(server.Root, "files", app.Id)).FullName;
-            File.WriteAllBytes(Path.Combine(files, name + ".msi"), content);
-            var package = new DeliveryPackageData
-            {
-                DeliveryPackageType = DeliveryPackageType.MicrosoftInstallerSetUpdatePackage,
-                DeliveryTarget = new DeliveryTargetData { Domain = "DALVEVIK", Name = app.Name, Version = "2019", Platform = "Windows" },
-                Domain = "DALVEVIK",
-                InternalName = name,
-                MajorVersion = 1,
-                MinorVersion = 2,
-                MinimumSupportedClientVersion = "1.0",
-                PublishingPhase = "Live",
-                PublishDateTime = "2026-12-01T00:00:00",
-                DefaultLocale = "en-US",
-                SupportedLocales = new[] { "en-US" },
-                DisplayTitle = new[] { new LocalizedText { Locale = "en-US", Text = "Update " + name } },
-                FileContent = new FileContentData
-                {
-                    ContentNetworkBaseUri = "~/files/" + app.Id + "/",
-                    FileReferences = new[] { new FileReferenceData { LocalPath = name + ".msi", FileSize = content.Length, Signature = new SignatureData { Hash = Convert.ToBase64String(SHA256.Create().ComputeHash(content)) } } }
-                },
-                UpdateInfo = new UpdateInfoData { UpdateType = "ServicePack", Importance = "Critical" },
-                InstallerInfo = new InstallerInfoData { Summary = new[] { new LocalizedText { Locale = "en-US", Text = "Fixes" } }, ReleaseNotes = new LocalizedReleaseNotes[0], EndUserLicenseAgreement = new LocalizedEndUserLicenseAgreement[0], RequiresComputerRestart = "None" },
-                MicrosoftInstallerSet = new MicrosoftInstallerSetData
-                {
-                    MicrosoftInstallers = new[] { new MicrosoftInstallerData { InstallerFileName = name + ".msi", ProductCode = "{6F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}", ProductVersion = "19.1.2", InstallCommandLineArgs = "INSTALLDIR=\"" + installDirectory + "\"" } },
-                    MicrosoftPatches = new MicrosoftPatchData[0]
-                }
-            };
-            string channel = Directory.CreateDirectory(Path.Combine(server.Root, "packages", "DALVEVIK~~" + app.Name + "~2019~Windows~F")).FullName;
-            File.WriteAllText(Path.Combine(channel, name + ".xml"), XmlSerializer.ToXml(package));
-            return package;
+            return server.ServeInstallerUpdate(app.Id, app.Name, name, content, new MicrosoftInstallerData { ProductCode = "{6F1E2D3C-4B5A-6978-8796-A5B4C3D2E1F0}", ProductVersion = "19.1.2", InstallCommandLineArgs = "INSTALLDIR=\"" + installDirectory + "\"" }, null);
         }
 
         static string ReadLog(long start)

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
-using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Text;
 using System.Threading;
@@ -16,7 +15,6 @@ using System.Windows.Forms;
 using Intuit.Jalrato.Esd.Client.BusinessLogic.Tests;
 using Intuit.Jalrato.Esd.Client.Common.Utilities;
 using Intuit.Jalrato.Esd.Core.Portable.Definitions;
-using Intuit.Jalrato.Esd.Core.Portable.Xml;
 using Intuit.Jalrato.Esd.WinClient.Api;
 using Intuit.Jalrato.Esd.WinClient.Api.Configuration;
 using Intuit.Jalrato.Esd.WinClient.Api.Internal.UX;
@@ -199,58 +197,23 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update.Tests
         /// </summary>
         private void Serve(string name, byte[] content, string productCode)
         {
-            string files = Directory.CreateDirectory(Path.Combine(mServer.Root, "files", mId, name)).FullName;
-            System.IO.File.WriteAllBytes(Path.Combine(files, name + ".msi"), content);
-            byte[] eula = Encoding.ASCII.GetBytes("You may use the forms.");
-            System.IO.File.WriteAllBytes(Path.Combine(files, "eula.txt"), eula);
-            var package = new DeliveryPackageData
+            mServer.ServeInstallerUpdate(mId, mName, name, content, new MicrosoftInstallerData { ProductCode = productCode, ProductVersion = "19.1.2" }, (package, files) =>
             {
-                DeliveryPackageType = DeliveryPackageType.MicrosoftInstallerSetUpdatePackage,
-                DeliveryTarget = new DeliveryTargetData { Domain = "DALVEVIK", Name = mName, Version = "2019", Platform = "Windows" },
-                Domain = "DALVEVIK",
-                InternalName = name,
-                MajorVersion = 1,
-                MinorVersion = 2,
-                MinimumSupportedClientVersion = "1.0",
-                PublishingPhase = "Live",
-                PublishDateTime = "2026-12-01T00:00:00",
-                DefaultLocale = "en-US",
-                SupportedLocales = new[] { "en-US" },
-                DisplayTitle = new[] { new LocalizedText { Locale = "en-US", Text = "Tax forms update" } },
-                FileContent = new FileContentData
+                byte[] eula = Encoding.ASCII.GetBytes("You may use the forms.");
+                System.IO.File.WriteAllBytes(Path.Combine(files, "eula.txt"), eula);
+                package.DisplayTitle = new[] { new LocalizedText { Locale = "en-US", Text = "Tax forms update" } };
+                package.InstallerInfo.Summary = new[] { new LocalizedText { Locale = "en-US", Text = "New forms" } };
+                package.InstallerInfo.EndUserLicenseAgreement = new[]
                 {
-                    ContentNetworkBaseUri = "~/files/" + mId + "/" + name + "/",
-                    FileReferences = new[] { File(name + ".msi", content) }
-                },
-                UpdateInfo = new UpdateInfoData { UpdateType = "ServicePack", Importance = "Critical" },
-                InstallerInfo = new InstallerInfoData
-                {
-                    Summary = new[] { new LocalizedText { Locale = "en-US", Text = "New forms" } },
-                    ReleaseNotes = new LocalizedReleaseNotes[0],
-                    EndUserLicenseAgreement = new[]
+                    new LocalizedEndUserLicenseAgreement
                     {
-                        new LocalizedEndUserLicenseAgreement
-                        {
-                            Locale = "en-US",
-                            MainFile = "eula.txt",
-                            FileContent = new FileContentData { ContentNetworkBaseUri = "~/files/" + mId + "/" + name + "/", FileReferences = new[] { File("eula.txt", eula) } }
-                        }
-                    },
-                    RequiresComputerRestart = "Never"
-                },
-                MicrosoftInstallerSet = new MicrosoftInstallerSetData
-                {
-                    MicrosoftInstallers = new[] { new MicrosoftInstallerData { InstallerFileName = name + ".msi", ProductCode = productCode, ProductVersion = "19.1.2" } },
-                    MicrosoftPatches = new MicrosoftPatchData[0]
-                }
-            };
-            string channel = Directory.CreateDirectory(Path.Combine(mServer.Root, "packages", "DALVEVIK~~" + mName + "~2019~Windows~F")).FullName;
-            System.IO.File.WriteAllText(Path.Combine(channel, name + ".xml"), XmlSerializer.ToXml(package));
-        }
-
-        private static FileReferenceData File(string path, byte[] content)
-        {
-            return new FileReferenceData { LocalPath = path, FileSize = content.Length, Signature = new SignatureData { Hash = Convert.ToBase64String(SHA256.Create().ComputeHash(content)) } };
+                        Locale = "en-US",
+                        MainFile = "eula.txt",
+                        FileContent = new FileContentData { ContentNetworkBaseUri = package.FileContent.ContentNetworkBaseUri, FileReferences = new[] { DeliveryServerFixture.FileReference("eula.txt", eula) } }
+                    }
+                };
+                package.InstallerInfo.RequiresComputerRestart = "Never";
+            });
         }
     }
 }
