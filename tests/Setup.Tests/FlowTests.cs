@@ -276,7 +276,7 @@ namespace Setup.Tests
             bool? stayed = null;
             try
             {
-                Assert.Equal(new[] { "WelcomeScreen", "LicenseAgreement", "PriorityCodeScreen", "UpdateOptionsScreen", "MsiInstallProgress", "SuccessScreen" }, Drive(new string[0], screen =>
+                Assert.Equal(new[] { "WelcomeScreen", "LicenseAgreement", "PriorityCodeScreen", "UpdateOptionsScreen", "MsiInstallProgress" }, Drive(new string[0], screen =>
                 {
                     switch (screen.ScreenName)
                     {
@@ -298,8 +298,9 @@ namespace Setup.Tests
                             };
                             check.Start();
                             return null;
-                        case "SuccessScreen":
-                            return "Close";
+                        case "MsiInstallProgress":
+                            Launch(screen);
+                            return null;
                     }
                     return "Next";
                 }));
@@ -311,6 +312,36 @@ namespace Setup.Tests
                 ApplicationUtils.UpdateType = ApplicationUtils.UPDATE_TYPE.Automatic;
                 RegistrationManager.Unregister(AppId);
             }
+        }
+
+        /// <summary>
+        /// An install ends on the progress screen, with its "... Is Installed" text and the Launch
+        /// button; Enter (xdotool) starts the installed program and ends the installer.
+        /// </summary>
+        [Fact]
+        public void AnInstallEndsOnTheProgressScreenWhereEnterLaunchesTheProgram()
+        {
+            string started = Path.Combine(Path.GetTempPath(), "Setup.Tests.started." + Guid.NewGuid());
+            List<string> texts = null;
+            Assert.Equal(new[] { "MsiInstallProgress" }, Drive(new[] { "/r" }, screen =>
+            {
+                texts = Launch(screen, () =>
+                {
+                    // The installed program: a script that tells it was started.
+                    string exe = Path.Combine(MsiHelper.GetProductInstallLocation(Product), "bin", "SampleTax.exe");
+                    File.Copy("/bin/sh", exe, true);
+                    File.WriteAllText(exe, "#!/bin/sh\ntouch '" + started + "'\n");
+                });
+                return null;
+            }));
+            Assert.Contains(texts, text => text.EndsWith(" 2018 Is Installed"));
+            Assert.Contains(texts, text => text.StartsWith("&Launch "));
+            for (int i = 0; i < 25 && !File.Exists(started); i++)
+            {
+                Thread.Sleep(200);
+            }
+            Assert.True(File.Exists(started));
+            File.Delete(started);
         }
 
         [Fact]
@@ -336,6 +367,28 @@ namespace Setup.Tests
         private static void Press(Form window, string keys)
         {
             Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name \"^" + window.Text + "$\" windowfocus --sync key --delay 300 " + keys) { UseShellExecute = false }).WaitForExit();
+        }
+
+        /// <summary>
+        /// Once the install on the progress screen is done (a button shows): the texts the window
+        /// shows; then, after ready, Enter.
+        /// </summary>
+        private static List<string> Launch(InstallerScreen screen, Action ready = null)
+        {
+            var texts = new List<string>();
+            var check = new System.Windows.Forms.Timer { Interval = 300 };
+            check.Tick += (sender, e) =>
+            {
+                if (Controls(screen).OfType<Button>().Any(button => button.Visible))
+                {
+                    check.Dispose();
+                    texts.AddRange(Controls(screen.FindForm()).Where(control => control.Visible).Select(control => control.Text));
+                    ready?.Invoke();
+                    Press(screen.FindForm(), "Return");
+                }
+            };
+            check.Start();
+            return texts;
         }
 
         /// <summary>

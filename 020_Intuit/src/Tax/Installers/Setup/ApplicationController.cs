@@ -249,8 +249,8 @@ namespace Intuit.Tax.Installers.Setup
 
         /// <summary>
         /// The packages are in: writes the registry entries and INI files of config.xml, keeps the
-        /// configuration for maintenance, registers the product with the update service and goes on
-        /// to the screen after the progress (the state module and update screens go on by
+        /// configuration for maintenance and registers the product with the update service; the
+        /// progress screen then shows its end (the state module and update screens go on by
         /// themselves). After an uninstall the registry entries and the kept configuration go.
         /// </summary>
         public void installProcessFinished(object sender, EventArgs args)
@@ -298,14 +298,7 @@ namespace Intuit.Tax.Installers.Setup
             if (ApplicationUtils.isCommandLineMode())
             {
                 m_ui.exitUI(true);
-                return;
             }
-            if (addFeature() != "0")
-            {
-                return;
-            }
-            InstallerScreenVariable progress = m_data.getInstallVariableForKey<InstallerScreenVariable>("MsiInstallProgress") as InstallerScreenVariable;
-            m_ui.displayInstallerScreen(null, progress != null ? progress.NextScreenName : "SuccessScreen", false);
         }
 
         /// <summary>
