@@ -135,7 +135,13 @@ namespace Intuit.Dalvevik.Quaroria.App
                     item.IsEnabled = formsMode;
                 }
             };
+            // The recent files: the controller fills and opens them through a Windows Forms menu.
+            System.Windows.Forms.ToolStripMenuItem recentFiles = new System.Windows.Forms.ToolStripMenuItem("&Recent files");
+            System.Windows.Forms.ToolStripMenuItem recentFilesStart = new System.Windows.Forms.ToolStripMenuItem { Visible = false, MergeIndex = 0 };
+            recentFiles.DropDownItems.Add(recentFilesStart);
+            recentFiles.DropDownOpening += (sender, e) => useCases.TaxReturn.UpdateRecentFilesMenuItem(new ToolStripMenuItemProxy(recentFilesStart), false);
             menu.Items.Add(file);
+            menu.Items.Add(new System.Windows.Forms.Integration.WindowsFormsHost { Child = new System.Windows.Forms.MenuStrip { Items = { recentFiles } } });
             menu.Items.Add(formsMenu);
             menu.Items.Add(helpMenu);
 

@@ -390,7 +390,18 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 
         public bool HasAttachment() { return this.GetPDFAttachments().Count > 0; }
 
-        public TaxPayerInfo GetTaxPayer(TaxReturnProjectContext context) { return default(TaxPayerInfo); }
+        /// <summary>
+        /// The return's payer, the names on its form set's form (FirstName, LastName, BusinessName),
+        /// and its template: the form set, with the tax year and return type that the return holds.
+        /// </summary>
+        public TaxPayerInfo GetTaxPayer(TaxReturnProjectContext context)
+        {
+            string formset = this.GetFormFieldValue("Return", "Template", 0);
+            TaxPayerInfo info = new TaxPayerInfo();
+            info.Payer.Add(new TaxPayer { FirstName = this.GetFormFieldValue(formset, "FirstName", 0), LastName = this.GetFormFieldValue(formset, "LastName", 0), BusinessName = this.GetFormFieldValue(formset, "BusinessName", 0) });
+            info.Payee.Template = new GroupTemplate(context.RuntimeId, formset) { ShortName = formset, TaxYear = this.GetFormFieldValue("Return", "TaxYear", 0), ReturnType = this.GetFormFieldValue("Return", "ReturnType", 0) };
+            return info;
+        }
 
         public IList<ReturnStatus> GetReturnStatuses(TaxReturnProjectContext context) { return new List<ReturnStatus>(); }
 

@@ -44,6 +44,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
         {
             string path = Path.Combine(this.folder, "Jane.tax2018");
             File.WriteAllText(path, "<TaxML />");
+            TaxReturnService.Instance.AddReturn(path);
             var manager = new FileListIndividualBaseViewModel();
             var changed = new List<string>();
             manager.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);

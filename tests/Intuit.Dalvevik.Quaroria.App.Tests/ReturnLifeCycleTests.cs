@@ -5,9 +5,11 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Intuit.Dalvevik.Map;
 using Intuit.Dalvevik.Map.Factory;
 using Intuit.Dalvevik.Map.Mediator;
+using Intuit.Dalvevik.Map.UI;
 using Intuit.Dalvevik.Map.UI.WinForm;
 using Intuit.Dalvevik.Quaroria.Kernel;
 using Intuit.Dalvevik.Quaroria.Service.Authentication;
@@ -33,18 +35,22 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
         private readonly LifeCycleUseCaseController lifeCycle = new LifeCycleUseCaseController();
         private readonly UseCases useCases;
         private readonly CommandHandler user;
+        private readonly List<string> proposedNames = new List<string>();
+        private string saveFolder;
 
         public ReturnLifeCycleTests()
         {
-            this.useCases = StartTests.StartProgram(this.folder, StartTests.Form1040, this.lifeCycle);
+            string pattern = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WntaConfiguration.xml")).Root.Elements().Single(item => ((string)item.Attribute("Key")).EndsWith("DefaultFileNamePattern")).ToString();
+            this.useCases = StartTests.StartProgram(this.folder, StartTests.Form1040 + pattern, this.lifeCycle);
 
-            // As at the program's start, no return has been saved or opened yet; the user takes
-            // the file name that the Save As dialog proposes.
+            // As at the program's start, no return has been saved or opened yet; the user saves
+            // as Jane in the folder that the Save As dialog proposes, unless the test picks one.
             typeof(TaxReturnUseCaseController).GetProperty("DefaultDirectory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
             this.user = (sender, e) =>
             {
                 var dialog = (FileDialog)typeof(CommonDialogPromptProxy).GetField("dialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sender);
-                dialog.FileName = Path.Combine(dialog.InitialDirectory, "Jane." + dialog.DefaultExt);
+                this.proposedNames.Add(dialog.FileName);
+                dialog.FileName = Path.Combine(this.saveFolder ?? dialog.InitialDirectory, "Jane." + dialog.DefaultExt);
                 return DialogResult.OK;
             };
             UseCaseMeditor.CommandMediator.Unsubscribe(UseCaseCommands.DialogPrompt, UseCases.Prompt);
@@ -59,8 +65,9 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             Directory.Delete(this.folder, true);
         }
 
-        // NewTaxReturn's own steps (its method holds a WPF type), then Save As.
-        private string NewReturnSavedAs(string password)
+        // NewTaxReturn's own steps (its method holds a WPF type), with the given values on the
+        // form set's form, then Save As.
+        private string NewReturnSavedAs(string password, params string[] fieldsAndValues)
         {
             TaxDataModelService engine = TaxDataModelService.Instance;
             TaxReturnProject project = engine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(engine.ActiveRuntime) { GroupTemplateId = "F1040" });
@@ -68,6 +75,11 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             typeof(TaxReturnUseCaseController).GetProperty("ActiveTaxReturn").SetValue(this.useCases.TaxReturn, project);
             TaxContainerPersistenceService.Instance.InitializeTaxContainerPersistence();
             engine.SetFormFieldValue("F1040", "Name", 0, "Jane Doe");
+            for (int i = 0; i < fieldsAndValues.Length; i += 2)
+            {
+                engine.SetFormFieldValue("F1040", fieldsAndValues[i], 0, fieldsAndValues[i + 1]);
+            }
+
             TaxContainerAuthenticationManager.Instance.Password = password;
             Assert.True(TaxContainerPersistenceService.Instance.AddPasswordToTaxContainerReturn(project));
             Assert.Equal(true, UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.SaveTaxReturn, this, new SaveTaxReturnEventArgs { SaveAs = true }));
@@ -118,6 +130,40 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             Assert.Equal(true, ServiceMediator.CommandMediator.Publish(ServiceCommands.SaveCurrentTaxReturn, this, new SaveTaxReturnDocumentEventArgs { SaveAs = false }));
 
             this.CloseAndOpen(path, "n3w");
+        }
+
+        [Fact]
+        public void SavedReturnsAreTheRecentFilesUntilTakenOffTheListOrDeleted()
+        {
+            string inReturnsFolder = this.NewReturnSavedAs("s3cret");
+            this.saveFolder = Directory.CreateDirectory(Path.Combine(this.folder, "Elsewhere")).FullName;
+            string elsewhere = this.NewReturnSavedAs("s3cret");
+            Func<IEnumerable<string>> listed = () => new FileListIndividualBaseViewModel().ExistingReturns.Select(r => r.FullFileName);
+            Assert.Equal(new[] { elsewhere, inReturnsFolder }, listed());
+
+            // File > Recent files, as the program's menu fills it.
+            var start = new ToolStripMenuItem { MergeIndex = 0 };
+            var menu = new ToolStrip();
+            menu.Items.Add(start);
+            this.useCases.TaxReturn.UpdateRecentFilesMenuItem(new ToolStripMenuItemProxy(start), false);
+            Assert.Equal(new[] { "&1 Jane", "&2 Jane" }, menu.Items.Cast<ToolStripItem>().Skip(1).Select(item => item.Text));
+            Assert.Equal(new[] { elsewhere, inReturnsFolder }.OrderBy(path => path), menu.Items.Cast<ToolStripItem>().Skip(1).Select(item => (string)item.Tag).OrderBy(path => path));
+
+            // The return manager's Delete: from the list only, then with the file.
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DeleteTaxReturn, this, new DeleteTaxReturnEventArgs(inReturnsFolder, "F1040", false));
+            Assert.Equal(new[] { elsewhere }, listed());
+            Assert.True(File.Exists(inReturnsFolder));
+            UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DeleteTaxReturn, this, new DeleteTaxReturnEventArgs(elsewhere, "F1040", true));
+            Assert.Empty(listed());
+            Assert.False(File.Exists(elsewhere));
+        }
+
+        [Fact]
+        public void SaveAsProposesTheShippedPatternsNameWithThePayersNamesWhenTheReturnHasThem()
+        {
+            this.NewReturnSavedAs("s3cret");
+            this.NewReturnSavedAs("s3cret", "FirstName", "Jane", "LastName", "Doe");
+            Assert.Equal(new[] { "F1040", "F1040 Doe Jane" }, this.proposedNames);
         }
 
         [Fact]

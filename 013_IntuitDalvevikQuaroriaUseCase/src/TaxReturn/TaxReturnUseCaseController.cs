@@ -932,6 +932,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                     }
 
                     DefaultDirectory = this.ActiveTaxReturn.PersistenceName;
+                    TaxReturnService.Instance.AddReturn(this.ActiveTaxReturn.PersistenceName);
 
                     IPrintManager printMgr = Intuit.Dalvevik.Map.Factory.Ioc.TryResolve<IPrintManager>();
                     if (printMgr != null)

@@ -163,9 +163,17 @@ namespace Intuit.Dalvevik.Map.UI
             return new ToolStripMenuItemProxy(new ToolStripMenuItem());
         }
 
+        /// <summary>Inserts after the item at the index and the items inserted there before, in their order.</summary>
         public void InsertMenuItem(int index, IMenuItem item)
         {
-            this.item.Owner.Items.Insert(index + 1, ((ToolStripMenuItemProxy)item).item);
+            ToolStripItemCollection items = this.item.Owner.Items;
+            int at = index + 1;
+            while (at < items.Count && items[at].MergeIndex == index)
+            {
+                at++;
+            }
+
+            items.Insert(at, ((ToolStripMenuItemProxy)item).item);
         }
 
         public void RemoveSiblings(int index)

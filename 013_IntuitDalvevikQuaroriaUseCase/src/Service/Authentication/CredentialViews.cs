@@ -69,13 +69,15 @@ namespace Intuit.Dalvevik.Quaroria.Service.Authentication.Authentication.WPF
                 TaxContainerAuthenticationManager.Instance.Password = password.Password;
                 this.DialogResult = true;
             };
-            DialogLayout.Build(this, "Password", body, ok,
-                DialogLayout.Button(this, "Remove Password", true, () =>
-                {
-                    TaxContainerAuthenticationManager.Instance.ResetTaxContainerAuthenticationProperties();
-                    this.OnRemovePasswordPressed?.Invoke();
-                }),
-                DialogLayout.Button(this, "Cancel", false));
+            Button remove = DialogLayout.Button(this, "Remove Password", true, () =>
+            {
+                TaxContainerAuthenticationManager.Instance.ResetTaxContainerAuthenticationProperties();
+                this.OnRemovePasswordPressed?.Invoke();
+            });
+
+            // Only the forced dialog offers password removal (the controller hears it only there).
+            remove.Visibility = isForced ? Visibility.Visible : Visibility.Collapsed;
+            DialogLayout.Build(this, "Password", body, ok, remove, DialogLayout.Button(this, "Cancel", false));
         }
 
         public event Action OnRemovePasswordPressed;

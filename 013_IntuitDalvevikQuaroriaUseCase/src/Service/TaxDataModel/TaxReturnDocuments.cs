@@ -59,13 +59,14 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
     }
 
     /// <summary>
-    /// The returns kept on this computer: the tax files in the returns folder, where Save As puts
-    /// them (UserPrompts.DefaultDirectory, with the save dialog's extension), and last year's
-    /// among them.
+    /// The returns of this user: the list of those saved or opened (the recent files), kept with
+    /// the user's preferences, most recent first; and last year's returns in the returns folder,
+    /// where Save As puts them (UserPrompts.DefaultDirectory).
     /// </summary>
     public class TaxReturnService : ITaxReturnService
     {
         private const string PriorYearExtensionKey = "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.PriorYearExtension";
+        private const string RecentReturnsKey = "Intuit.Dalvevik.Quaroria.Service.TaxDataModel.TaxReturnService.RecentReturns";
         private static readonly TaxReturnService instance = new TaxReturnService();
 
         private Action<ReturnInfo> scanCallback;
@@ -73,6 +74,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         public TaxReturnService()
         {
             this.TransferReport = new TransferReportData();
+            Intuit.Dalvevik.Quaroria.Kernel.ServiceMediator.EventMediator.Subscribe(Intuit.Dalvevik.Quaroria.Kernel.ServiceEvents.TaxReturnSaved, (sender, e) => this.AddReturn(((SaveTaxReturnDocumentEventArgs)e).TaxReturn.PersistenceName));
         }
 
         public static TaxReturnService Instance
@@ -124,9 +126,19 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
             return Intuit.Dalvevik.Map.ConfigManager.GetString(Intuit.Dalvevik.Quaroria.Kernel.Config.ConfigConst.WntaConfiguration, key, defaultValue);
         }
 
+        /// <summary>The returns of the user's list whose file is still there.</summary>
         public IList<ReturnInfo> GetExistingReturns()
         {
-            return Find("." + Intuit.Dalvevik.Quaroria.UseCase.TaxReturn.TaxReturnUseCaseController.DefaultExtension);
+            return RecentReturns.Where(System.IO.File.Exists).Select(file => new ReturnInfo(file, string.Empty, string.Empty)).ToList();
+        }
+
+        /// <summary>Enters a return saved or opened at the top of the user's list.</summary>
+        public void AddReturn(string fileName)
+        {
+            if (!string.IsNullOrEmpty(fileName))
+            {
+                RecentReturns = new[] { fileName }.Concat(RecentReturns.Where(file => file != fileName));
+            }
         }
 
         /// <summary>
@@ -153,17 +165,23 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         }
 
         /// <summary>
-        /// Forgets the return: the program keeps no recent-files list apart from the returns folder,
-        /// so there is no entry to remove; the file stays (the caller deletes it when asked).
+        /// Takes the return off the user's list; the file stays (the caller deletes it when asked).
         /// </summary>
         public bool DeleteReturn(string fileName, string templateId)
         {
-            return System.IO.File.Exists(fileName);
+            RecentReturns = RecentReturns.Where(file => file != fileName);
+            return true;
         }
 
         public TaxFileFormat GetLatestTaxFileFormat()
         {
             return TaxFileFormat.TaxContainer;
+        }
+
+        private static IEnumerable<string> RecentReturns
+        {
+            get { return Intuit.Dalvevik.Map.ConfigManager.GetString(Intuit.Dalvevik.Quaroria.Kernel.Config.ConfigConst.WntaPreferences, RecentReturnsKey, string.Empty).Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries); }
+            set { Intuit.Dalvevik.Map.ConfigManager.SetString(Intuit.Dalvevik.Quaroria.Kernel.Config.ConfigConst.WntaPreferences, RecentReturnsKey, string.Join("|", value)); }
         }
 
         private static IList<ReturnInfo> Find(string extension)
