@@ -299,7 +299,17 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 
 
 
-        public IList<ContainerTemplateList> EnumerateContainerTemplates(EnumerateContainerTemplatesContext context) { return new List<ContainerTemplateList>(); }
+        /// <summary>The forms of the open return's form set: the form set's own form and the W-2.</summary>
+        public IList<ContainerTemplateList> EnumerateContainerTemplates(EnumerateContainerTemplatesContext context)
+        {
+            ContainerTemplateList list = new ContainerTemplateList();
+            foreach (string formId in new[] { this.GetFormFieldValue("Return", "Template", 0), "W2" })
+            {
+                list.Templates.Add(new ContainerTemplate(context.RuntimeId, formId) { ShortName = formId, LongName = formId });
+            }
+
+            return new List<ContainerTemplateList> { list };
+        }
 
         public RecoveredTaxReturnProjectContext GetRecoveryTaxReturnProjectContext() { return default(RecoveredTaxReturnProjectContext); }
 
