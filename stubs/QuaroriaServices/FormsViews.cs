@@ -12,6 +12,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
     using Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel;
     using Intuit.Dalvevik.Quaroria.Service.Forms.RenderModel;
     using Intuit.Dalvevik.Quaroria.Service.Help;
+    using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 
     /// <summary>
     /// One form copy, shown from its render model; its requests go to forms mode.
@@ -174,6 +175,14 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
         {
             this.ViewModel = new FormListViewModel();
             this.DataContext = this.ViewModel;
+            ListBox forms = new ListBox { DisplayMemberPath = "ShortName" };
+            forms.SetBinding(ItemsControl.ItemsSourceProperty, "Forms");
+            forms.SelectionChanged += (sender, e) =>
+            {
+                this.ViewModel.ChooseForm(((ContainerTemplate)forms.SelectedItem).Id);
+                this.Close();
+            };
+            this.Content = forms;
             this.Title = "Add a form";
         }
 
@@ -187,6 +196,14 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF
         {
             this.ViewModel = new FormListViewModel();
             this.DataContext = this.ViewModel;
+            ListBox forms = new ListBox { DisplayMemberPath = "ShortName" };
+            forms.SetBinding(ItemsControl.ItemsSourceProperty, "Copies");
+            forms.SelectionChanged += (sender, e) =>
+            {
+                this.ViewModel.Choose(((ContainerCopy)forms.SelectedItem).Address);
+                this.Close();
+            };
+            this.Content = forms;
             this.Title = "Open a form";
         }
 
@@ -218,6 +235,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
     using System.Windows.Input;
     using Intuit.Dalvevik.Map.ViewModel;
     using Intuit.Dalvevik.Quaroria.Service.Forms;
+    using Intuit.Dalvevik.Quaroria.Service.Forms.Forms.WPF;
     using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 
     public class FormViewModel : ViewModelBase
@@ -290,9 +308,31 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
 
         public CreateContainerCopyContext ContainerCopyContext { get; set; }
 
+        /// <summary>The forms of the open return's form set, as the engine lists them.</summary>
+        public IList<ContainerTemplate> Forms
+        {
+            get
+            {
+                ITaxDataModelService engine = Intuit.Dalvevik.Map.Factory.Ioc.Resolve<ITaxDataModelService>();
+                return engine.EnumerateContainerTemplates(new EnumerateContainerTemplatesContext(engine.ActiveTaxReturnProject.RuntimeId)).SelectMany(list => list.Templates).ToList();
+            }
+        }
+
+        /// <summary>The form copies of the open return.</summary>
+        public IList<ContainerCopy> Copies
+        {
+            get { return new OpenFormsViewModel().Forms; }
+        }
+
         public void Choose(string formCopyAddress)
         {
             this.ShowForm?.Invoke(this, new FormsDisplayEventArgs { FormCopyAddress = formCopyAddress });
+        }
+
+        /// <summary>Asks for a form: forms mode makes or finds its copy.</summary>
+        public void ChooseForm(string formTemplateAddress)
+        {
+            this.ShowForm?.Invoke(this, new FormsDisplayEventArgs { FormTemplateAddress = formTemplateAddress });
         }
     }
 
@@ -322,9 +362,12 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel
             this.OnPropertyChanged(null);
         }
 
+        /// <summary>Lists the forms of the form set; the chosen one is shown through ShowForm.</summary>
         public void ShowAddFormDialog()
         {
-            this.ShowForm?.Invoke(this, new FormsDisplayEventArgs());
+            AddFormNavigationWindow formWindow = new AddFormNavigationWindow();
+            formWindow.ViewModel.ShowForm += (sender, e) => this.ShowForm?.Invoke(this, e);
+            formWindow.ShowDialog();
         }
 
         /// <summary>

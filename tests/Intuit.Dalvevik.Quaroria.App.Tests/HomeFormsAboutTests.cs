@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Intuit.Dalvevik.Map;
 using Intuit.Dalvevik.Map.Factory;
+using Intuit.Dalvevik.Quaroria.Service.Forms.Forms.ViewModel;
 using Intuit.Dalvevik.Quaroria.Service.TaxDataModel;
 using Intuit.Dalvevik.Quaroria.UseCase;
 using Intuit.Dalvevik.Quaroria.UseCase.Help;
@@ -82,6 +83,24 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             Assert.True(engine.RemoveContainerCopy(new RemoveContainerCopyContext(project) { ContainerFormAddress = "F1040:0" }));
             Assert.Equal(new[] { "F1040:0" }, removed);
             Assert.Equal(new[] { "F1040:1" }, copies(new EnumerateContainerCopiesContext(project)));
+        }
+
+        [Fact]
+        public void OpenFormListsTheFormSetsFormsAndOpenAnyFormTheReturnsCopies()
+        {
+            ITaxDataModelService engine = Ioc.Resolve<ITaxDataModelService>();
+            TaxReturnProject project = engine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(engine.CreateRuntime(new CreateRuntimeContext(true))) { GroupTemplateId = "F1040" });
+
+            // The add-form and open-any-form windows' list; forms mode's ShowForm opens the chosen
+            // copy, or makes or finds a copy of the chosen form.
+            var list = new FormListViewModel();
+            var opened = new List<string>();
+            list.ShowForm += (sender, e) => opened.Add(e.FormCopyAddress ?? engine.CreateContainerCopy(new CreateContainerCopyContext(project) { ContainerTemplateId = e.FormTemplateAddress }).Copy.Address);
+
+            Assert.Equal(new[] { "F1040", "W2" }, list.Forms.Select(form => form.ShortName));
+            list.ChooseForm("W2");
+            list.Choose(Assert.Single(list.Copies).Address);
+            Assert.Equal(new[] { "W2:0", "W2:0" }, opened);
         }
 
         [Fact]
