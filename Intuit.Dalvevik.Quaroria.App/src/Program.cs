@@ -109,6 +109,7 @@ namespace Intuit.Dalvevik.Quaroria.App
             file.Items.Add(Item("E_xit", () => window.Close()));
             MenuItem formsMenu = new MenuItem { Header = "F_orms" };
             formsMenu.Items.Add(Item("_Open form...", () => forms.ShowAddFormDialog()));
+            formsMenu.Items.Add(Item("Open _any form...", () => forms.OpenAnyForm(useCases.TaxReturn.ActiveTaxReturn)));
             formsMenu.Items.Add(Item("_Remove form", () => forms.RemoveForm()));
             formsMenu.Items.Add(Item("_Form errors", () => forms.ShowAllFormErrorsDialog(null)));
             formsMenu.Items.Add(Item("Tax _summary", () => forms.ShowTaxSummary()));
