@@ -116,5 +116,26 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             Assert.Contains("installed", Assert.Single(this.alerts));
             Assert.False(ask.ImportBizInfo);
         }
+
+        [Fact]
+        public void YesToDoYouUseLeadsToTheCompanyFileQuestionWhoseYesTellsTheProductIsNotInstalled()
+        {
+            // The start's connector is not installed, so the home screen asks "do you use"; the
+            // user picks its Yes (bound to BusinessUsedQB) and continues.
+            Ioc.Resolve<IImportService>().QBConnector = QBConnectorFactory.CreateConnector(ConnectorType.QBSDKConnector);
+            var views = new List<TRMView>();
+            var use = new DoYouUseQBViewModel { BusinessUsedQB = true };
+            use.ActivateTRMViewEvent += (sender, e) => views.Add(e.NewView);
+            use.ContinueCommand.Execute(null);
+            Assert.Equal(TRMView.ImportBizInfo, Assert.Single(views));
+
+            // That view asks whether to import from the company file; its Yes looks for the
+            // company files through the connector, which answers that the product is not installed.
+            var ask = new DoYouWantToImportBizInfoViewModel { ImportBizInfo = true };
+            ask.ActivateTRMViewEvent += (sender, e) => views.Add(e.NewView);
+            ask.ContinueCommand.Execute(null);
+            Assert.Contains("installed", Assert.Single(this.alerts));
+            Assert.Single(views);
+        }
     }
 }
