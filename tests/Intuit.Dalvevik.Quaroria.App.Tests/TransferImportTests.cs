@@ -118,24 +118,17 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
         }
 
         [Fact]
-        public void YesToDoYouUseLeadsToTheCompanyFileQuestionWhoseYesTellsTheProductIsNotInstalled()
+        public void YesToDoYouUseLeadsToTheCompanyFileQuestion()
         {
             // The start's connector is not installed, so the home screen asks "do you use"; the
-            // user picks its Yes (bound to BusinessUsedQB) and continues.
+            // user picks its Yes (bound to BusinessUsedQB) and continues to the question whose Yes
+            // asks the connector (the test above).
             Ioc.Resolve<IImportService>().QBConnector = QBConnectorFactory.CreateConnector(ConnectorType.QBSDKConnector);
             var views = new List<TRMView>();
             var use = new DoYouUseQBViewModel { BusinessUsedQB = true };
             use.ActivateTRMViewEvent += (sender, e) => views.Add(e.NewView);
             use.ContinueCommand.Execute(null);
             Assert.Equal(TRMView.ImportBizInfo, Assert.Single(views));
-
-            // That view asks whether to import from the company file; its Yes looks for the
-            // company files through the connector, which answers that the product is not installed.
-            var ask = new DoYouWantToImportBizInfoViewModel { ImportBizInfo = true };
-            ask.ActivateTRMViewEvent += (sender, e) => views.Add(e.NewView);
-            ask.ContinueCommand.Execute(null);
-            Assert.Contains("installed", Assert.Single(this.alerts));
-            Assert.Single(views);
         }
     }
 }
