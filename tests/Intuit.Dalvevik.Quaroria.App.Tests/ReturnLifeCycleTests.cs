@@ -65,19 +65,13 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             Directory.Delete(this.folder, true);
         }
 
-        // NewTaxReturn's own steps (its method holds a WPF type), with the given values on the
-        // form set's form, then Save As.
+        // A new return (as in StartTests), with the given values on the form set's form, then Save As.
         private string NewReturnSavedAs(string password, params string[] fieldsAndValues)
         {
-            TaxDataModelService engine = TaxDataModelService.Instance;
-            TaxReturnProject project = engine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(engine.ActiveRuntime) { GroupTemplateId = "F1040" });
-            engine.ActiveTaxReturnProject = project;
-            typeof(TaxReturnUseCaseController).GetProperty("ActiveTaxReturn").SetValue(this.useCases.TaxReturn, project);
-            TaxContainerPersistenceService.Instance.InitializeTaxContainerPersistence();
-            engine.SetFormFieldValue("F1040", "Name", 0, "Jane Doe");
+            TaxReturnProject project = StartTests.NewReturn(this.useCases);
             for (int i = 0; i < fieldsAndValues.Length; i += 2)
             {
-                engine.SetFormFieldValue("F1040", fieldsAndValues[i], 0, fieldsAndValues[i + 1]);
+                TaxDataModelService.Instance.SetFormFieldValue("F1040", fieldsAndValues[i], 0, fieldsAndValues[i + 1]);
             }
 
             TaxContainerAuthenticationManager.Instance.Password = password;

@@ -104,12 +104,12 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
 
         // NewTaxReturn's own steps (its method also holds the template dialog, a WPF type, so Mono
         // can't compile it): the engine creates the return, which becomes the active one.
-        private TaxReturnProject NewReturn()
+        internal static TaxReturnProject NewReturn(UseCases useCases)
         {
             TaxDataModelService engine = TaxDataModelService.Instance;
             TaxReturnProject project = engine.CreateTaxReturnProject(new CreateTaxReturnProjectContext(engine.ActiveRuntime) { GroupTemplateId = "F1040" });
             engine.ActiveTaxReturnProject = project;
-            typeof(UseCase.TaxReturn.TaxReturnUseCaseController).GetProperty("ActiveTaxReturn").SetValue(this.useCases.TaxReturn, project);
+            typeof(UseCase.TaxReturn.TaxReturnUseCaseController).GetProperty("ActiveTaxReturn").SetValue(useCases.TaxReturn, project);
             TaxContainerPersistenceService.Instance.InitializeTaxContainerPersistence();
             engine.SetFormFieldValue("F1040", "Name", 0, "Jane Doe");
             return project;
@@ -118,7 +118,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
         [Fact]
         public void AReturnIsSavedAsWithAPasswordSavedClosedOpenedOnlyWithItAndDeleted()
         {
-            TaxReturnProject project = this.NewReturn();
+            TaxReturnProject project = NewReturn(this.useCases);
             var saved = new List<string>();
             this.useCases.TaxReturn.TaxReturnSaved += (sender, e) => saved.Add(e.TaxReturn.PersistenceName);
 
@@ -168,7 +168,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
         [Fact]
         public void ShutdownIsVetoedWhileTheUserCancelsSavingTheReturnThenCompletes()
         {
-            this.NewReturn();
+            NewReturn(this.useCases);
 
             this.answers.Enqueue(DialogResult.Cancel);
             var request = new CancelEventArgs();
@@ -197,7 +197,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
         {
             string lastYear = Path.Combine(this.folder, "Jane 2017.taxprior");
             File.WriteAllText(lastYear, "<TaxML><Field Form='F1040' Copy='0' Id='Occupation' Element='0'>Teacher</Field></TaxML>");
-            this.NewReturn();
+            NewReturn(this.useCases);
 
             // As the transfer screen does: the presenter offers last year's returns, then
             // transfers the chosen one through the transfer service that the start registered.
