@@ -23,6 +23,8 @@ namespace Intuit.Tax.Installers.Setup
         private readonly ApplicationMode m_mode;
         private InstallerUIController m_ui;
         private Mutex m_instance;
+        private Thread m_uiThread;
+        private SynchronizationContext m_uiContext;
         private Thread m_worker;
         private MsiInstallProvider m_provider;
         private volatile bool m_cancel;
@@ -74,6 +76,8 @@ namespace Intuit.Tax.Installers.Setup
             }
 
             m_ui = new InstallerUIController(this);
+            m_uiThread = Thread.CurrentThread;
+            m_uiContext = SynchronizationContext.Current;
             m_ui.runUI();
         }
 
@@ -316,6 +320,13 @@ namespace Intuit.Tax.Installers.Setup
         /// </summary>
         public void ExitApplication()
         {
+            // The instance mutex and the message loop belong to the installer's thread; under Mono
+            // the form's Invoke can run a worker's call (the end of a command-line install) in place.
+            if (m_uiContext != null && Thread.CurrentThread != m_uiThread)
+            {
+                m_uiContext.Send(state => ExitApplication(), null);
+                return;
+            }
             if (m_exited)
             {
                 return;
