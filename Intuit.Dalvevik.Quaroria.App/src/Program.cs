@@ -100,6 +100,7 @@ namespace Intuit.Dalvevik.Quaroria.App
 
             Menu menu = new Menu();
             MenuItem file = new MenuItem { Header = "_File" };
+            file.Items.Add(Item("_Open...", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.OpenTaxReturn, window, new OpenTaxReturnEventArgs())));
             file.Items.Add(Item("_Save", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.SaveTaxReturn, window, new SaveTaxReturnEventArgs())));
             file.Items.Add(Item("Save _As...", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.SaveTaxReturn, window, new SaveTaxReturnEventArgs { SaveAs = true })));
             file.Items.Add(Item("_Password...", () => useCases.TaxReturn.ModifyCredentials()));
@@ -120,11 +121,11 @@ namespace Intuit.Dalvevik.Quaroria.App
             helpMenu.Items.Add(Item("_More about this screen", () => (formsMode ? (ICommandTarget)forms : home).Execute(MoreAboutThisScreen, EventArgs.Empty)));
             helpMenu.Items.Add(Item("_Feedback...", () => UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.Feedback, window, new FeedbackEventArgs { StartContext = FeedbackStartContext.Help, HelpContext = home.myCurrentView.ToString() })));
             helpMenu.Items.Add(Item("_About", () => help.InvokeAboutDialog()));
-            // The return's commands need an open return (Exit, the last, does not); the forms'
-            // need forms mode.
+            // The return's commands need an open return (Open, the first, and Exit, the last, do
+            // not); the forms' need forms mode.
             file.SubmenuOpened += (sender, e) =>
             {
-                for (int i = 0; i < file.Items.Count - 1; i++)
+                for (int i = 1; i < file.Items.Count - 1; i++)
                 {
                     ((MenuItem)file.Items[i]).IsEnabled = useCases.TaxReturn.ActiveTaxReturn != null;
                 }

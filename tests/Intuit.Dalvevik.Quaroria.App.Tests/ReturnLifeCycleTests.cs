@@ -80,7 +80,8 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             return project.PersistenceName;
         }
 
-        // Closes the return, then opens it as OpenTaxReturn does, with the password the user gives.
+        // Closes the return, then opens it as OpenTaxReturn does, with the password the user gives,
+        // and enters it in the user's list as OpenTaxReturn does once it is open.
         private void CloseAndOpen(string path, string password)
         {
             Assert.Equal(true, ServiceMediator.CommandMediator.Publish(ServiceCommands.CloseCurrentTaxReturn, this, new CloseTaxReturnDocumentEventArgs()));
@@ -88,6 +89,17 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             open.Credentials = new AuthenticationCredentialsData { Password = password };
             Assert.NotNull(TaxContainerPersistenceService.Instance.CreateTaxReturnProject(open));
             Assert.Equal("Jane Doe", TaxDataModelService.Instance.GetFormFieldValue("F1040", "Name", 0));
+            TaxReturnService.Instance.AddReturn(path);
+        }
+
+        // File > Recent files, as the program's menu fills it: its entries after the hidden start.
+        private List<ToolStripItem> RecentFiles()
+        {
+            var start = new ToolStripMenuItem { MergeIndex = 0 };
+            var menu = new ToolStrip();
+            menu.Items.Add(start);
+            this.useCases.TaxReturn.UpdateRecentFilesMenuItem(new ToolStripMenuItemProxy(start), false);
+            return menu.Items.Cast<ToolStripItem>().Skip(1).ToList();
         }
 
         [Fact]
@@ -135,13 +147,7 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             Func<IEnumerable<string>> listed = () => new FileListIndividualBaseViewModel().ExistingReturns.Select(r => r.FullFileName);
             Assert.Equal(new[] { elsewhere, inReturnsFolder }, listed());
 
-            // File > Recent files, as the program's menu fills it.
-            var start = new ToolStripMenuItem { MergeIndex = 0 };
-            var menu = new ToolStrip();
-            menu.Items.Add(start);
-            this.useCases.TaxReturn.UpdateRecentFilesMenuItem(new ToolStripMenuItemProxy(start), false);
-            Assert.Equal(new[] { "&1 Jane", "&2 Jane" }, menu.Items.Cast<ToolStripItem>().Skip(1).Select(item => item.Text));
-            Assert.Equal(new[] { elsewhere, inReturnsFolder }.OrderBy(path => path), menu.Items.Cast<ToolStripItem>().Skip(1).Select(item => (string)item.Tag).OrderBy(path => path));
+            Assert.Equal(new[] { "&1 Jane", "&2 Jane" }, this.RecentFiles().Select(item => item.Text));
 
             // The return manager's Delete: from the list only, then with the file.
             UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DeleteTaxReturn, this, new DeleteTaxReturnEventArgs(inReturnsFolder, "F1040", false));
@@ -150,6 +156,21 @@ namespace Intuit.Dalvevik.Quaroria.App.Tests
             UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.DeleteTaxReturn, this, new DeleteTaxReturnEventArgs(elsewhere, "F1040", true));
             Assert.Empty(listed());
             Assert.False(File.Exists(elsewhere));
+        }
+
+        [Fact]
+        public void AReturnOpenedAgainIsFirstInTheRecentFilesAndTheReturnsList()
+        {
+            // A was saved an hour before B; opening A writes nothing to it.
+            string a = this.NewReturnSavedAs("s3cret");
+            File.SetLastWriteTime(a, DateTime.Now.AddHours(-1));
+            this.saveFolder = Directory.CreateDirectory(Path.Combine(this.folder, "Elsewhere")).FullName;
+            string b = this.NewReturnSavedAs("s3cret");
+            Assert.Equal(new[] { b, a }, this.RecentFiles().Select(item => (string)item.Tag));
+
+            this.CloseAndOpen(a, "s3cret");
+            Assert.Equal(new[] { a, b }, this.RecentFiles().Select(item => (string)item.Tag));
+            Assert.Equal(new[] { a, b }, new FileListIndividualBaseViewModel().ExistingReturns.Select(r => r.FullFileName));
         }
 
         [Fact]

@@ -42,21 +42,22 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
         }
 
         [Fact]
-        public void ExistingReturnsAreListedLatestFirst()
+        public void ExistingReturnsAreListedLastUsedFirst()
         {
             Return("Newer.tax2018", 1);
             Return("Older.tax2018", 3);
             Return("LastYear.taxprior", 2);
             Return("Gone.tax2018", 0);
 
-            // The user's list, as saves and opens enter them (the last one first); a file gone is not listed.
+            // The user's list, as saves and opens enter them: the last used first, whatever the
+            // files' times; a file gone is not listed.
             TaxReturnService.Instance.AddReturn(Path.Combine(folder, "Newer.tax2018"));
             TaxReturnService.Instance.AddReturn(Path.Combine(folder, "Older.tax2018"));
             TaxReturnService.Instance.AddReturn(Path.Combine(folder, "Gone.tax2018"));
             File.Delete(Path.Combine(folder, "Gone.tax2018"));
 
             var presenter = new TaxReturnPresenter { ExistingReturnSortComparer = new MostRecentlyUsedExistingReturnComparer() };
-            Assert.Equal(new[] { "Newer", "Older" }, presenter.GetExistingReturns().Select(r => r.DisplayName));
+            Assert.Equal(new[] { "Older", "Newer" }, presenter.GetExistingReturns().Select(r => r.DisplayName));
             Assert.Equal(new[] { "LastYear" }, presenter.TransferableReturns.Select(r => r.DisplayName));
         }
 

@@ -2,7 +2,6 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
 {
     using System;
     using System.Collections.Generic;
-    using System.Globalization;
     using System.Linq;
     using Intuit.Dalvevik.Map.Factory;
     using Intuit.Dalvevik.Quaroria.Service.Authentication;
@@ -47,18 +46,23 @@ namespace Intuit.Dalvevik.Quaroria.Service.TaxDataModel
         }
     }
 
-    /// <summary>Orders returns by the time they were last saved, the latest first.</summary>
+    /// <summary>
+    /// Orders returns by their last use, the latest first: the order of the user's list that the
+    /// tax return service keeps (saved or opened); returns not in it come last.
+    /// </summary>
     public class MostRecentlyUsedExistingReturnComparer : IComparer<ReturnInfo>
     {
+        private readonly List<string> used = Ioc.Resolve<ITaxReturnService>().GetExistingReturns().Select(info => info.FileName).ToList();
+
         public int Compare(ReturnInfo x, ReturnInfo y)
         {
-            return SavedAt(y).CompareTo(SavedAt(x));
+            return this.LastUse(x).CompareTo(this.LastUse(y));
         }
 
-        private static DateTime SavedAt(ReturnInfo info)
+        private int LastUse(ReturnInfo info)
         {
-            DateTime saved;
-            return DateTime.TryParse(info.ModDate + " " + info.ModTime, CultureInfo.CurrentCulture, DateTimeStyles.None, out saved) ? saved : DateTime.MinValue;
+            int index = this.used.IndexOf(info.FileName);
+            return index < 0 ? int.MaxValue : index;
         }
     }
 
