@@ -721,9 +721,9 @@ namespace Intuit.Analytics.Client.Internal.Helper
                 int exceedingRecords = dbConnection.Table<EventTable>().Count<EventTable>() - Config.Instance().MaxEventsStored;
                 if (exceedingRecords > 0)
                 {
-                    // Ordering is descending, so the newest events are the ones deleted when over
+                    // Ordering is ascending, so the oldest events are the ones deleted when over
                     // the limit.
-                    var exceedingEventRecords = dbConnection.Table<EventTable>().OrderByDescending(a => a.CreatedTime).Take(exceedingRecords);
+                    var exceedingEventRecords = dbConnection.Table<EventTable>().OrderBy(a => a.CreatedTime).Take(exceedingRecords);
 
                     foreach (EventTable data in exceedingEventRecords)
                     {

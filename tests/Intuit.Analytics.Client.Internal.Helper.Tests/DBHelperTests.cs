@@ -125,7 +125,7 @@ namespace Intuit.Analytics.Client.Internal.Helper.Tests
             int app = db.InsertOrRetrieveApplication(App("Books"));
             int session = db.InsertOrRetrieveSession("{}");
             Record(app, session, "Old", DateTime.UtcNow.AddHours(-2));
-            int[] fresh = { Record(app, session, "A"), Record(app, session, "B"), Record(app, session, "C") };
+            int[] fresh = { Record(app, session, "A", DateTime.UtcNow.AddMinutes(-3)), Record(app, session, "B", DateTime.UtcNow.AddMinutes(-2)), Record(app, session, "C", DateTime.UtcNow.AddMinutes(-1)) };
 
             Config.Instance().UploadLimit = 2;
             int[] first = BatchIds();
@@ -136,7 +136,7 @@ namespace Intuit.Analytics.Client.Internal.Helper.Tests
             Assert.Equal(fresh, BatchIds());
 
             Config.Instance().MaxEventsStored = 2;
-            Assert.Equal(2, BatchIds().Length);
+            Assert.Equal(fresh.Skip(1), BatchIds());
         }
 
         [Fact]
