@@ -135,7 +135,7 @@ namespace Intuit.Dalvevik.ServiceBusWindows
             string completeUri = uri + resource;
             if(!uri.ToLower().StartsWith("http"))
             {
-                completeUri = @"http://" + uri + "/" + resource;
+                completeUri = @"http://" + uri + (resource != null && resource.StartsWith("/") ? "" : "/") + resource;
             }
             return completeUri;
         }

@@ -55,6 +55,21 @@ namespace Intuit.Dalvevik.ServiceBusWindows.Tests
         }
 
         [Fact]
+        public void AnEndpointWithoutSchemeGetsOneSlashBeforeThePath()
+        {
+            ServiceBus.RegisterEndPoint("remote://bare", new RemoteRequestHandler(_url.Substring("http://".Length)));
+            try
+            {
+                Assert.Equal("GET /forms  ", ServiceBus.SyncGet("remote://bare", "{}", "/forms"));
+                Assert.Equal("POST /forms  body", ServiceBus.SyncPost("remote://bare", "{}", "{\"path\":\"forms\"}", "body"));
+            }
+            finally
+            {
+                ServiceBus.UnregisterEndPoint("remote://bare");
+            }
+        }
+
+        [Fact]
         public void FailedRequestsAnswerAnEmptyObject()
         {
             Assert.Equal("{}", ServiceBus.SyncPost("remote://api", "{}", "{\"file\":\"forms\"}", "body"));
