@@ -11,7 +11,7 @@ namespace Intuit.Dalvevik.Quaroria.Common
         /// <summary>
         /// The numberregex
         /// </summary>
-        private static readonly Regex numberRegex = new Regex("^[0-9]+");
+        private static readonly Regex numberRegex = new Regex("^[0-9]+$");
         /// <summary>
         /// The alphanumericregex
         /// </summary>

@@ -10,6 +10,7 @@ namespace Intuit.Dalvevik.Quaroria.Common.Tests
         {
             Assert.True(ValidationHelper.IsNumberText("12345"));
             Assert.False(ValidationHelper.IsNumberText("abc"));
+            Assert.False(ValidationHelper.IsNumberText("12ab"));
             Assert.True(ValidationHelper.IsAlphaNumericText("Abc123"));
             Assert.False(ValidationHelper.IsAlphaNumericText("abc-123"));
             Assert.True(ValidationHelper.IsValidEmailAddress("jane.doe@example.com"));
