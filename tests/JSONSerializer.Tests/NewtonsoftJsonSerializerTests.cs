@@ -64,6 +64,15 @@ namespace JSONSerializer.Tests
         }
 
         [Fact]
+        public void ADataTypeKeepsItsValidations()
+        {
+            var dataType = (IDataType)Serializer.DeserializeInto(typeof(IDataType),
+                @"{ ""validations"": [ { ""type"": ""range"", ""param"": ""1"", ""message"": { ""asset"": ""Too low"" } } ] }");
+            Assert.Equal("range", dataType.Validations[0].Type);
+            Assert.Equal("Too low", dataType.Validations[0].Message.Asset);
+        }
+
+        [Fact]
         public void UnknownTypesParseUntypedAndBadJsonThrows()
         {
             Assert.IsType<JObject>(Serializer.DeserializeInto(typeof(string), @"{ ""a"": 1 }"));

@@ -34,9 +34,9 @@ namespace JSONSerializer.Model
         public string Default { get; set; }
 
         /// <summary>
-        /// Carries no JsonProperty. Json.NET skips private fields that lack one, so deserialization
-        /// never fills this and Validations stays null unless code in this class sets it.
+        /// Filled by deserialization from the "validations" list.
         /// </summary>
+        [JsonProperty("validations")]
         private List<Validation> _Validations;
 
         /// <summary>
