@@ -56,12 +56,13 @@ namespace Intuit.Dalvevik.Quaroria.Service.Forms
             {
                 if (sHistoryDataMap == null)
                 {
-                    sHistoryDataMap = new XmlDocument();
+                    XmlDocument map = new XmlDocument();
                     // No resolver, so the map load never fetches external DTDs or entities.
-                    sHistoryDataMap.XmlResolver = null;
+                    map.XmlResolver = null;
                     // Throws if the file is missing. In that case the field stays null and the
                     // next access tries the load again.
-                    sHistoryDataMap.Load(GetHistoryDataMapFilePath());
+                    map.Load(GetHistoryDataMapFilePath());
+                    sHistoryDataMap = map;
                 }
 
                 return sHistoryDataMap;
