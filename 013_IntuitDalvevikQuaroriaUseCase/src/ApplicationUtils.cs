@@ -125,7 +125,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase
         #region Metrics
         public static void SendMenuItemClickedMetrics (Dictionary<string, string> attributes)
         {    
-            UseCaseMeditor.EventMediator.Publish("Intuit.Dalvevik.Map.MetricsEvent", null, new Intuit.Dalvevik.Map.MetricsAggregatorEventArgs("\u200BMenuItemClicked", attributes));
+            UseCaseMeditor.EventMediator.Publish("Intuit.Dalvevik.Map.MetricsEvent", null, new Intuit.Dalvevik.Map.MetricsAggregatorEventArgs("MenuItemClicked", attributes));
         }
         #endregion
     }

@@ -74,7 +74,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.Tests
                 UseCaseMeditor.EventMediator.Unsubscribe(UseCaseEvents.MetricsEvent, handler);
             }
 
-            Assert.EndsWith("MenuItemClicked", sent.EventName);
+            Assert.Equal("MenuItemClicked", sent.EventName);
             Assert.Equal("Password", sent.Properties["MenuName"]);
         }
 
