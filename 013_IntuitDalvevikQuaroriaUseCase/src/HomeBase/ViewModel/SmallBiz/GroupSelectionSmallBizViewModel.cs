@@ -203,7 +203,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.HomeBase.ViewModel.SmallBiz
             }
 
             // We are reseting the Lead By QBContext if the user unchecks the Import biz info from QB box to get the latest Reports.
-            if (!importSvc.LeadByQBContext.ImportBizInfoFromQB)
+            if (importSvc != null && !importSvc.LeadByQBContext.ImportBizInfoFromQB)
             {
                 importSvc.LeadByQBContext.Reset();
             }
