@@ -1034,6 +1034,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
                 }
                 catch (EncryptionProviderException)
                 {
+                    PerformOpenExceptionCleanup();
                     // The file is reported as corrupt, and there is no retry in another format.
                     UseCaseMeditor.CommandMediator.Publish(UseCaseCommands.AlertPrompt, this,
                     new AlertEventArgs(String.Format("{0}\n\n{1}", "Looks like your tax file is corrupt, we’re having trouble opening your return.", "Try opening again. If that doesn’t solve the problem, create a new tax return."), MessageBoxButtons.OK, MessageBoxIcon.Stop));
@@ -1697,7 +1698,7 @@ namespace Intuit.Dalvevik.Quaroria.UseCase.TaxReturn
             ApplicationUtils.SendMenuItemClickedMetrics(new Dictionary<string, string>() { { "MenuName", "Password" }, { "FileFormat", saveTaxFileFormat.ToString() } });
             if (isForced)
                 return isPasswordChanged | isPasswordRemoved;
-            return isPasswordChanged & isPasswordRemoved;
+            return isPasswordChanged;
         }
 
         private void OnRemovePasswordPressed()
