@@ -62,6 +62,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Configuration
                     /* If the change will invalidate any delivery-targetinitiated jobs currently
                      * in progress, then cancel those jobs */
                     AutomaticUpdateSetting? previousValue = mDataAccessor.GetAutomaticUpdateSetting(ApplicationId, mComponentId);
+                    if (previousValue == null)
+                        previousValue = mDataAccessor.GetAutomaticUpdateSetting(ApplicationId);
 
                     // Jobs are cancelled only on a change away from AutoDownload or AutoInstall.
                     // Moving between AutoCheck, AskUserToCheck and Disabled cancels nothing.
