@@ -618,7 +618,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Content
             get
             {
                 mLog.Method(MethodInfo.GetCurrentMethod());
-                if (mSummary.Length <= 0)
+                if (mSummary == null || mSummary.Length <= 0)
                 {
                     return "";
                 }
