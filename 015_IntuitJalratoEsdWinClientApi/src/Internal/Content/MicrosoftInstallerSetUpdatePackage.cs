@@ -36,8 +36,14 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.Content
         {
             userCanceled = false;
             // When UseApplicableContentOnly is set and no product is applicable, this list is
-            // empty and indexing it below throws.
+            // empty and there is nothing to install.
             List<MsiInfo> msiProducts = GetProductsToInstall();
+            if (msiProducts.Count == 0)
+            {
+                mLog.Debug("No products to install (MSI update)");
+                OnInstallCompletedEvent(null, false, RestartType.None, false);
+                return;
+            }
 
             MsiInstallProvider msi = new MsiInstallProvider(GetFilesSubDirectory());
             // Only the first chosen product is handed to the provider. The remaining products
