@@ -19,6 +19,9 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Tests
                 Assert.False(RegistrationManager.IsComponentEnabled(app.Id, app.ComponentId));
                 RegistrationManager.EnableComponent(app.Id, app.ComponentId);
                 Assert.True(RegistrationManager.IsComponentEnabled(app.Id, app.ComponentId));
+                // An upgrade's descriptor that disables the component is registered again.
+                RegistrationManager.Register(ApplicationDescriptor.FromXml(app.Xml.Replace("<Enabled>true</Enabled>", "<Enabled>false</Enabled>")));
+                Assert.False(RegistrationManager.IsComponentEnabled(app.Id, app.ComponentId));
 
                 RegistrationManager.Unregister(app.Id, app.ComponentId);
                 Assert.Throws<ComponentNotRegisteredException>(() => RegistrationManager.IsComponentEnabled(app.Id, app.ComponentId));

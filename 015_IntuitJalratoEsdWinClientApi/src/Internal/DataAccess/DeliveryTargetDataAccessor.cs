@@ -385,6 +385,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataAccess
                                                       " AND ComponentId = " +
                                                       SqlFormatter.FormatString(
                                                           newComponentDescriptor.GetComponentId()) + ";";
+                                mPersistenceHelper.ExecuteNonQuery(command);
 
                                 found = true;
                                 break;
