@@ -199,7 +199,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion
                     else if (activity is CheckForUpdatesActivity)
                     {
                         // Only failures are reported for update checks; a successful check also
-                        // lands here and is sent as a failure event with a null ErrorResult.
+                        // lands here but no event is added for it.
                         CheckForUpdatesActivity checkForUpdatesActivity = (CheckForUpdatesActivity)activity;
 
                         CheckForUpdatesFailureEvent failureEvent = new CheckForUpdatesFailureEvent();
@@ -209,7 +209,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Internal.DataConversion
                         failureEvent.EndTime = GetEndDateTime(checkForUpdatesActivity);
                         failureEvent.ErrorResult = GetErrorResult(checkForUpdatesActivity);
 
-                        applicationEvents.Add(failureEvent);
+                        if (!checkForUpdatesActivity.IsSuccessful)
+                        {
+                            applicationEvents.Add(failureEvent);
+                        }
                     }
                     else if (activity is SystemActivity)
                     {
