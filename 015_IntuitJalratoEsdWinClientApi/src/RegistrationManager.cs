@@ -503,11 +503,15 @@ namespace Intuit.Jalrato.Esd.WinClient.Api
             string installationLoggingMode = System.Configuration.ConfigurationManager.AppSettings[sInstallLoggingModeKeyName];
             mLog.Debug("Config setting Esd.InstallLoggingMode='" + installationLoggingMode + "'");
 
-            // An absent key leaves the stored mode unchanged. An unknown name makes Enum.Parse
+            // An absent key stores None. An unknown name makes Enum.Parse
             // throw, which aborts the rest of the save.
             if (installationLoggingMode != null)
             {
                 settings.InstallLoggingMode = (Core.Specific.Installation.InstallLoggingMode)Enum.Parse(typeof(Core.Specific.Installation.InstallLoggingMode), installationLoggingMode, true);
+            }
+            else
+            {
+                settings.InstallLoggingMode = Core.Specific.Installation.InstallLoggingMode.None;
             }
 
             string serverLoggingMode = System.Configuration.ConfigurationManager.AppSettings[sServerLoggingModeKeyName];
@@ -516,6 +520,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Api
             if (serverLoggingMode != null)
             {
                 settings.ServerLoggingMode = (ServerLoggingMode)Enum.Parse(typeof(ServerLoggingMode), serverLoggingMode, true);
+            }
+            else
+            {
+                settings.ServerLoggingMode = ServerLoggingMode.None;
             }
 
             mLog.Debug("Config setting Esd.EnableAuthorPhase='" + System.Configuration.ConfigurationManager.AppSettings[sEnableAuthorPhaseKeyName] + "'");
@@ -541,8 +549,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Api
         /// <summary>
         /// Only keys that are present are compared with the stored settings. A missing
         /// Esd.MessageServer or Esd.MetricsServer never counts as a change. A missing logging mode
-        /// counts as a change unless the stored mode is None, because SaveConfigSettings leaves the
-        /// stored mode untouched when the key is absent.
+        /// counts as a change unless the stored mode is None, which is what SaveConfigSettings
+        /// stores when the key is absent.
         /// </summary>
         private static bool ConfigSettingsHaveChanged(string applicationId)
         {
