@@ -97,14 +97,28 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
 			string dateString;
 			MsiHelper.GetPatchProperty(this.mProductCode, this.mPatchCode, MsiHelper.InstallProperty.InstallDate, out dateString);
 			// dateString is in the yyyyMMdd format
-			string year = dateString.Substring(0, 4);
-			// Assumes at least eight characters in yyyyMMdd form, for example "20140307" gives
-			// 2014, 03, 07; a shorter or empty string makes Substring throw, and an impossible
-			// date makes the DateTime constructor throw, which ends construction.
-			string month = dateString.Substring(4, 2);
-			string day = dateString.Substring(6, 2);
-			this.mInstallDate = new DateTime(Convert.ToInt32(year, System.Globalization.NumberFormatInfo.InvariantInfo),
-				Convert.ToInt32(month, System.Globalization.NumberFormatInfo.InvariantInfo), Convert.ToInt32(day, System.Globalization.NumberFormatInfo.InvariantInfo));
+			if (dateString != null && dateString.Length >= 8)
+			{
+				try
+				{
+					string year = dateString.Substring(0, 4);
+					// Assumes at least eight characters in yyyyMMdd form, for example "20140307" gives
+					// 2014, 03, 07; a shorter, empty or impossible date is logged and leaves
+					// InstallDate at its default value.
+					string month = dateString.Substring(4, 2);
+					string day = dateString.Substring(6, 2);
+					this.mInstallDate = new DateTime(Convert.ToInt32(year, System.Globalization.NumberFormatInfo.InvariantInfo),
+						Convert.ToInt32(month, System.Globalization.NumberFormatInfo.InvariantInfo), Convert.ToInt32(day, System.Globalization.NumberFormatInfo.InvariantInfo));
+				}
+				catch (Exception e)
+				{
+					mLog.Warning("Could not parse Microsoft patch 'InstallDate' property: '" + dateString + "'.", e);
+				}
+			}
+			else
+			{
+				mLog.Warning("Could not parse Microsoft patch 'InstallDate' property: '" + dateString + "'.");
+			}
 
 			MsiHelper.GetPatchProperty(this.mProductCode, this.mPatchCode, MsiHelper.InstallProperty.LocalPackage, out this.mPatchCacheFile);
 
