@@ -713,7 +713,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
                         }
                         else
                         {
-                            using (FileStream outStream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write))
+                            using (FileStream outStream = new FileStream(filename, FileMode.Create, FileAccess.Write))
                             {
                                 while ((size = zipInputStream.Read(buffer, 0, bufferSize)) > 0)
                                 {
@@ -1519,10 +1519,15 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
         private DeliveryPackageDownloadCompletedEventArgs RunDownloader(DeliveryPackage package, AsyncOperation asyncOp, int progressSegment, int overallProgress)
         {
             DeliveryPackageDownloadCompletedEventArgs toReturn = null;
+            bool reportProgress = true;
             try
             {
                 package.DownloadProgressChanged += delegate(object sender, DeliveryPackageDownloadProgressChangedEventArgs args)
                 {
+                    if (!reportProgress)
+                    {
+                        return;
+                    }
                     // This maps the package's own 0 to 100 percent into its segment. With
                     // progressSegment 25, overallProgress 75 and the package at 40 percent, the
                     // result is (int)(25 * 0.40) = 10, reported as 85.
@@ -1575,6 +1580,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
                 toReturn = new DeliveryPackageDownloadCompletedEventArgs(downloadException, false);
             }
             #endregion
+            finally
+            {
+                reportProgress = false;
+            }
 
             return toReturn;
         }
@@ -2987,10 +2996,15 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
         private InstallCompletedEventArgs RunInstaller(Installer installer, AsyncOperation asyncOp, int progressSegment, int overallProgress, IWin32Window ownerWindow)
         {
             InstallCompletedEventArgs toReturn = null;
+            bool reportProgress = true;
             try
             {
                 installer.ProgressChanged += delegate(object sender, InstallProgressChangedEventArgs args)
                 {
+                    if (!reportProgress)
+                    {
+                        return;
+                    }
                     int progress = (int)((double)progressSegment * (double)((double)args.ProgressPercentage * .01));
                     InstallUpdatesProgressChangedEventArgs progressArgs = new InstallUpdatesProgressChangedEventArgs(progress + overallProgress, null, args.WaitingForInstallerService);
                     asyncOp.Post(OnInstallUpdatesProgressChangedEvent, progressArgs);
@@ -3060,6 +3074,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates.Advanced
                     toReturn = new InstallCompletedEventArgs(installException, false, RestartType.None, false);
             }
             #endregion
+            finally
+            {
+                reportProgress = false;
+            }
             return toReturn;
         }
 
