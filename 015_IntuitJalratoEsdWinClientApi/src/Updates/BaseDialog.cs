@@ -269,6 +269,15 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates {
       updateProcessStartInfo.UseShellExecute = true;
 
       //
+      // Prepare the blocker before the process starts so an early close is not missed...
+      // 
+      InvisibleForm blockerForm = new InvisibleForm();
+      blockerForm.Text = DialogData.DisplayName + " - Updater";
+      blockerForm.Load += delegate { lock (this) { if (!mCallingThreadBlocked) { blockerForm.Close(); } } };
+      mCallingThreadBlockerForm = blockerForm;
+      mCallingThreadBlocked = true;
+
+      //
       // Execute AlsaRio.exe... 
       // 
       try {
@@ -295,13 +304,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates {
       //
       // Block the calling thread until the dialog is closed...
       // 
-      mCallingThreadBlocked = true;
-      mCallingThreadBlockerForm = new InvisibleForm();
-      mCallingThreadBlockerForm.Text = DialogData.DisplayName + " - Updater";
       if (DialogData.OwnerHandle != IntPtr.Zero) {
-        return mCallingThreadBlockerForm.ShowDialog(new Win32Window(DialogData.OwnerHandle));
+        return blockerForm.ShowDialog(new Win32Window(DialogData.OwnerHandle));
       } else {
-        return mCallingThreadBlockerForm.ShowDialog();
+        return blockerForm.ShowDialog();
       }
     }
 
@@ -392,7 +398,10 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates {
         //
         // Calls the instance...
         // 
-        if (mCallingThreadBlockerForm.InvokeRequired) {
+        if (!mCallingThreadBlockerForm.IsHandleCreated) {
+            // Not shown yet; the form closes itself when it loads...
+        }
+        else if (mCallingThreadBlockerForm.InvokeRequired) {
             mCallingThreadBlockerForm.Invoke(new CloseCallingThreadBlockerFormCallback(mCallingThreadBlockerForm.Close));
         }
         else {
