@@ -1029,6 +1029,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Update
                 {
                     ExitThread();
                 }
+
+                return;
             }
 
             // Every update in the install list is recorded as installed, whatever the per-update
