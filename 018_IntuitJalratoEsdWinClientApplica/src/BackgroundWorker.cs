@@ -106,7 +106,8 @@ namespace Intuit.Jalrato.Esd.WinClient.Application
 
         /// <summary>
         /// A manual trigger disables the scheduled timer first. This stops it from firing while the
-        /// run is in progress. Afterwards the timer is re-enabled with an hourly interval.
+        /// run is in progress. Afterwards the timer is re-enabled with an hourly interval, unless
+        /// the override mode is manual.
         /// </summary>
         void mOverrideManager_StartProcessing(object sender, EventArgs e)
         {
@@ -132,7 +133,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application
                 // re-armed.
                 if (!mCancelCurrentAction.WaitOne(0, true))
                 {
-                    mBackgroundTimer.Enabled = true;
+                    mBackgroundTimer.Enabled = OverrideSettings.Instance.Mode != OverrideMode.Manual;
                     // Enabled is set before Interval. Setting Interval on a running
                     // System.Timers.Timer restarts the count, so the next run still comes one hour
                     // after this point.
