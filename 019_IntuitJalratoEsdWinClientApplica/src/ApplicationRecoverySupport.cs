@@ -25,7 +25,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Updater
 			}
 		}
 
-		[DllImport("Kernel32.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode, EntryPoint = "RegisterApplicationRestart")]
+		[DllImport("Kernel32.dll", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Unicode, EntryPoint = "RegisterApplicationRestart")]
 		private static extern int RegisterApplicationRestart([MarshalAs(UnmanagedType.LPWStr)] string pwzCommandline, uint dwFlags);
 	}
 
