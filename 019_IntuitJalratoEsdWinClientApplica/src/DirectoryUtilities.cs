@@ -23,12 +23,12 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Updater
 				System.Security.AccessControl.DirectorySecurity directorySecurity = new System.Security.AccessControl.DirectorySecurity();
 
 				// Add specified rule for ""Everyone";
-				directorySecurity.AddAccessRule(new FileSystemAccessRule("Everyone", FileSystemRights.Modify,
+				directorySecurity.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.Modify,
 											InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
 											PropagationFlags.None, AccessControlType.Allow));
 
 				// Add specified rule for "SYSTEM";
-				directorySecurity.AddAccessRule(DirectoryUtilities.GetFileSystemAccessRule("SYSTEM"));
+				directorySecurity.AddAccessRule(DirectoryUtilities.GetFileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null)));
 
 				Directory.CreateDirectory(directoryPath, directorySecurity);
 			}
@@ -39,7 +39,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Application.Updater
 			}
 		}
 
-		private static FileSystemAccessRule GetFileSystemAccessRule(string identity)
+		private static FileSystemAccessRule GetFileSystemAccessRule(IdentityReference identity)
 		{
 			return new FileSystemAccessRule(identity, FileSystemRights.FullControl,
 											InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
