@@ -38,7 +38,7 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
             : base(info, context)
         {
             mErrorDescription = info.GetString("mErrorDescription");
-            mErrorCode = info.GetUInt32("mErrorCode");
+            mErrorCode = (uint?)info.GetValue("mErrorCode", typeof(uint?));
         }
 
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
@@ -99,6 +99,8 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
                 // Any other formatting failure makes construction throw InstallerException.
                 throw new InstallerException(string.Format("MSI MsiFormatRecord failed with error {0}", formatResult));
             }
+
+            mErrorDescription = errorMessage.ToString();
         }
 
         #endregion
