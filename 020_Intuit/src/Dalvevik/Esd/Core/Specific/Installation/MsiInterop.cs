@@ -194,7 +194,7 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
         }
 
         /// <summary>
-        /// These filters are bit values, and MSIPATCHSTATE_ALL sets every bit of the low byte.
+        /// These filters are bit values, and MSIPATCHSTATE_ALL sets every defined state bit.
         /// </summary>
         internal enum MsiInstallPatchStateFilter : uint
         {
@@ -217,7 +217,7 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
             /// <summary>
             /// Enumerates patches in any state.
             /// </summary>
-            MSIPATCHSTATE_ALL = 0x000000FF
+            MSIPATCHSTATE_ALL = 0x0000000F
         }
 
         /// <summary>
