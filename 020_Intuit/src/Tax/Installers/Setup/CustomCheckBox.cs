@@ -292,7 +292,7 @@ namespace Intuit.Tax.Installers.Setup
             var sizef = g.MeasureString("X", font);
             var x = sizef.Width;
             var y = sizef.Height;
-            var columnsCount = (int)(desWidth / x); //column perline
+            var columnsCount = Math.Max(1, (int)(desWidth / x)); //column perline
             var lastIndexx = columnsCount;
             var lineCount = 1;
             var default3 = text.Length - 1;
