@@ -337,6 +337,8 @@ namespace Intuit.Tax.Installers.Setup.Delivery
         {
             /// config.xml contains product name. Read it from there
             XmlDocument ConfigXmlDocument = new XmlDocument();
+            if (!File.Exists(mInstallerConfigXmlFileName))
+                return ("Banner_deluxe.png");
             ConfigXmlDocument.Load(mInstallerConfigXmlFileName);
             // The name is matched in lowercase, in this order, and the first keyword wins: "Home &
             // Business" gives Banner_biz.png. A name with no keyword gives Banner_deluxe.png.
