@@ -902,9 +902,8 @@ namespace Intuit.Tax.Installers.Setup
                     msiPackageElem.Attributes.Append(attribute);
 
                     attribute = xDoc.CreateAttribute("showInAddRemoveList");
-                    // This writes "True" or "False", which the parser does not read as "Yes". A
-                    // package added this way therefore reloads as not shown.
-                    attribute.Value = var.ShowInAddRemove.ToString();
+                    // This writes "Yes" or "No", matching the value the parser reads as shown.
+                    attribute.Value = var.ShowInAddRemove ? "Yes" : "No";
                     msiPackageElem.Attributes.Append(attribute);
 
                     attribute = xDoc.CreateAttribute("layoutLocation");
