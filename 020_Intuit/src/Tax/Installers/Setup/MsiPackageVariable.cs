@@ -165,7 +165,7 @@ namespace Intuit.Tax.Installers.Setup
         private MsiPackageVariable(MsiPackageVariable right)
             : base(right)
         {
-            // Copies the fields the constructor takes. The path travels with the base copy of
+            // Copies every field. The path travels with the base copy of
             // Value.
             this.m_productCode = right.MsiProductCode;
             this.m_installOrder = right.InstallOrder;
@@ -173,6 +173,8 @@ namespace Intuit.Tax.Installers.Setup
             this.m_version = right.MsiVersion;
             this.m_description = right.Description;
             this.m_commandLineArgs = right.CommandLineArgs;
+            this.m_preinstallPatch = right.MsiPreinstallPatch;
+            this.m_publishingPackage = right.PublishingPackage;
         }
 
         /// <summary>
