@@ -274,7 +274,7 @@ namespace Intuit.Tax.Installers.Setup
             {
                 // Relative to HKLM itself, not SOFTWARE. A missing subkey or value ends in
                 // NullReferenceException, which reaches the caller.
-                rootKey = rootKey.OpenSubKey(subKey, true);
+                rootKey = rootKey.OpenSubKey(subKey, false);
                 return rootKey.GetValue(subKeyNamedValue).ToString();
             }
             catch (Exception e)
@@ -294,7 +294,9 @@ namespace Intuit.Tax.Installers.Setup
         {
             // Unlike GetValue and GetSubKeys, the name is relative to HKLM\SOFTWARE. Returns false
             // for a missing key or for a name that OpenSubKey rejects.
-            RegistryKey rootKey = Registry.LocalMachine.CreateSubKey("SOFTWARE");
+            RegistryKey rootKey = Registry.LocalMachine.OpenSubKey("SOFTWARE");
+            if (rootKey == null)
+                return false;
             try
             {
                 RegistryKey subKey = rootKey.OpenSubKey(subKeyName);
@@ -324,7 +326,7 @@ namespace Intuit.Tax.Installers.Setup
             {
                 // Relative to HKLM itself. A missing parent key ends in NullReferenceException for
                 // the caller.
-                rootKey = rootKey.OpenSubKey(parentKey, true);
+                rootKey = rootKey.OpenSubKey(parentKey, false);
                 return rootKey.GetSubKeyNames();
             }
             catch (Exception e)
