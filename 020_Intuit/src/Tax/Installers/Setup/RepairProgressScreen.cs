@@ -188,8 +188,9 @@ namespace Intuit.Tax.Installers.Setup
                 }
                 catch (InstallerException ex)
                 {
-                    // A second failure is only traced, and the screen stays where it is.
+                    // A second failure is traced and the close button is re-enabled; the screen stays where it is.
                     System.Diagnostics.Trace.WriteLine(String.Format("Problem with Installation: {0}", ex));
+                    Owner.ParentWindow.toggleFormCloseButton(true);
                 }
             }
         }
