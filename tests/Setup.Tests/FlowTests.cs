@@ -239,6 +239,13 @@ namespace Setup.Tests
         }
 
         [Fact]
+        public void WithAddFeatureZeroNextLeadsToTheLicense()
+        {
+            File.WriteAllText(Config, mConfig.Replace("</ProductConfiguration>", "<RuntimeVariables><RuntimeVariable name=\"ADDFEATURE\" value=\"0\" /></RuntimeVariables></ProductConfiguration>"));
+            Assert.Equal(new[] { "WelcomeScreen", "LicenseAgreement", "ExitScreen" }, Drive(new string[0], screen => screen.ScreenName == "WelcomeScreen" ? "Next" : Exit(screen)));
+        }
+
+        [Fact]
         public void APriorityCodeThatIsNotListedIsRefused()
         {
             IInstallerScreenOwner owner = null;

@@ -157,13 +157,19 @@ namespace Intuit.Tax.Installers.Setup
                             }
                             else
                                 base.nextButton_Click(sender, e);
-                        }                          
+                        }
+                        else
+                            base.nextButton_Click(sender, e);                          
 
                     }
                     else
                     {
                         Owner.displayInstallerScreen(this, nextScreen, false);
                     }
+                }
+                else
+                {
+                    base.nextButton_Click(sender, e);
                 }
             }
         }
