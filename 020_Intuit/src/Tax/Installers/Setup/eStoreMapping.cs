@@ -18,12 +18,12 @@ namespace Intuit.Tax.Installers.Setup
         private static Dictionary<string, string> eDeliveryComponentMap;
 
         /// <summary>
-        /// This getter does not call BuildDeliveryMap, so eDeliveryMap is still null until one of
-        /// the lookup methods has run. Reading FormSets before that throws NullReferenceException.
+        /// This getter calls BuildDeliveryMap first, so FormSets can be read before any of the
+        /// lookup methods has run.
         /// </summary>
         public static IEnumerable<string> FormSets
         {
-            get { return eDeliveryMap.Keys; }
+            get { BuildDeliveryMap(); return eDeliveryMap.Keys; }
         }
 
         /// <summary>
