@@ -435,7 +435,7 @@ namespace Intuit.Jalrato.Esd.WinClient.Api.Updates {
       portProperties["authorizedGroup"] = OSUtilities.GetLocalizedEveryoneAccountName();
       // Setup for the channel sinks - BinaryServerFormatterSinkProvider...
       BinaryServerFormatterSinkProvider provider = new BinaryServerFormatterSinkProvider();
-      provider.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
+      provider.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Low;
 
 
       // Create the IPC channel with the properties and sink: a full channel, client and server, because
