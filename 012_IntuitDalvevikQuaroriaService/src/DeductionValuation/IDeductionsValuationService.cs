@@ -6,7 +6,7 @@ namespace Intuit.Dalvevik.Quaroria.Service.DeductionValuation
     /// The container module implements this handler and fills the context. The bool result reports
     /// whether retrieval succeeded.
     /// </summary>
-    public delegate bool RetreiveValuationsHandler(DeductionsValuationContext context);
+    public delegate bool RetreiveValuationsHandler(ref DeductionsValuationContext context);
 
     /// <summary>
     /// Interface to access the deductions valuation service.
