@@ -111,7 +111,7 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
             {
                 StringBuilder patchCode = new StringBuilder(39);
                 StringBuilder targetProductCode = new StringBuilder(39);
-                object context;
+                MsiInterop.MsiInstallContext context;
                 uint sidLength = 0;
                 uint result = MsiInterop.MsiEnumPatchesEx(productCode, null, GetContext(productCode), filter, index, patchCode, targetProductCode, out context, null, ref sidLength);
                 if (result == MsiInterop.ERROR_NO_MORE_ITEMS)

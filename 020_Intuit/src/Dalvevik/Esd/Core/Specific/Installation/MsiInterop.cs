@@ -594,7 +594,7 @@ namespace Intuit.Jalrato.Esd.Core.Specific.Installation
             UInt32 dwIndex,
             [Out] System.Text.StringBuilder szPatchCode,
             [Out] System.Text.StringBuilder szTargetProductCode,
-            out Object pdwTargetProductContext,
+            out MsiInstallContext pdwTargetProductContext,
             [Out] System.Text.StringBuilder szTargetUserSid,
             ref UInt32 pcchTargetUserSid);
 
